@@ -12,7 +12,7 @@ using Debug = UnityEngine.Debug;
 /// Sets up a level from the saved "Level" value: camera size, boosters, background, card back and
 /// card pattern.
 /// </summary>
-public class GameManager : Singleton<GameManager> 
+public class GameManager : CasualUtilities.Singleton<GameManager> 
 {
 	public Camera cameraToResize;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using TELVOVIO.Engine;
-using CasualUtilities.Extensions;
 using System.Collections.Generic;
 
 /// <summary>

@@ -256,8 +256,8 @@ namespace TELVOVIO.Engine
 
 		void OnDisable()
 		{
-			OfflineModeManager.AddOfflineDelegate(OnSetOffline, false);
-			OfflineModeManager.AddOfflineDelegate(OnSetTraining, false);
+			OfflineModeManager.RemoveOfflineDelegate(OnSetOffline);
+			OfflineModeManager.RemoveTrainingDelegate(OnSetTraining);
 		}
 
         public void LaunchPreloadedGame()

@@ -1,0 +1,180 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace TELVOVIO.Engine
+{
+    /// <summary>
+    /// Shows and hides its object with an NGUI tween: SCALE goes between zero and the scale the
+    /// object was made with, ALPHA between 0 and 1 on its widget, POSITION between the position
+    /// it was made with and that position plus hiddenOffset. A hidden object is also deactivated
+    /// when deactivateWhenHidden is set. The callbacks run when a show or hide ends, right away
+    /// for an instant one.
+    /// </summary>
+    public class Tweener : BaseMonoBehaviour
+    {
+        public enum TweenerType
+        {
+            SCALE,
+            ALPHA,
+            POSITION
+        }
+
+        public TweenerType type = TweenerType.SCALE;
+        public float duration = 0.3f;
+        public Vector3 hiddenOffset = new Vector3(0f, -1000f, 0f);
+        public bool startHidden = true;
+        public bool deactivateWhenHidden = true;
+
+        public List<EventDelegate> callbackOnShown = new List<EventDelegate>();
+        public List<EventDelegate> callbackOnHidden = new List<EventDelegate>();
+
+        private bool m_initialized;
+        private bool m_hidden;
+        private Vector3 m_shownScale;
+        private Vector3 m_shownPosition;
+
+        public bool InHiddenState
+        {
+            get
+            {
+                Init();
+                return m_hidden;
+            }
+        }
+
+        /// <summary>
+        /// The starting state is applied at Start, or at the first call if that comes first.
+        /// </summary>
+        private void Start()
+        {
+            Init();
+        }
+
+        private void Init()
+        {
+            if (m_initialized)
+                return;
+            m_initialized = true;
+
+            m_shownScale = transform.localScale == Vector3.zero ? Vector3.one : transform.localScale;
+            m_shownPosition = transform.localPosition;
+            m_hidden = startHidden;
+            if (m_hidden)
+            {
+                Apply(false);
+                if (deactivateWhenHidden)
+                    gameObject.SetActive(false);
+            }
+        }
+
+        public void Show(bool instant)
+        {
+            Init();
+            m_hidden = false;
+            gameObject.SetActive(true);
+            Play(true, instant);
+        }
+
+        public void Hide(bool instant)
+        {
+            Init();
+            m_hidden = true;
+            Play(false, instant);
+        }
+
+        /// <summary>
+        /// Shows a hidden object, hides a shown one; returns true when it is now shown.
+        /// </summary>
+        public bool Toggle(bool instant)
+        {
+            if (InHiddenState)
+                Show(instant);
+            else
+                Hide(instant);
+            return !m_hidden;
+        }
+
+        /// <summary>
+        /// Stops any running tween and snaps to the current state; a shown POSITION tweener takes
+        /// its current position as its shown position (after its anchors moved it).
+        /// </summary>
+        public void ResetTweens()
+        {
+            Init();
+            StopTween();
+            if (!m_hidden && type == TweenerType.POSITION)
+                m_shownPosition = transform.localPosition;
+            Apply(!m_hidden);
+        }
+
+        private void Play(bool show, bool instant)
+        {
+            // An inactive object would never run its tween, so it changes at once.
+            if (instant || duration <= 0f || !gameObject.activeInHierarchy)
+            {
+                StopTween();
+                Apply(show);
+                Ended(show);
+                return;
+            }
+
+            UITweener tween;
+            switch (type)
+            {
+                case TweenerType.SCALE:
+                    tween = TweenScale.Begin(gameObject, duration, show ? m_shownScale : Vector3.zero);
+                    break;
+                case TweenerType.ALPHA:
+                    tween = TweenAlpha.Begin(gameObject, duration, show ? 1f : 0f);
+                    break;
+                default:
+                    tween = TweenPosition.Begin(gameObject, duration, show ? m_shownPosition : m_shownPosition + hiddenOffset);
+                    break;
+            }
+            tween.SetOnFinished(() => Ended(show));
+        }
+
+        private void Ended(bool show)
+        {
+            if (show)
+            {
+                EventDelegate.Execute(callbackOnShown);
+            }
+            else
+            {
+                if (deactivateWhenHidden)
+                    gameObject.SetActive(false);
+                EventDelegate.Execute(callbackOnHidden);
+            }
+        }
+
+        private void StopTween()
+        {
+            UITweener tween = null;
+            switch (type)
+            {
+                case TweenerType.SCALE: tween = GetComponent<TweenScale>(); break;
+                case TweenerType.ALPHA: tween = GetComponent<TweenAlpha>(); break;
+                default: tween = GetComponent<TweenPosition>(); break;
+            }
+            if (tween != null)
+                tween.enabled = false;
+        }
+
+        private void Apply(bool shown)
+        {
+            switch (type)
+            {
+                case TweenerType.SCALE:
+                    transform.localScale = shown ? m_shownScale : Vector3.zero;
+                    break;
+                case TweenerType.ALPHA:
+                    GetComponent<UIWidget>().alpha = shown ? 1f : 0f;
+                    break;
+                default:
+                    transform.localPosition = shown ? m_shownPosition : m_shownPosition + hiddenOffset;
+                    break;
+            }
+        }
+    }
+}

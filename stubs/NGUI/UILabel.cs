@@ -1,0 +1,8 @@
+// Stand-in for NGUI: UILabel, a widget showing text (NGUI's [b], [c], [rrggbb] markup is kept in text).
+public class UILabel : UIWidget
+{
+	public string text = "";
+	public int fontSize = 16;
+	/// <summary>0 = no limit.</summary>
+	public int maxLineCount = 0;
+}

@@ -1,0 +1,13 @@
+// Stand-in for the platform billing library's types (BillingService, Purchase) named by src's billing listener interfaces; nothing calls them.
+namespace TELVOVIO.Engine
+{
+	public class BillingService
+	{
+	}
+
+	public class Purchase
+	{
+		public string productId;
+		public string orderId;
+	}
+}
