@@ -49,9 +49,9 @@ public static class MenuScene
 		menu.BoosterGoOutEndSound = Sound(menuGo, "BoosterGoOutEndSound");
 		menu.GoOutMenuTargetTransform = menu.playButton.transform;
 
-		menu.prefabPopupInstallDjinnhouse = PopupPrefab("PopupInstallDjinnhouse", "Install", true);
-		menu.prefabPopupChooseDream = PopupPrefab("PopupChooseDream", "Choose", true);
-		menu.prefabPopupFinConcours = PopupPrefab("PopupFinConcours", "OK", false);
+		menu.prefabPopupInstallDjinnhouse = PopupPrefab("PopupInstallDjinnhouse", "Djinn House", "Install Djinn House, the Ralverex companion app?", "Install", true);
+		menu.prefabPopupChooseDream = PopupPrefab("PopupChooseDream", "Choose your dream", "Choose on the website the dream your crystals will win tickets for.", "Choose", true);
+		menu.prefabPopupFinConcours = PopupPrefab("PopupFinConcours", "The contest is over", "See the results on the website.", "OK", false);
 		menu.m_transitionPrefab = Host.CreatePrefab("SceneTransition");
 		menu.m_transitionPrefab.AddComponent<SceneTransition>();
 
@@ -219,7 +219,11 @@ public static class MenuScene
 		bar.nextLevel = Label(go, "NextLevel", "2");
 		bar.currentTween = Tween<TweenScale>(bar.currentLevel.gameObject);
 		bar.nextTween = Tween<TweenScale>(bar.nextLevel.gameObject);
-		bar.flashTween = Tween<TweenAlpha>(Pic(go, "Flash", "XPBarFlash").gameObject);
+		UISprite flash = Pic(go, "Flash", "XPBarFlash");
+		flash.alpha = 0f;
+		bar.flashTween = Tween<TweenAlpha>(flash.gameObject);
+		bar.flashTween.from = 1f;
+		bar.flashTween.to = 0f;
 		bar.flashTween.onFinished.Add(new EventDelegate(bar, "flashTweenEnd"));
 		bar.unlockLevelText = Child<UITexture>(go, "UnlockLevel");
 		Tween<TweenScale>(bar.unlockLevelText.gameObject);
@@ -260,16 +264,16 @@ public static class MenuScene
 	}
 
 	/// <summary>
-	/// A popup template for PopUpTools: background, title, description, confirm and (with cancel)
-	/// cancel buttons.
+	/// A popup template for PopUpTools: background, title, description (its own texts, kept when the
+	/// caller passes none), confirm and (with cancel) cancel buttons.
 	/// </summary>
-	static GameObject PopupPrefab(string name, string confirm, bool cancel)
+	static GameObject PopupPrefab(string name, string title, string description, string confirm, bool cancel)
 	{
 		GameObject prefab = Host.CreatePrefab(name);
 		prefab.AddComponent<UISprite>().spriteName = name;
 		prefab.AddComponent<PopUp>();
-		Label(prefab, "Title", string.Empty);
-		Label(prefab, "Description", string.Empty);
+		Label(prefab, "Title", title);
+		Label(prefab, "Description", description);
 		Clickable(prefab, "ConfirmButton", confirm, null, null);
 		if (cancel)
 			Clickable(prefab, "CancelButton", "Cancel", null, null);

@@ -13,7 +13,7 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		Scenes.RegisterAll();
-		Run(() => { Host.LoadScene("EcranStart"); Host.Step(); });
+		Run(() => { Host.LoadScene("EcranStart"); for (int i = 0; i < 5; i++) Host.Step(); });
 		Print();
 		string line;
 		while (!Host.QuitRequested && (line = Console.ReadLine()) != null)

@@ -49,7 +49,6 @@ public static class StartScene
 		roots.Add(Manager<AndroidKeysManager>(null));
 		roots.Add(Manager<AnalyticsManager>(null));
 		roots.Add(Manager<LogRequestManager>(null));
-		roots.Add(Manager<PlayerResources>(null));
 		roots.Add(Manager<FrameRateManager>(null));
 
 		// Mutes the sounds as the settings say, once the sound manager has started.

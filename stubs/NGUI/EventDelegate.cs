@@ -193,7 +193,7 @@ public class EventDelegate
 				}
 				catch (Exception ex)
 				{
-					Debug.LogError(ex.ToString());
+					Debug.LogException(ex);
 				}
 				if (i >= list.Count) break;
 				if (list[i] != del) continue;

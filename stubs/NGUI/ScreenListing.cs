@@ -1,4 +1,4 @@
-// Stand-in for NGUI's renderer: the screen as numbered text lines (visible widgets under the UI roots, then clickable objects).
+// Stand-in for NGUI: the renderer's text stand-in, the screen as numbered lines (visible widgets under the UI roots, then clickable objects).
 using System;
 using System.Collections.Generic;
 using System.Reflection;

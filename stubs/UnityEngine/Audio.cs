@@ -25,13 +25,10 @@ namespace UnityEngine
 		public bool mute;
 		public bool playOnAwake = true;
 		public float pan;
-		public float panStereo;
-		public float spatialBlend;
 		public bool bypassEffects;
 		public bool bypassListenerEffects;
 		public bool bypassReverbZones;
 		public int priority = 128;
-		public bool ignoreListenerPause;
 
 		[System.NonSerialized] bool m_playing;
 		[System.NonSerialized] bool m_paused;
@@ -48,11 +45,8 @@ namespace UnityEngine
 			m_paused = false;
 			m_time = 0f;
 		}
-		public void Play(ulong delay) { Play(); }
-		public void PlayDelayed(float delay) { Play(); }
 		public void Stop() { m_playing = false; m_paused = false; m_time = 0f; m_oneShotLeft = 0f; }
 		public void Pause() { m_paused = true; }
-		public void UnPause() { m_paused = false; }
 		public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
 		public void PlayOneShot(AudioClip oneShot, float volumeScale)
 		{
@@ -73,11 +67,5 @@ namespace UnityEngine
 				else { m_playing = false; m_time = 0f; }
 			}
 		}
-	}
-
-	public sealed class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 	}
 }

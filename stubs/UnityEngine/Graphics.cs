@@ -9,12 +9,7 @@ namespace UnityEngine
 	{
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public float depth;
-		public int cullingMask = -1;
-		public Color backgroundColor = Color.black;
 		[NonSerialized] float m_aspect = -1f;
 
 		/// <summary>The first enabled camera on an active object tagged MainCamera.</summary>
@@ -22,25 +17,21 @@ namespace UnityEngine
 		{
 			get
 			{
-				foreach (Camera c in allCameras) if (c.CompareTag("MainCamera")) return c;
+				foreach (GameObject go in Engine.LiveObjects())
+					if (go.CompareTag("MainCamera") && go.activeInHierarchy)
+						foreach (Component c in go.m_components)
+							if (c is Camera && ((Camera)c).enabled && !c.m_destroyed) return (Camera)c;
 				return null;
 			}
 		}
 
-		public static Camera current { get { return main; } }
-
-		public static Camera[] allCameras { get { return Array.FindAll(Object.FindObjectsOfType<Camera>(), c => c.enabled); } }
-		public static int allCamerasCount { get { return allCameras.Length; } }
-
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
-		public Rect pixelRect { get { return new Rect(0f, 0f, pixelWidth, pixelHeight); } }
 		public float aspect
 		{
 			get { return m_aspect > 0f ? m_aspect : (float)pixelWidth / pixelHeight; }
 			set { m_aspect = value; }
 		}
-		public void ResetAspect() { m_aspect = -1f; }
 
 		public void Render() { }
 
@@ -63,9 +54,7 @@ namespace UnityEngine
 			Vector3 v = WorldToViewportPoint(p);
 			return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
 		}
-		public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
-		public Vector3 ScreenToViewportPoint(Vector3 s) { return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z); }
-		public Vector3 ViewportToScreenPoint(Vector3 v) { return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z); }
+		public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z)); }
 	}
 
 	public sealed class Mesh : Object
@@ -74,12 +63,7 @@ namespace UnityEngine
 		public int[] triangles = new int[0];
 		public Vector2[] uv = new Vector2[0];
 		public Vector3[] normals = new Vector3[0];
-		public Color[] colors = new Color[0];
 		public Bounds bounds;
-
-		public int vertexCount { get { return vertices.Length; } }
-
-		public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; normals = new Vector3[0]; colors = new Color[0]; }
 
 		public void RecalculateBounds()
 		{
@@ -114,11 +98,17 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material sharedMaterial;
 		public int sortingOrder;
-		public string sortingLayerName = "Default";
-		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
-		public Material[] sharedMaterials { get { return sharedMaterial == null ? new Material[0] : new[] { sharedMaterial }; } set { sharedMaterial = value.Length > 0 ? value[0] : null; } }
-		public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+		[NonSerialized] Material m_instance;
+		/// <summary>As Unity: the first read makes this renderer's own copy of the shared material.</summary>
+		public Material material
+		{
+			get
+			{
+				if (sharedMaterial != null && !ReferenceEquals(m_instance, sharedMaterial)) sharedMaterial = m_instance = new Material(sharedMaterial);
+				return sharedMaterial;
+			}
+			set { sharedMaterial = m_instance = value; }
+		}
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -146,41 +136,35 @@ namespace UnityEngine
 		public Shader shader;
 		public Color color = Color.white;
 		public Texture mainTexture;
-		public int renderQueue = 2000;
+		[NonSerialized] readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
 
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; renderQueue = source.renderQueue; name = source.name; }
+		public Material(Material source)
+		{
+			shader = source.shader;
+			color = source.color;
+			mainTexture = source.mainTexture;
+			name = source.name;
+			foreach (KeyValuePair<string, float> kv in source.m_floats) m_floats[kv.Key] = kv.Value;
+		}
 		Material() { }
 
-		public void SetColor(string property, Color value) { if (property == "_Color") color = value; }
-		public Color GetColor(string property) { return color; }
-		public void SetTexture(string property, Texture value) { if (property == "_MainTex") mainTexture = value; }
-		public Texture GetTexture(string property) { return mainTexture; }
-		public void SetFloat(string property, float value) { }
-		public bool HasProperty(string property) { return true; }
+		/// <summary>Shader properties kept by name (no drawing).</summary>
+		public void SetFloat(string property, float value) { m_floats[property] = value; }
+		public float GetFloat(string property) { float v; return m_floats.TryGetValue(property, out v) ? v : 0f; }
 	}
-
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
 	/// <summary>Missing art: a name and a size, no picture.</summary>
 	public class Texture : Object
 	{
 		public int width { get; set; } = 1;
 		public int height { get; set; } = 1;
-		public FilterMode filterMode { get; set; }
-		public TextureWrapMode wrapMode { get; set; }
 	}
 
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 		Texture2D() { }
-		public void SetPixel(int x, int y, Color color) { }
-		public Color GetPixel(int x, int y) { return Color.clear; }
-		public void Apply() { }
 	}
 
 	public sealed class Sprite : Object
@@ -190,16 +174,9 @@ namespace UnityEngine
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" }; }
 	}
 
-	public sealed class Font : Object
-	{
-		public Font() { }
-		public Font(string name) { this.name = name; }
-	}
-
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 	}
 
 	public class BoxCollider : Collider
@@ -218,9 +195,6 @@ namespace UnityEngine
 	{
 		public float emissionRate = 10f;
 		public float startLifetime = 5f;
-		public float startSize = 1f;
-		public float startSpeed = 5f;
-		public Color startColor = Color.white;
 		public float duration = 5f;
 		public bool loop = true;
 		public bool playOnAwake = true;
@@ -229,9 +203,6 @@ namespace UnityEngine
 		[NonSerialized] int m_particleCount;
 
 		public bool isPlaying { get { return m_playing; } }
-		public bool isStopped { get { return !m_playing; } }
-		public float time { get { return m_time; } set { m_time = value; } }
-		public int particleCount { get { return m_particleCount; } }
 
 		public struct EmissionModule { public bool enabled { get; set; } }
 		public EmissionModule emission { get { return new EmissionModule { enabled = true }; } }

@@ -13,16 +13,12 @@ namespace UnityEngine
 
 		public static float deltaTime { get { return s_deltaTime; } }
 		public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
-		public static float smoothDeltaTime { get { return s_deltaTime; } }
 		public static float time { get { return s_time; } }
 		public static float unscaledTime { get { return s_unscaledTime; } }
 		public static float realtimeSinceStartup { get { return s_realtime; } }
 		public static float timeSinceLevelLoad { get { return s_timeSinceLevelLoad; } }
-		public static float fixedTime { get { return s_time; } }
 		public static int frameCount { get { return s_frameCount; } }
 		public static float timeScale { get; set; } = 1f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
 		internal static void Advance(float dt)
 		{
@@ -40,7 +36,6 @@ namespace UnityEngine
 			s_deltaTime = s_unscaledDeltaTime = s_time = s_unscaledTime = s_realtime = s_timeSinceLevelLoad = 0f;
 			s_frameCount = 0;
 			timeScale = 1f;
-			fixedDeltaTime = 0.02f;
 		}
 	}
 
@@ -50,17 +45,12 @@ namespace UnityEngine
 
 		/// <summary>Seeds the generator for a repeatable run.</summary>
 		public static void InitState(int seed) { s_rng = new System.Random(seed); }
-		public static int seed { set { InitState(value); } }
 
 		/// <summary>min inclusive, max exclusive (min when max &lt;= min).</summary>
 		public static int Range(int min, int max) { return max <= min ? min : s_rng.Next(min, max); }
 		/// <summary>Both ends inclusive.</summary>
 		public static float Range(float min, float max) { return min + (float)s_rng.NextDouble() * (max - min); }
 		public static float value { get { return (float)s_rng.NextDouble(); } }
-		public static Vector2 insideUnitCircle
-		{
-			get { float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); }
-		}
 	}
 
 	/// <summary>Kept in memory; Host.Reset clears them.</summary>
@@ -83,32 +73,22 @@ namespace UnityEngine
 	/// <summary>Writes to standard error; errors and exceptions are also kept in Host.Errors.</summary>
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
-
 		public static void Log(object message) { Console.Error.WriteLine(message); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogError(object message)
 		{
 			Host.Errors.Add(Convert.ToString(message));
 			Console.Error.WriteLine("Error: " + message);
 		}
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception exception)
 		{
 			Host.Errors.Add(exception.ToString());
 			Console.Error.WriteLine("Exception: " + exception);
 		}
 		public static void LogException(Exception exception, Object context) { LogException(exception); }
-		public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) LogError(message); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
-		public static void Break() { }
 	}
 
 	public enum RuntimePlatform
@@ -117,23 +97,13 @@ namespace UnityEngine
 		WebGLPlayer = 17, WSAPlayerX86 = 18, WSAPlayerX64 = 19, WSAPlayerARM = 20, WP8Player = 21, TizenPlayer = 23
 	}
 
-	public enum SystemLanguage { English = 10, French = 14, German = 15, Spanish = 34, Italian = 21, Unknown = 42 }
-
 	public static class Application
 	{
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 		/// <summary>Android unless a test sets another.</summary>
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
-		public static string version { get; set; } = "1.0";
 		public static string identifier { get; set; } = "com.example.game";
-		public static string bundleIdentifier { get { return identifier; } }
-		public static string persistentDataPath { get { return System.IO.Path.GetTempPath(); } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static string loadedLevelName { get { return Engine.s_currentScene; } }
 
 		/// <summary>At the end of the frame: drops the objects not kept, then builds the scene registered under that name.</summary>
@@ -150,18 +120,11 @@ namespace UnityEngine
 		public static void Quit() { Host.QuitRequested = true; }
 	}
 
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-
 	/// <summary>1280x720 unless a test sets another size.</summary>
 	public static class Screen
 	{
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
-		public static float dpi { get { return 160f; } }
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static int sleepTimeout { get; set; }
-		public static bool fullScreen { get; set; } = true;
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 	}
 
 	/// <summary>Keys come from Host.PressKey: down (and held) for one frame.</summary>
@@ -174,14 +137,10 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
 		public static bool GetKey(KeyCode key) { return s_down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
-		public static bool GetMouseButtonDown(int button) { return s_down.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButton(int button) { return s_down.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return s_up.Contains(KeyCode.Mouse0 + button); }
 		public static bool anyKey { get { return s_down.Count > 0; } }
 		public static bool anyKeyDown { get { return s_down.Count > 0; } }
 		public static Vector3 mousePosition { get; set; }
 		public static int touchCount { get { return 0; } }
-		public static bool multiTouchEnabled { get; set; }
 
 		internal static void NextFrame()
 		{
@@ -239,22 +198,7 @@ namespace UnityEngine
 		public readonly string tooltip;
 		public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
 	}
-	public class MultilineAttribute : PropertyAttribute
-	{
-		public MultilineAttribute() { }
-		public MultilineAttribute(int lines) { }
-	}
-	public class TextAreaAttribute : PropertyAttribute
-	{
-		public TextAreaAttribute() { }
-		public TextAreaAttribute(int minLines, int maxLines) { }
-	}
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
-	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
-	public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
 
 	/// <summary>AddComponent adds the required components first when missing.</summary>
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]

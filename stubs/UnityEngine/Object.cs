@@ -17,10 +17,6 @@ namespace UnityEngine
 			set { m_name = value; }
 		}
 
-		public HideFlags hideFlags { get; set; }
-
-		public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && m_destroyed); }
 		public override int GetHashCode() { return base.GetHashCode(); }
@@ -45,36 +41,13 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.QueueDestroy(obj, t); }
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
 			if (go != null) go.transform.root.gameObject.m_keep = true;
 		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			Object[] all = FindObjectsOfType(type);
-			return all.Length > 0 ? all[0] : null;
-		}
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			List<Object> list = new List<Object>();
-			foreach (GameObject go in Engine.LiveObjects())
-			{
-				if (!go.activeInHierarchy) continue;
-				if (type.IsAssignableFrom(typeof(GameObject))) list.Add(go);
-				foreach (Component c in go.m_components)
-					if (type.IsInstanceOfType(c) && !c.m_destroyed) list.Add(c);
-			}
-			return list.ToArray();
-		}
-		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
 	}
-
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 
 	public class ScriptableObject : Object
 	{

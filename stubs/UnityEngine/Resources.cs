@@ -47,9 +47,6 @@ namespace UnityEngine
 			return As(asset, systemTypeInstance);
 		}
 
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_isDone = true, m_progress = 1f }; }
-		public static void UnloadAsset(Object assetToUnload) { }
-
 		static Object As(Object asset, Type type)
 		{
 			if (type.IsInstanceOfType(asset)) return asset;
@@ -110,7 +107,7 @@ namespace UnityEngine
 				foreach (JsonElement ce in v.EnumerateArray())
 				{
 					Type type = Engine.FindType(ce.GetProperty("type").GetString());
-					Component c = type == typeof(Transform) ? go.m_transform : go.GetComponent(type) != null && type.IsDefined(typeof(DisallowMultipleComponent), true) ? go.GetComponent(type) : go.CreateComponent(type);
+					Component c = type == typeof(Transform) ? go.m_transform : go.CreateComponent(type);
 					JsonElement e;
 					if (c is Behaviour && ce.TryGetProperty("enabled", out e)) ((Behaviour)c).m_enabled = e.GetBoolean();
 					if (ce.TryGetProperty("fields", out e)) pending.Add(new KeyValuePair<Component, JsonElement>(c, e));
@@ -153,7 +150,6 @@ namespace UnityEngine
 			{
 				if (t == typeof(Vector2)) { float[] a = Floats(v); return new Vector2(a[0], a[1]); }
 				if (t == typeof(Vector3)) { float[] a = Floats(v); return new Vector3(a[0], a[1], a.Length > 2 ? a[2] : 0f); }
-				if (t == typeof(Vector4)) { float[] a = Floats(v); return new Vector4(a[0], a[1], a[2], a[3]); }
 				if (t == typeof(Color)) { float[] a = Floats(v); return new Color(a[0], a[1], a[2], a.Length > 3 ? a[3] : 1f); }
 				if (t == typeof(Quaternion)) { float[] a = Floats(v); return a.Length == 3 ? Quaternion.Euler(a[0], a[1], a[2]) : new Quaternion(a[0], a[1], a[2], a[3]); }
 				if (t == typeof(Rect)) { float[] a = Floats(v); return new Rect(a[0], a[1], a[2], a[3]); }

@@ -101,7 +101,6 @@ namespace TELVOVIO.Engine
         public void ResetTweens()
         {
             Init();
-            StopTween();
             if (!m_hidden && type == TweenerType.POSITION)
                 m_shownPosition = transform.localPosition;
             Apply(!m_hidden);
@@ -112,26 +111,11 @@ namespace TELVOVIO.Engine
             // An inactive object would never run its tween, so it changes at once.
             if (instant || duration <= 0f || !gameObject.activeInHierarchy)
             {
-                StopTween();
                 Apply(show);
                 Ended(show);
                 return;
             }
-
-            UITweener tween;
-            switch (type)
-            {
-                case TweenerType.SCALE:
-                    tween = TweenScale.Begin(gameObject, duration, show ? m_shownScale : Vector3.zero);
-                    break;
-                case TweenerType.ALPHA:
-                    tween = TweenAlpha.Begin(gameObject, duration, show ? 1f : 0f);
-                    break;
-                default:
-                    tween = TweenPosition.Begin(gameObject, duration, show ? m_shownPosition : m_shownPosition + hiddenOffset);
-                    break;
-            }
-            tween.SetOnFinished(() => Ended(show));
+            Begin(show, duration).SetOnFinished(() => Ended(show));
         }
 
         private void Ended(bool show)
@@ -148,32 +132,24 @@ namespace TELVOVIO.Engine
             }
         }
 
-        private void StopTween()
+        /// <summary>
+        /// Sets the end state at once, stopping a running tween (its end callbacks never run).
+        /// </summary>
+        private void Apply(bool shown)
         {
-            UITweener tween = null;
-            switch (type)
-            {
-                case TweenerType.SCALE: tween = GetComponent<TweenScale>(); break;
-                case TweenerType.ALPHA: tween = GetComponent<TweenAlpha>(); break;
-                default: tween = GetComponent<TweenPosition>(); break;
-            }
-            if (tween != null)
-                tween.enabled = false;
+            Begin(shown, 0f);
         }
 
-        private void Apply(bool shown)
+        private UITweener Begin(bool shown, float time)
         {
             switch (type)
             {
                 case TweenerType.SCALE:
-                    transform.localScale = shown ? m_shownScale : Vector3.zero;
-                    break;
+                    return TweenScale.Begin(gameObject, time, shown ? m_shownScale : Vector3.zero);
                 case TweenerType.ALPHA:
-                    GetComponent<UIWidget>().alpha = shown ? 1f : 0f;
-                    break;
+                    return TweenAlpha.Begin(gameObject, time, shown ? 1f : 0f);
                 default:
-                    transform.localPosition = shown ? m_shownPosition : m_shownPosition + hiddenOffset;
-                    break;
+                    return TweenPosition.Begin(gameObject, time, shown ? m_shownPosition : m_shownPosition + hiddenOffset);
             }
         }
     }
