@@ -59,6 +59,23 @@ namespace TELVOVIO.Engine
         }
 
         /// <summary>
+        /// A message with a text button per choice, named by its label's localization key; a click
+        /// closes the popup, then runs the choice.
+        /// </summary>
+        public static PopUp CreateChoiceBox(string name, string message, params (string labelKey, System.Action onClick)[] choices)
+        {
+            PopUp popup = Create(name, message, null, null, null, null, null, null, false);
+            for (int i = 0; i < choices.Length; i++)
+            {
+                System.Action onClick = choices[i].onClick;
+                AddButton(popup.gameObject, choices[i].labelKey, LocalizationManager.Get(choices[i].labelKey),
+                    new Vector3((i - (choices.Length - 1) * 0.5f) * 250f, -120f, 0f),
+                    () => { popup.Close(); if (onClick != null) onClick(); });
+            }
+            return popup;
+        }
+
+        /// <summary>
         /// Builds a popup; a null label leaves its button out.
         /// </summary>
         internal static PopUp Create(string name, string title, string description, List<EventDelegate> onConfirm, string confirmLabel, List<EventDelegate> onCancel, string cancelLabel, List<EventDelegate> onClose, bool closeOnBackKey)

@@ -21,7 +21,7 @@ namespace TELVOVIO.Engine
                 return false;
             }
 
-            InGamePopup.Open("PopupBooster", string.Format(LocalizationManager.Get("PopupBoosterBuy"), type, price),
+            PopUpTools.CreateChoiceBox("PopupBooster", string.Format(LocalizationManager.Get("PopupBoosterBuy"), type, price),
                 ("Yes", () => account.UserSpendsBoosterTokens(price, () =>
                 {
                     onBuy.Execute();

@@ -23,7 +23,7 @@ namespace TELVOVIO.Engine
         public static void Toggle(Action onApply, Action onCancel)
         {
             used = true;
-            InGamePopup.Open("PopupBoosterFailure", LocalizationManager.Get("PopupBoosterFailureTitle"),
+            PopUpTools.CreateChoiceBox("PopupBoosterFailure", LocalizationManager.Get("PopupBoosterFailureTitle"),
                 ("PopupBoosterFailureApply", onApply),
                 ("PopupBoosterFailureCancel", onCancel));
         }

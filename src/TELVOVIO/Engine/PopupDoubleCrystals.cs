@@ -14,7 +14,7 @@ namespace TELVOVIO.Engine
         public static ScoreScreenActions scoreScreenInstance;
         public static Transform targetCrystalEndAnim;
 
-        private static InGamePopup m_popup;
+        private static PopUp m_popup;
         private static Action<bool> m_onClose;
 
         /// <summary>
@@ -23,7 +23,7 @@ namespace TELVOVIO.Engine
         /// </summary>
         public static void Toggle(Action<bool> onClose)
         {
-            if (InGamePopup.IsOpen(m_popup))
+            if (m_popup != null)
             {
                 m_popup.Close();
                 m_onClose(false);
@@ -37,7 +37,7 @@ namespace TELVOVIO.Engine
                 return;
             }
 
-            m_popup = InGamePopup.Open("PopupDoubleCrystals",
+            m_popup = PopUpTools.CreateChoiceBox("PopupDoubleCrystals",
                 string.Format(LocalizationManager.Get("PopupDoubleCrystals"), endGameMultiplierJson.crystalsWonTotal),
                 ("PopupDoubleCrystalsWatch", (Action)DoubleCrystals),
                 ("PopupDoubleCrystalsNo", () => onClose(false)));

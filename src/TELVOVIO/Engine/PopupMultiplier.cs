@@ -14,7 +14,7 @@ namespace TELVOVIO.Engine
         public static ScoreScreenActions scoreScreenInstance;
         public static Transform targetCrystalEndAnim;
 
-        private static InGamePopup m_popup;
+        private static PopUp m_popup;
         private static Action m_onClose;
 
         /// <summary>
@@ -22,7 +22,7 @@ namespace TELVOVIO.Engine
         /// </summary>
         public static void Toggle(Action onClose)
         {
-            if (InGamePopup.IsOpen(m_popup))
+            if (m_popup != null)
             {
                 m_popup.Close();
                 ShowTotal();
@@ -37,7 +37,7 @@ namespace TELVOVIO.Engine
                 return;
             }
 
-            m_popup = InGamePopup.Open("PopupMultiplier",
+            m_popup = PopUpTools.CreateChoiceBox("PopupMultiplier",
                 string.Format(LocalizationManager.Get("PopupMultiplier"), bonus, endGameMultiplierJson.multiplier),
                 ("OK", (Action)ShowTotal));
         }

@@ -9,7 +9,7 @@ namespace TELVOVIO.Engine
     /// </summary>
     public static class PopupPause
     {
-        private static InGamePopup m_popup;
+        private static PopUp m_popup;
         private static Action m_onResume;
 
         /// <summary>
@@ -18,7 +18,7 @@ namespace TELVOVIO.Engine
         /// </summary>
         public static void Toggle(Action onResume)
         {
-            if (InGamePopup.IsOpen(m_popup))
+            if (m_popup != null)
             {
                 m_popup.Close();
                 Resume();
@@ -26,7 +26,7 @@ namespace TELVOVIO.Engine
             }
 
             m_onResume = onResume;
-            m_popup = InGamePopup.Open("PopupPause", LocalizationManager.Get("PopupPauseTitle"),
+            m_popup = PopUpTools.CreateChoiceBox("PopupPause", LocalizationManager.Get("PopupPauseTitle"),
                 ("PopupPauseResume", (Action)Resume),
                 ("PopupPauseBackToMap", (Action)BackToMap),
                 ("PopupPauseExit", (Action)Exit));
