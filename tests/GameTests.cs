@@ -1,0 +1,227 @@
+using System.Linq;
+using TELVOVIO.Engine;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The "Creation_Patterns" game scene played as a guest: deal, plays, special cards, boosters, end, pause, navigation.</summary>
+public class GameTests
+{
+	Pattern p;
+	Card[] s;
+
+	public GameTests() { World.Start(); World.Click("GuestButton", 1f); }
+
+	void Game(int level, int seed, float run = 4f, bool undo = false)
+	{
+		if (undo) BoosterManager.Instance.Select("Undo");
+		Random.InitState(seed);
+		PlayerPrefs.SetInt("Level", level);
+		Host.LoadScene("Creation_Patterns");
+		Host.Run(run);
+		p = GameManager.Instance.GetActivePattern();
+		s = p.cardSockets.Select(k => Host.Objects.Select(g => g.GetComponent<Card>()).First(c => c != null && c.GetCardSocketAllowed() == k)).ToArray();
+	}
+
+	static void Click(Card c, float t = 0.6f) { Host.Click(c.gameObject); Host.Run(t); }
+	void Play(params int[] sockets) { foreach (int i in sockets) Click(i < 0 ? Top() : s[i]); }
+	Card Top() { return p.GetCardPile().First(c => c.IsInDeck() && c.GetDepth() == 1); }
+	void DrawAll() { while (p.GetCardPile().Any(c => c.IsInDeck())) Click(Top(), 0.1f); Host.Run(0.5f); }
+	int Ref { get { return p.GetActualReferenceCard().GetValue(); } }
+	static int Pts { get { return Score.Instance.score; } }
+	static string Sprite(string name) { return World.Find(name).GetComponent<UISprite>().spriteName; }
+	static bool On(string name) { return World.Find(name) != null; }
+	static void Back() { Host.PressKey(KeyCode.Escape); Host.Step(); }
+
+	// ---- Level setup and deal ----
+
+	[Theory]
+	[InlineData(1, "Card__0058_back_boat", "48", 3)]
+	[InlineData(2, "Card__0059_back_statue", "47", 2)]
+	[InlineData(3, "Card__0057_back_snake", "46", 1)]
+	public void ALevelShowsItsBackgroundAndCardBackDealsAndWaitsForTheReferenceCard(int level, string back, string packet, int match)
+	{
+		Game(level, 1, 3f);
+		GameManager gm = GameManager.Instance;
+		Assert.Equal(new[] { level == 1, level == 2, level == 3 }, new[] { gm.bg_Level1, gm.bg_Level2, gm.bg_Level3 }.Select(b => b.gameObject.activeSelf));
+		Assert.Equal(back, Top().GetComponent<UISprite>().spriteName);
+		Assert.All(s, c => Assert.Equal(c.GetCardSocketAllowed().transform.localPosition, c.transform.localPosition));
+		Assert.Equal(packet, p.numberCardsLabel.text);
+		Card r = p.GetActualReferenceCard();
+		Assert.False(r.IsInDeck() || r.GetInGame() || p.GetReadyToPlay());
+		Host.Click(s[match].gameObject);
+		Assert.True(s[match].GetInGame());
+		Host.Run(1f);
+		Assert.True(p.GetReadyToPlay());
+		Assert.Equal(p.referenceCard.transform.localPosition, r.transform.localPosition);
+		Click(s[match]);
+		Assert.Equal(s[match], p.GetActualReferenceCard());
+		Assert.Empty(Host.Errors);
+	}
+
+	// ---- Playing ----
+
+	[Fact]
+	public void PlayingNeighboursScoresFreesAndTurnsTheCoveredCardThenADrawBreaksTheCombo()
+	{
+		Game(1, 8);
+		Assert.Equal("Card__0058_back_boat", s[5].GetComponent<UISprite>().spriteName);
+		Play(2, 3);
+		Assert.Equal(s[3], p.GetActualReferenceCard());
+		Assert.True(s[2].IsInReferencePile() && !s[2].GetInGame());
+		Assert.Equal(p.referenceCard.transform.localPosition, s[3].transform.localPosition);
+		Assert.Equal((50, 2), (Pts, Score.Instance.combo));
+		Assert.False(s[5].IsLocked() || s[5].GetTwisted());
+		Assert.Equal("Card__0018_club_08", s[5].GetComponent<UISprite>().spriteName);
+		Assert.True(s[4].IsLocked());
+		Click(s[1]);
+		Assert.True(s[1].GetInGame());
+		Card top = Top();
+		Click(top);
+		Assert.Equal(top, p.GetActualReferenceCard());
+		Assert.Equal((50, 0), (Pts, Score.Instance.combo));
+		Assert.Equal("47", p.numberCardsLabel.text);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Theory]
+	[InlineData(1, 1, 3, 25)]
+	[InlineData(2, 22, 2, 31)]
+	[InlineData(3, 1, 1, 37)]
+	public void AHitScores25RaisedByTheLevelFactor(int level, int seed, int socket, int score)
+	{
+		Game(level, seed);
+		Click(s[socket]);
+		Assert.Equal((score, 1), (Pts, Score.Instance.combo));
+	}
+
+	[Fact]
+	public void AceAndTwoWrapBothWays()
+	{
+		Game(1, 32);
+		Play(0, 2);
+		Assert.False(s[0].GetInGame() || s[2].GetInGame());
+		Assert.Equal((2, 50), (Ref, Pts));
+	}
+
+	[Theory]
+	[InlineData(1, 1, 1)]
+	[InlineData(1, 1, 4)]
+	[InlineData(2, 1, 6)]
+	[InlineData(1, 3, 0)]
+	public void AWrongLockedPadlockedOrJailedCardWigglesAndStays(int level, int seed, int socket)
+	{
+		Game(level, seed);
+		Card r = p.GetActualReferenceCard();
+		Vector3 at = s[socket].transform.localPosition;
+		Click(s[socket], 0.1f);
+		Assert.False(s[socket].GetComponent<BoxCollider>().enabled);
+		Host.Run(1f);
+		Assert.True(s[socket].GetComponent<BoxCollider>().enabled && s[socket].GetInGame());
+		Assert.Equal(at, s[socket].transform.localPosition);
+		Assert.Equal((r, 0), (p.GetActualReferenceCard(), Pts));
+	}
+
+	// ---- Special cards ----
+
+	[Fact]
+	public void GoldScoresAThousandMoreKeepsTheReferenceAndGoes()
+	{
+		Game(1, 8);
+		Play(2, 3, 0);
+		Assert.Equal((1100, 3, s[3]), (Pts, Score.Instance.combo, p.GetActualReferenceCard()));
+		Assert.False(s[0].GetInGame());
+		Assert.True(s[4].IsLocked());
+		Host.Run(2f);
+		Assert.True(s[0] == null);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void ABombTakesTheFreeCardsNearbyAndOpensThePadlock()
+	{
+		Game(3, 1);
+		Click(s[0], 1.5f);
+		Assert.Equal(37 + 37 + 75 + 112, Pts);
+		Assert.All(new[] { 0, 1, 2, 3 }, i => Assert.True(s[i] == null));
+		Assert.All(new[] { 4, 5, 6 }, i => Assert.False(s[i].IsLocked() || !s[i].GetInGame()));
+		Assert.True(s[7].IsLocked() && !s[7].IsPadlocked());
+		Assert.Equal(7, Ref);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void AParrotFliesAlongItsRowTakingTheFreeCardsAsItPasses()
+	{
+		Game(3, 26);
+		Click(s[3], 0.1f);
+		Assert.True(s[3] == null && s[0].GetInGame() && s[2].GetInGame());
+		Host.Run(2f);
+		Assert.Equal(37 + 37 + 75 + 112, Pts);
+		Assert.All(new[] { 0, 1, 2 }, i => Assert.False(s[i].GetInGame()));
+		Assert.All(new[] { 4, 5, 6 }, i => Assert.False(s[i].IsLocked()));
+		Assert.False(s[7].IsPadlocked());
+		Assert.True(p.flyingParrot == null);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void AJokerTakesAnyCardAndCombosGrow()
+	{
+		Game(1, 10);
+		Play(1, 3);
+		Assert.Equal(16, Ref);
+		Play(0, 2);
+		Assert.Equal((14, 25 + 25 + 50 + 75), (Ref, Pts));
+	}
+
+	[Fact]
+	public void PlayingThePadlockFreesThePadlockedCard()
+	{
+		Game(2, 2);
+		Assert.True(s[3].padlockSprite.enabled && s[6].padlockedSprite.enabled);
+		Click(s[3], 1f);
+		Assert.False(s[6].IsPadlocked() || s[6].padlockedSprite.enabled);
+		Assert.Equal(11, Ref);
+	}
+
+	[Fact]
+	public void AMatchingJailedCardBreaksItsJailAndGivesItsValueToTheReference()
+	{
+		Game(1, 9);
+		Click(s[0]);
+		Assert.True(s[0].GetInGame() && !s[0].IsJailed() && !s[0].jailSprite.enabled);
+		Assert.Equal(s[0].GetComponent<UISprite>().spriteName, p.GetActualReferenceCard().GetComponent<UISprite>().spriteName);
+		Assert.Equal(0, Pts);
+		Click(s[3], 1f);
+		Assert.True(s[3].GetInGame());
+	}
+
+	[Fact]
+	public void TheGooglesBonusSocketTakesCardsNextToItsOwnCard()
+	{
+		Game(1, 7);
+		PlayerPrefs.SetInt("GooglesBooster", 1);
+		GameManager.Instance.OnAchatBooster("Googles");
+		Host.Step();
+		Assert.True(On("BonusReferenceLeft"));
+		Assert.Equal(7, p.GetActualBonusReferenceCard().GetValue());
+		Click(s[3]);
+		Assert.Equal((s[3], 4, 25), (p.GetActualBonusReferenceCard(), Ref, Pts));
+		Assert.Equal(p.referenceCardBonus.transform.localPosition, s[3].transform.localPosition);
+		Assert.Equal("4", p.numberBonusReferenceLabel.text);
+	}
+
+	// ---- Score on screen ----
+
+	[Fact]
+	public void TheScoreAndComboShowAsDigits()
+	{
+		Game(1, 8);
+		Play(2, 3, 0);
+		string z = "Font_score__0009_0", one = "Font_score__0008_1";
+		Assert.Equal(new[] { z, z, one, one, z }, Enumerable.Range(0, 5).Select(i => Sprite("ScoreDigit" + i)));
+		Assert.Equal(new[] { "Font_combo__0006_3", "Font_combo__0009_0", "Font_combo__0010_x" }, Enumerable.Range(0, 3).Select(i => Sprite("ComboDigit" + i)));
+		Click(Top());
+		Assert.Equal("Font_combo__0009_0", Sprite("ComboDigit0"));
+	}
+}
