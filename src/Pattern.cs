@@ -92,7 +92,7 @@ public class Pattern : MonoBehaviour
 		// jokers as built in PacketGeneration.
 		for (int i = 0; i < 54; i++)
 		{
-			if (cardPile[i].GetInGame() && !cardPile[i].IsLocked())
+			if (cardPile[i].GetInGame() && !cardPile[i].IsLocked() && !cardPile[i].IsPadlocked())
 			{
 				// A card is playable when it is one above or below the reference; Ace (14) and 2
 				// wrap, so each is playable on the other.
@@ -854,7 +854,7 @@ public class Pattern : MonoBehaviour
 			stillCanPlay = false;
 			for (int candidate = 0; candidate < 54; candidate++)
 			{
-				if (cardPile[candidate].GetInGame() && !cardPile[candidate].IsLocked())
+				if (cardPile[candidate].GetInGame() && !cardPile[candidate].IsLocked() && !cardPile[candidate].IsPadlocked())
 				{
 					if (cardPile[candidate].GetValue() == patternReferenceValue - 1 || cardPile[candidate].GetValue() == patternReferenceValue + 1)
 					{

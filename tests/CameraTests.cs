@@ -26,16 +26,18 @@ public class CameraTests
 		return cc;
 	}
 
-	[Fact]
-	public void ZoomInThenRestoreFiresOnInitialZoomRestoredOnce()
+	[Theory]
+	[InlineData(true, 3f)]
+	[InlineData(false, 7f)]
+	public void ZoomThenRestoreFiresOnInitialZoomRestoredOnce(bool zoomIn, float zoomed)
 	{
 		CasualCamera cc = Started();
 		Assert.Same(cc, Camera.main.GetComponent<CasualCamera>());
 		int restored = 0;
 		cc.OnInitialZoomRestored += () => restored++;
-		cc.ZoomIn(2f);
+		if (zoomIn) cc.ZoomIn(2f); else cc.ZoomOut(2f);
 		Host.Run(1.1f);
-		Assert.Equal(3f, cc.camera.orthographicSize);
+		Assert.Equal(zoomed, cc.camera.orthographicSize);
 		Assert.False(cc.IsAtInitialZoom());
 		cc.RestoreZoom();
 		Host.Run(1.5f);

@@ -1,20 +1,22 @@
+using System;
 using System.Linq;
 using TELVOVIO.Engine;
 using UnityEngine;
 using Xunit;
 
 /// <summary>The "Creation_Patterns" game scene played as a guest: deal, plays, special cards, boosters, end, pause, navigation.</summary>
-public class GameTests
+public class GameTests : IDisposable
 {
 	Pattern p;
 	Card[] s;
 
 	public GameTests() { World.Start(); World.Click("GuestButton", 1f); }
+	public void Dispose() { Assert.Empty(Host.Errors); }
 
 	void Game(int level, int seed, float run = 4f, bool undo = false)
 	{
 		if (undo) BoosterManager.Instance.Select("Undo");
-		Random.InitState(seed);
+		UnityEngine.Random.InitState(seed);
 		PlayerPrefs.SetInt("Level", level);
 		Host.LoadScene("Creation_Patterns");
 		Host.Run(run);
@@ -31,8 +33,6 @@ public class GameTests
 	static string Sprite(string name) { return World.Find(name).GetComponent<UISprite>().spriteName; }
 	static bool On(string name) { return World.Find(name) != null; }
 	static void Back() { Host.PressKey(KeyCode.Escape); Host.Step(); }
-
-	// ---- Level setup and deal ----
 
 	[Theory]
 	[InlineData(1, "Card__0058_back_boat", "48", 3)]
@@ -55,10 +55,7 @@ public class GameTests
 		Assert.Equal(p.referenceCard.transform.localPosition, r.transform.localPosition);
 		Click(s[match]);
 		Assert.Equal(s[match], p.GetActualReferenceCard());
-		Assert.Empty(Host.Errors);
 	}
-
-	// ---- Playing ----
 
 	[Fact]
 	public void PlayingNeighboursScoresFreesAndTurnsTheCoveredCardThenADrawBreaksTheCombo()
@@ -80,7 +77,6 @@ public class GameTests
 		Assert.Equal(top, p.GetActualReferenceCard());
 		Assert.Equal((50, 0), (Pts, Score.Instance.combo));
 		Assert.Equal("47", p.numberCardsLabel.text);
-		Assert.Empty(Host.Errors);
 	}
 
 	[Theory]
@@ -121,8 +117,6 @@ public class GameTests
 		Assert.Equal((r, 0), (p.GetActualReferenceCard(), Pts));
 	}
 
-	// ---- Special cards ----
-
 	[Fact]
 	public void GoldScoresAThousandMoreKeepsTheReferenceAndGoes()
 	{
@@ -133,7 +127,6 @@ public class GameTests
 		Assert.True(s[4].IsLocked());
 		Host.Run(2f);
 		Assert.True(s[0] == null);
-		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]
@@ -146,7 +139,6 @@ public class GameTests
 		Assert.All(new[] { 4, 5, 6 }, i => Assert.False(s[i].IsLocked() || !s[i].GetInGame()));
 		Assert.True(s[7].IsLocked() && !s[7].IsPadlocked());
 		Assert.Equal(7, Ref);
-		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]
@@ -161,7 +153,6 @@ public class GameTests
 		Assert.All(new[] { 4, 5, 6 }, i => Assert.False(s[i].IsLocked()));
 		Assert.False(s[7].IsPadlocked());
 		Assert.True(p.flyingParrot == null);
-		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]
@@ -211,17 +202,244 @@ public class GameTests
 		Assert.Equal("4", p.numberBonusReferenceLabel.text);
 	}
 
-	// ---- Score on screen ----
-
 	[Fact]
 	public void TheScoreAndComboShowAsDigits()
 	{
-		Game(1, 8);
-		Play(2, 3, 0);
-		string z = "Font_score__0009_0", one = "Font_score__0008_1";
-		Assert.Equal(new[] { z, z, one, one, z }, Enumerable.Range(0, 5).Select(i => Sprite("ScoreDigit" + i)));
-		Assert.Equal(new[] { "Font_combo__0006_3", "Font_combo__0009_0", "Font_combo__0010_x" }, Enumerable.Range(0, 3).Select(i => Sprite("ComboDigit" + i)));
+		Game(1, 1);
+		Click(s[0]);
+		string[] digits = { "Font_score__0004_5", "Font_score__0007_2", "Font_score__0009_0", "Font_score__0008_1", "Font_score__0009_0" };
+		Assert.Equal(digits, Enumerable.Range(0, 5).Select(i => Sprite("ScoreDigit" + i)));
+		Assert.Equal(new[] { "Font_combo__0008_1", "Font_combo__0009_0", "Font_combo__0010_x" }, Enumerable.Range(0, 3).Select(i => Sprite("ComboDigit" + i)));
 		Click(Top());
 		Assert.Equal("Font_combo__0009_0", Sprite("ComboDigit0"));
+		Assert.Equal(digits[0], Sprite("ScoreDigit0"));
+	}
+
+	MultipleUseBooster Undo { get { return (MultipleUseBooster)GameManager.Instance.BoostersManager.Boosters[0]; } }
+
+	[Fact]
+	public void UndoPutsTheLastCardBackAndCountsTheUse()
+	{
+		Game(1, 32, undo: true);
+		Play(0);
+		World.Click("Booster_Undo");
+		Assert.True(s[0].GetInGame() && !s[0].IsInReferencePile());
+		Assert.Equal(s[0].GetCardSocketAllowed().transform.localPosition, s[0].transform.localPosition);
+		Assert.Equal("2", World.Find("Booster_Undo").GetComponentInChildren<UILabel>().text);
+		Play(0);
+		Assert.Equal(50, Pts);
+	}
+
+	[Fact]
+	public void UndoIsLockedBeforeAMoveAndAfterItsThreeUses()
+	{
+		Game(1, 32, undo: true);
+		World.Click("Booster_Undo");
+		Assert.Equal(3, Undo.RemainingUses);
+		for (int i = 0; i < 3; i++) { Play(0); World.Click("Booster_Undo"); }
+		Assert.True(Undo.Locked && Undo.RemainingUses == 0 && !On("UseCounter"));
+		Play(0);
+		World.Click("Booster_Undo");
+		Assert.False(s[0].GetInGame());
+	}
+
+	[Fact]
+	public void UndoingADrawPutsTheCardBackInThePacket()
+	{
+		Game(1, 32, undo: true);
+		Card top = Top();
+		Click(top);
+		World.Click("Booster_Undo");
+		Assert.True(top.IsInDeck());
+		Assert.Equal("48", p.numberCardsLabel.text);
+		Play(0);
+		Assert.False(s[0].GetInGame());
+	}
+
+	[Fact]
+	public void WhenStuckTheFailurePopupGivesAJokerReference()
+	{
+		Game(1, 8);
+		DrawAll();
+		World.Click("PopupBoosterFailureApply");
+		Assert.Equal(16, Ref);
+		Assert.Equal("Card__0060_joker", p.GetActualReferenceCard().GetComponent<UISprite>().spriteName);
+		Click(s[2]);
+		Assert.Equal((10, 25), (Ref, Pts));
+		Assert.False(p.endPanel.activeSelf);
+	}
+
+	[Fact]
+	public void AnInactiveBoosterCanBeBoughtInGame()
+	{
+		AccountManager.Instance.gameStartedWithBoostersEnabled = true;
+		Game(1, 32);
+		Assert.True(Undo.Inactive);
+		World.Click("ShopButton");
+		World.Click("Yes", 1f);
+		Assert.Equal(9, (int)AccountManager.Instance.userAccount.boosterTokens);
+		Assert.False(Undo.Inactive || On("ShopButton"));
+		Play(0);
+		World.Click("Booster_Undo");
+		Assert.True(s[0].GetInGame());
+	}
+
+	[Fact]
+	public void ABoosterIsNotOfferedWhenTokensAreShort()
+	{
+		AccountManager.Instance.gameStartedWithBoostersEnabled = true;
+		Game(1, 32);
+		AccountManager.Instance.userAccount.boosterTokens = 0;
+		World.Click("ShopButton");
+		Assert.False(On("Yes"));
+		Assert.True(Undo.Inactive);
+	}
+
+	[Fact]
+	public void CatchingEveryCardEndsWithDeckBonusXpTheEndPanelThenTheScoreScreen()
+	{
+		Game(1, 8);
+		Play(2, 3, 0, -1, -1, 5, -1, -1, 1);
+		Click(s[4], 0.1f);
+		Assert.True(p.endPanel.activeSelf);
+		Assert.Equal("Score: 1175", World.Find("EndScore").GetComponent<UILabel>().text);
+		Host.Run(2f);
+		Assert.Equal(1175 + 44 * 200, Pts);
+		Assert.Equal("Score: 9975", World.Find("EndScore").GetComponent<UILabel>().text);
+		Assert.Equal(1175, AccountManager.Instance.userAccount.gameXP);
+		World.Click("PauseButton");
+		Assert.False(On("PopupPauseResume"));
+		Host.Run(3f);
+		Assert.Equal("9 975", World.Find("FinalScoreLabel").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
+	public void RefusingTheFailurePopupEndsTheGame()
+	{
+		Game(1, 8);
+		DrawAll();
+		World.Click("PopupBoosterFailureCancel");
+		Assert.True(p.endPanel.activeSelf && !p.stillCanPlay);
+		Assert.Equal("Score: 0", World.Find("EndScore").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
+	public void UndoUsesLeftHoldBackTheFailurePopup()
+	{
+		Game(1, 8, undo: true);
+		DrawAll();
+		Assert.False(On("PopupBoosterFailureApply") || p.endPanel.activeSelf);
+	}
+
+	[Fact]
+	public void APadlockedMatchIsNoMoveSoTheFailurePopupIsOffered()
+	{
+		Game(2, 20);
+		DrawAll();
+		Assert.True(On("PopupBoosterFailureApply"));
+	}
+
+	[Fact]
+	public void HelpWigglesNoPadlockedCard()
+	{
+		Game(2, 1);
+		p.CallingHelp();
+		Assert.True(s[2].GetComponent<TweenPosition>().enabled);
+		Assert.False(s[6].GetComponent<TweenPosition>().enabled);
+	}
+
+	[Fact]
+	public void PauseStopsTimeUntilResumedByButtonOrBackKey()
+	{
+		Game(1, 1);
+		World.Click("PauseButton");
+		Assert.Equal(0f, Time.timeScale);
+		World.Click("PopupPauseResume");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(On("PopupPauseResume"));
+		Back();
+		Assert.True(On("PopupPauseResume") && Time.timeScale == 0f);
+		Back();
+		Assert.False(On("PopupPauseResume") || Time.timeScale == 0f);
+	}
+
+	[Theory]
+	[InlineData("PopupPauseBackToMap", 1f, "Menu Principal")]
+	[InlineData("PopupPauseExit", 0f, "EcranStart")]
+	public void ThePausePopupLeavesTheGame(string button, float wait, string scene)
+	{
+		Game(1, 1);
+		World.Click("PauseButton");
+		Host.Click(World.Find(button));
+		Host.Step();
+		if (wait > 0) Host.Run(wait);
+		Assert.Equal((scene, 1f), (Host.CurrentScene, Time.timeScale));
+	}
+
+	[Fact]
+	public void LeavingTheAppPausesOnce()
+	{
+		Game(1, 1);
+		PauseButton pause = World.Find("PauseButton").GetComponent<PauseButton>();
+		pause.OnApplicationPause(true);
+		pause.OnApplicationPause(true);
+		Host.Step();
+		Assert.True(On("PopupPauseResume") && Time.timeScale == 0f);
+	}
+
+	[Theory]
+	[InlineData(1, 2)]
+	[InlineData(3, 1)]
+	public void NextLevelCyclesAndReloadsTheGame(int from, int to)
+	{
+		Game(from, 1);
+		PlayerPrefs.SetInt("Score", 5);
+		SceneManager.Instance.NextLevel();
+		Host.Run(0.1f);
+		Assert.Equal((to, 0), (PlayerPrefs.GetInt("Level"), PlayerPrefs.GetInt("Score")));
+		Assert.True(new[] { GameManager.Instance.bg_Level1, GameManager.Instance.bg_Level2, GameManager.Instance.bg_Level3 }[to - 1].gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void SceneManagerGoesBackToMapToMenuAndQuits()
+	{
+		Game(1, 1);
+		GameManager first = GameManager.Instance;
+		SceneManager.Instance.BackToMap();
+		Host.Run(0.1f);
+		Assert.True(Host.CurrentScene == "Creation_Patterns" && GameManager.Instance != first);
+		PlayerPrefs.SetInt("Score", 5);
+		SceneManager.Instance.RetourAuMenu();
+		Host.Run(0.1f);
+		Assert.Equal(("Menu Principal", 0), (Host.CurrentScene, PlayerPrefs.GetInt("Score")));
+		Game(1, 1, 0.1f);
+		SceneManager.Instance.QuitTheGame();
+		Assert.True(Host.QuitRequested);
+	}
+
+	[Fact]
+	public void FadeScreenGoesToTheMapAfterBlack()
+	{
+		Game(1, 1);
+		FadeScreen.Instance.CallBlackScreen_ToMap();
+		Host.Run(0.3f);
+		Assert.Equal("Creation_Patterns", Host.CurrentScene);
+		Host.Run(0.5f);
+		Assert.Equal("Menu Principal", Host.CurrentScene);
+	}
+
+	[Fact]
+	public void FadeScreenSwapsContainerForLevelInTheBlackThenClears()
+	{
+		Game(1, 1);
+		GameObject level = new GameObject("Level"), container = new GameObject("Container");
+		level.SetActive(false);
+		FadeScreen.Instance.CallBlackScreen_ToPattern(level, container);
+		Host.Run(0.3f);
+		Assert.True(container.activeSelf && !level.activeSelf);
+		Host.Run(0.4f);
+		Assert.True(level.activeSelf && !container.activeSelf);
+		Host.Run(0.6f);
+		Assert.Equal(0f, FadeScreen.Instance.GetComponent<UISprite>().color.a);
 	}
 }

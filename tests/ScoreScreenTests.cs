@@ -50,6 +50,7 @@ public class ScoreScreenTests
 		return string.Join(" ", ScreenListing.Entries().Where(g => g.transform.parent != null && g.transform.parent.name == "EndPopup").Select(g => g.name));
 	}
 
+	/// <summary>Score, new best, crystals counted into the balance, doubling and multiplier popups, dream progress, replay to the menu's shop.</summary>
 	[Fact]
 	public void AGameEndsOnTheScoreScreenThenBackToTheMenu()
 	{
