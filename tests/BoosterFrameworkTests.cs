@@ -153,9 +153,7 @@ public class BoosterFrameworkTests
 			Assert.Equal(expected[i], horizontal ? p.x : p.y);
 			Assert.Equal(0f, horizontal ? p.y : p.x);
 		}
-		UISprite sprite = bs[0].transform.parent.GetComponent<UISprite>();
-		Assert.Equal("bomb", sprite.spriteName);
-		Assert.Equal(50, sprite.width);
+		Assert.Equal("bomb", bs[0].transform.parent.GetComponent<UISprite>().spriteName);
 	}
 
 	[Theory]

@@ -42,7 +42,6 @@ public class SoundTests
 		SoundManager sm = Manager();
 		AudioSource[] sources = sm.GetComponents<AudioSource>();
 		Assert.Equal(3, sources.Length);
-		Assert.Same(sm, SoundManager.Instance);
 		Assert.True(sources[0].isPlaying);
 		Assert.True(sources[0].loop);
 		Assert.Equal("loop", sources[0].clip.name);

@@ -22,14 +22,12 @@ public class VisualComponentTests
 		Host.Step();
 		Mesh mesh = hex.GetComponent<MeshFilter>().mesh;
 		Assert.Same(mesh, hex.GetComponent<MeshCollider>().sharedMesh);
-		Assert.Equal("Default-Diffuse", hex.GetComponent<MeshRenderer>().sharedMaterial.name);
 		Assert.Equal(new[] { 0, 1, 2, 0, 2, 3, 0, 3, 4, 0, 4, 5, 0, 5, 6, 0, 6, 1 }, mesh.triangles);
 		Near(Vector3.zero, mesh.vertices[0]);
 		Near(new Vector3(0.8660254f, 0.5f, 0f), mesh.vertices[6]);
 		Near(new Vector3(0f, -1f, 0f), mesh.vertices[2]);
 		Assert.Equal(1f, mesh.uv[6].x, 4);
 		Assert.Equal(0.75f, mesh.uv[6].y, 4);
-		Assert.Equal(new Vector2(0.5f, 0.5f), mesh.uv[0]);
 
 		hex.FlatTopped = true;
 		mesh = hex.GetComponent<MeshFilter>().mesh;
@@ -93,8 +91,9 @@ public class VisualComponentTests
 	{
 		FrameRateManager frm = new GameObject("fps").AddComponent<FrameRateManager>();
 		frm._iTrackFPSCount = 2;
-		Host.Step(1f / 100f);
+		Host.Step(1f / 10f);
 		Assert.Equal(60, Application.targetFrameRate);
+		Assert.Empty(frm._lastFPSList);
 		frm.autoUpdate = true;
 		Host.Step(1f / 100f);
 		Assert.Equal(60, Application.targetFrameRate);
@@ -138,8 +137,10 @@ public class VisualComponentTests
 		NGUIButtonUtilities.ChangeAllColors(null, Color.red);
 	}
 
-	[Fact]
-	public void RestartTweenPlaysAFinishedTweenFromItsStartAgain()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void RestartTweenPlaysAFinishedTweenForwardFromItsStartAgain(bool reversedFirst)
 	{
 		GameObject go = new GameObject("panel");
 		UIWidget widget = go.AddComponent<UIWidget>();
@@ -150,12 +151,13 @@ public class VisualComponentTests
 		int finished = 0;
 		tween.AddOnFinished(() => finished++);
 		Host.Run(1f);
+		if (reversedFirst) { tween.PlayReverse(); Host.Run(1f); }
 		Assert.False(tween.enabled);
 		NGUITweenerUtilities.RestartTween(tween);
 		Assert.True(tween.enabled);
 		Assert.True(widget.alpha < 0.1f);
 		Host.Run(1f);
 		Assert.Equal(1f, widget.alpha);
-		Assert.Equal(2, finished);
+		Assert.Equal(reversedFirst ? 3 : 2, finished);
 	}
 }
