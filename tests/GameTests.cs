@@ -349,6 +349,17 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
+	public void AnArmedMacheteCutsTheClickedFreeCardOnce()
+	{
+		Game(1, 1);
+		Card free = s.First(c => c.GetInGame() && !c.IsLocked());
+		PlayerPrefs.SetInt("Booster", 2);
+		Click(free);
+		Assert.True(free == null && GameManager.Instance.macheteDidTheJob);
+		Assert.Equal(0, PlayerPrefs.GetInt("Booster"));
+	}
+
+	[Fact]
 	public void PauseStopsTimeUntilResumedByButtonOrBackKey()
 	{
 		Game(1, 1);
