@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The "Creation_Patterns" scene: the UI root and its camera, the level backgrounds, GameManager
-/// with one small card pattern per level, the card prefab, the Undo booster and the booster list,
-/// Score, PauseButton, FadeScreen and SceneManager.
+/// with one small card pattern per level, the card prefab, the Undo, Googles and Broom boosters and
+/// the booster list, Score, PauseButton, FadeScreen and SceneManager.
 /// </summary>
 public static class GameScene
 {
@@ -63,12 +63,10 @@ public static class GameScene
 		boosterList.ListItemHeight = 140;
 		boosterList.ListItemSpacing = 20;
 
-		GameObject undo = Host.CreatePrefab("UndoBooster");
-		UndoBooster undoBooster = undo.AddComponent<UndoBooster>();
-		undoBooster.m_type = "Undo";
-		undoBooster.m_iconName = "Booster_Undo";
-		undoBooster.m_atlas = gameAtlas;
-		undoBooster.m_uses = 3;
+		UndoBooster undo = Booster<UndoBooster>("Undo", gameAtlas);
+		undo.m_uses = 3;
+		GooglesBooster googles = Booster<GooglesBooster>("Googles", gameAtlas);
+		googles.m_passive = true;
 
 		GameObject gmGo = Child(rootGo, "GameManager", 0, 0);
 		GameManager gm = gmGo.AddComponent<GameManager>();
@@ -78,7 +76,7 @@ public static class GameScene
 		gm.bg_Level3 = bgs[2];
 		gm.undoLimit = 4;
 		gm.bonusRefLimit = 5;
-		gm.AvailableBoosters = new List<GameObject> { undo };
+		gm.AvailableBoosters = new List<GameObject> { undo.gameObject, googles.gameObject, Booster<BroomBooster>("Broom", gameAtlas).gameObject };
 		gm.BoostersListUI = boosterList;
 		gm.patterns_LVL1 = new[] { BuildPattern("Pattern_Level1", cardPrefab, false, new[]
 		{
@@ -283,6 +281,18 @@ public static class GameScene
 			fly.enabled = false;
 		}
 		return pattern;
+	}
+
+	/// <summary>
+	/// A booster template of that type, with its blank placeholder icon "Booster_" + type.
+	/// </summary>
+	static T Booster<T>(string type, UIAtlas atlas) where T : CasualUtilities.Booster
+	{
+		T booster = Host.CreatePrefab(type + "Booster").AddComponent<T>();
+		booster.m_type = type;
+		booster.m_iconName = "Booster_" + type;
+		booster.m_atlas = atlas;
+		return booster;
 	}
 
 	static CardSocket Socket(GameObject parent, string name, float x, float y)

@@ -5,15 +5,15 @@ using UnityEngine;
 
 /// <summary>
 /// Console start: registers the scenes, loads "EcranStart" and reads commands from standard input
-/// (list, click N, back, wait S, level N, quit; scene NAME loads a scene directly, seed N makes
-/// the deals repeatable for a replayed session).
+/// (list, click N, type N TEXT, back, wait S, level N, quit; scene NAME loads a scene directly,
+/// seed N makes the deals repeatable for a replayed session).
 /// </summary>
 public static class Program
 {
 	public static void Main(string[] args)
 	{
 		Scenes.RegisterAll();
-		Run(() => { Host.LoadScene("EcranStart"); for (int i = 0; i < 5; i++) Host.Step(); });
+		Run(() => { Host.LoadScene("EcranStart"); Host.Run(1f); });
 		Print();
 		string line;
 		while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
@@ -29,14 +29,23 @@ public static class Program
 				case "list":
 					break;
 				case "click":
-					List<GameObject> entries = ScreenListing.Entries();
-					int n;
-					if (!int.TryParse(arg, out n) || n < 1 || n > entries.Count)
+					GameObject clicked = Entry(arg);
+					if (clicked == null)
+						continue;
+					Run(() => { Host.Click(clicked); for (int i = 0; i < 5; i++) Host.Step(); });
+					break;
+				case "type":
+					// As typing into that field would: the text of line N's label.
+					string[] typed = arg.Split(new[] { ' ' }, 2);
+					GameObject field = Entry(typed[0]);
+					if (field == null)
+						continue;
+					if (field.GetComponent<UILabel>() == null)
 					{
-						Console.WriteLine("no entry " + arg);
+						Console.WriteLine("no text on " + typed[0]);
 						continue;
 					}
-					Run(() => { Host.Click(entries[n - 1]); for (int i = 0; i < 5; i++) Host.Step(); });
+					field.GetComponent<UILabel>().text = typed.Length > 1 ? typed[1] : string.Empty;
 					break;
 				case "back":
 					Run(() => { Host.PressKey(KeyCode.Escape); Host.Step(); });
@@ -76,12 +85,25 @@ public static class Program
 				case "quit":
 					return;
 				default:
-					Console.WriteLine("commands: list, click N, back, wait S, level N, quit");
+					Console.WriteLine("commands: list, click N, type N TEXT, back, wait S, level N, seed N, scene NAME, quit");
 					continue;
 			}
 			if (!Host.QuitRequested)
 				Print();
 		}
+	}
+
+	/// <summary>
+	/// Line n of the screen listing, or null (said on the console) when there is none.
+	/// </summary>
+	static GameObject Entry(string n)
+	{
+		List<GameObject> entries = ScreenListing.Entries();
+		int i;
+		if (int.TryParse(n, out i) && i >= 1 && i <= entries.Count)
+			return entries[i - 1];
+		Console.WriteLine("no entry " + n);
+		return null;
 	}
 
 	static void Run(Action action)

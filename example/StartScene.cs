@@ -13,7 +13,8 @@ public static class StartScene
 	/// <summary>
 	/// The sound collections the code plays by name.
 	/// </summary>
-	static readonly string[] SoundNames = { "ProgressLevel", "NextLevel", "UnlockedLevel", "Win", "Distribution", "PlayCard", "VideoGameSound", "Undo" };
+	static readonly string[] SoundNames = { "ProgressLevel", "NextLevel", "UnlockedLevel", "Win", "Distribution", "PlayCard", "VideoGameSound", "Undo",
+		"DrawCard", "Chains", "CantDoThis", "Treasure", "Parrot", "Wings", "TNT", "Machette", "Liana" };
 
 	public static void Build()
 	{
@@ -51,10 +52,11 @@ public static class StartScene
 		roots.Add(Manager<LogRequestManager>(null));
 		roots.Add(Manager<FrameRateManager>(null));
 
-		// Mutes the sounds as the settings say, once the sound manager has started.
+		// Mutes the sounds as the settings say, once the sound manager has started; the transition
+		// with no operation then loads the menu.
 		GameObject start = SceneTools.Root("Start");
 		start.AddComponent<DCSyncher>();
-		start.AddComponent<GoToMenu>();
+		start.AddComponent<SceneTransition>();
 		roots.Add(start);
 
 		SceneTools.Show(uiRoot);
@@ -77,16 +79,5 @@ public static class StartScene
 	static AudioClip Clip(string name)
 	{
 		return AudioClip.Create(name, 44100, 1, 44100, false);
-	}
-
-	/// <summary>
-	/// Loads the menu scene once every manager has woken and started.
-	/// </summary>
-	public class GoToMenu : MonoBehaviour
-	{
-		void Start()
-		{
-			SceneLoader.LoadScene(MenuParameters.Get().menuSceneName);
-		}
 	}
 }

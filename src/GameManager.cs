@@ -194,6 +194,9 @@ public class GameManager : CasualUtilities.Singleton<GameManager>
 		}
 
 		TutorialScreenActions.ShowTutorial();
+		// Passive boosters picked in the shop apply before the lock, so the pattern's Start sees
+		// them (the goggles' bonus socket).
+		this.BoostersManager.ApplyPassiveBoosters();
 		// Boosters start locked; OnAchatBooster unlocks the bought type.
 		this.BoostersManager.LockAll();
 		// Must run before PatternInstanciation so cardBack is set when the pattern is built.

@@ -829,7 +829,7 @@ public class Pattern : MonoBehaviour
 		bool breakAllowed = true;
 
 		// Game-over detection is held back while a selected Broom booster is unused or a selected
-		// Undo booster has uses left.
+		// Undo booster has uses left and an undo is possible (the booster is not locked).
 		foreach (Booster b in TELVOVIO.Engine.Singleton<GameManager>.Instance.BoostersManager.Boosters)
 		{
 			if (b.m_type == "Broom" && TELVOVIO.Engine.Singleton<TELVOVIO.Engine.BoosterManager>.Instance.IsSelected("Broom"))
@@ -842,7 +842,7 @@ public class Pattern : MonoBehaviour
 			else if (b.m_type == "Undo" && TELVOVIO.Engine.Singleton<TELVOVIO.Engine.BoosterManager>.Instance.IsSelected("Undo"))
 			{
 				UndoBooster tempBooster = (UndoBooster)b;
-				if (tempBooster.RemainingUses > 0)
+				if (tempBooster.RemainingUses > 0 && PlayerPrefs.GetInt("UndoIsPossible") == 1)
 				{
 					breakAllowed = false;
 				}

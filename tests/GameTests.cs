@@ -13,9 +13,9 @@ public class GameTests : IDisposable
 	public GameTests() { World.Start(); World.Click("GuestButton", 1f); }
 	public void Dispose() { Assert.Empty(Host.Errors); }
 
-	void Game(int level, int seed, float run = 4f, bool undo = false)
+	void Game(int level, int seed, float run = 4f, string booster = null)
 	{
-		if (undo) BoosterManager.Instance.Select("Undo");
+		if (booster != null) BoosterManager.Instance.Select(booster);
 		UnityEngine.Random.InitState(seed);
 		PlayerPrefs.SetInt("Level", level);
 		Host.LoadScene("Creation_Patterns");
@@ -33,6 +33,7 @@ public class GameTests : IDisposable
 	static string Sprite(string name) { return World.Find(name).GetComponent<UISprite>().spriteName; }
 	static bool On(string name) { return World.Find(name) != null; }
 	static void Back() { Host.PressKey(KeyCode.Escape); Host.Step(); }
+	static void Buy(string type) { Host.Click(World.Find("Booster_" + type).transform.Find("ShopButton").gameObject); World.Click("Yes", 1f); }
 
 	[Theory]
 	[InlineData(1, "Card__0058_back_boat", "48", 3)]
@@ -187,12 +188,14 @@ public class GameTests : IDisposable
 		Assert.True(s[3].GetInGame());
 	}
 
-	[Fact]
-	public void TheGooglesBonusSocketTakesCardsNextToItsOwnCard()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void GooglesPickedOrBoughtShowTheBonusReferenceCardThatTakesItsNeighbours(bool bought)
 	{
-		Game(1, 7);
-		PlayerPrefs.SetInt("GooglesBooster", 1);
-		GameManager.Instance.OnAchatBooster("Googles");
+		AccountManager.Instance.gameStartedWithBoostersEnabled = true;
+		Game(1, 7, booster: bought ? null : "Googles");
+		if (bought) Buy("Googles");
 		Host.Step();
 		Assert.True(On("BonusReferenceLeft"));
 		Assert.Equal(7, p.GetActualBonusReferenceCard().GetValue());
@@ -220,7 +223,7 @@ public class GameTests : IDisposable
 	[Fact]
 	public void UndoPutsTheLastCardBackAndCountsTheUse()
 	{
-		Game(1, 32, undo: true);
+		Game(1, 32, booster: "Undo");
 		Play(0);
 		World.Click("Booster_Undo");
 		Assert.True(s[0].GetInGame() && !s[0].IsInReferencePile());
@@ -233,7 +236,7 @@ public class GameTests : IDisposable
 	[Fact]
 	public void UndoIsLockedBeforeAMoveAndAfterItsThreeUses()
 	{
-		Game(1, 32, undo: true);
+		Game(1, 32, booster: "Undo");
 		World.Click("Booster_Undo");
 		Assert.Equal(3, Undo.RemainingUses);
 		for (int i = 0; i < 3; i++) { Play(0); World.Click("Booster_Undo"); }
@@ -246,7 +249,7 @@ public class GameTests : IDisposable
 	[Fact]
 	public void UndoingADrawPutsTheCardBackInThePacket()
 	{
-		Game(1, 32, undo: true);
+		Game(1, 32, booster: "Undo");
 		Card top = Top();
 		Click(top);
 		World.Click("Booster_Undo");
@@ -267,21 +270,6 @@ public class GameTests : IDisposable
 		Click(s[2]);
 		Assert.Equal((10, 25), (Ref, Pts));
 		Assert.False(p.endPanel.activeSelf);
-	}
-
-	[Fact]
-	public void AnInactiveBoosterCanBeBoughtInGame()
-	{
-		AccountManager.Instance.gameStartedWithBoostersEnabled = true;
-		Game(1, 32);
-		Assert.True(Undo.Inactive);
-		World.Click("ShopButton");
-		World.Click("Yes", 1f);
-		Assert.Equal(9, (int)AccountManager.Instance.userAccount.boosterTokens);
-		Assert.False(Undo.Inactive || On("ShopButton"));
-		Play(0);
-		World.Click("Booster_Undo");
-		Assert.True(s[0].GetInGame());
 	}
 
 	[Fact]
@@ -326,9 +314,20 @@ public class GameTests : IDisposable
 	[Fact]
 	public void UndoUsesLeftHoldBackTheFailurePopup()
 	{
-		Game(1, 8, undo: true);
+		Game(1, 8, booster: "Undo");
 		DrawAll();
 		Assert.False(On("PopupBoosterFailureApply") || p.endPanel.activeSelf);
+	}
+
+	[Fact]
+	public void ALockedUndoNoLongerHoldsBackTheEnd()
+	{
+		Game(1, 8, booster: "Undo");
+		DrawAll();
+		Play(0);
+		Host.Run(3f);
+		Assert.True(Undo.Locked && Undo.RemainingUses > 0);
+		Assert.True(On("PopupBoosterFailureApply") || p.endPanel.activeSelf);
 	}
 
 	[Fact]
@@ -348,15 +347,26 @@ public class GameTests : IDisposable
 		Assert.False(s[6].GetComponent<TweenPosition>().enabled);
 	}
 
-	[Fact]
-	public void AnArmedMacheteCutsTheClickedFreeCardOnce()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void TheBroomCutsOneFreeCardFreesWhatItCoveredAndNoLongerHoldsBackTheEnd(bool bought)
 	{
-		Game(1, 1);
-		Card free = s.First(c => c.GetInGame() && !c.IsLocked());
-		PlayerPrefs.SetInt("Booster", 2);
-		Click(free);
-		Assert.True(free == null && GameManager.Instance.macheteDidTheJob);
+		AccountManager.Instance.gameStartedWithBoostersEnabled = true;
+		Game(1, 8, booster: bought ? null : "Broom");
+		if (bought) Buy("Broom");
+		Assert.Equal(bought ? 8 : 10, (int)AccountManager.Instance.userAccount.boosterTokens);
+		Play(2);
+		World.Click("Booster_Broom");
+		Assert.Equal(2, PlayerPrefs.GetInt("Booster"));
+		Click(s[3]);
+		Assert.True(s[3] == null && !s[5].IsLocked());
 		Assert.Equal(0, PlayerPrefs.GetInt("Booster"));
+		Assert.Equal("Machette", CasualUtilities.SoundManager.Instance.GetAudioSource("Machette").clip.name);
+		Host.Step();
+		Assert.True(GameManager.Instance.BoostersManager.Boosters[2].Used);
+		DrawAll();
+		Assert.True(On("PopupBoosterFailureApply"));
 	}
 
 	[Fact]

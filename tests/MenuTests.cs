@@ -224,18 +224,18 @@ public class MenuTests
 	public void AfterEnoughGamesTheShopPicksBoostersAndTheLaunchSpendsTheirTokens()
 	{
 		Gamer g = Login(("gamesPlayedToShowBoosters", 3));
-		ToLevel1("Machete", "Googles");
+		ToLevel1("Broom", "Googles");
 		Assert.Equal("3", Text("TotalTokens"));
 		World.Click("BoosterGoogles");
 		Assert.Equal("2", Text("TotalTokens"));
-		Assert.True(BoosterManager.Instance.IsSelected("Machete"));
+		Assert.True(BoosterManager.Instance.IsSelected("Broom"));
 		Assert.False(BoosterManager.Instance.IsSelected("Googles"));
 		World.Click("ShopOkButton", 6f);
 		Assert.Equal(Game, Host.CurrentScene);
 		Assert.Equal(8, P(g, "boosterTokens"));
 		Assert.Equal(4, P(g, "enerdjinns"));
 		Assert.Equal(4, P(g, "gamesPlayedToShowBoosters"));
-		Assert.True(BoosterManager.Instance.IsSelected("Machete"));
+		Assert.True(BoosterManager.Instance.IsSelected("Broom"));
 		Assert.Empty(Host.Errors);
 	}
 
@@ -296,7 +296,7 @@ public class MenuTests
 		GameServer.MinVersion = minVersion;
 		g.properties["enerdjinns"] = enerdjinns;
 		g.properties["boosterTokens"] = tokens;
-		ToLevel1("Machete");
+		ToLevel1("Broom");
 		World.Click("ShopOkButton", 3f);
 		Assert.Equal(L(message), Popup);
 		Refused(g, 3, enerdjinns);
