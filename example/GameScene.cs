@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using static SceneTools;
 
 /// <summary>
 /// The "Creation_Patterns" scene: the UI root and its camera, the level backgrounds, GameManager
@@ -28,11 +29,11 @@ public static class GameScene
 		cam.orthographicSize = 1f;
 
 		// Backgrounds: GameManager shows the one of the level.
-		GameObject backgrounds = Child(rootGo, "Backgrounds", 0, 0);
+		GameObject backgrounds = Child(rootGo, "Backgrounds");
 		UITexture[] bgs = new UITexture[3];
 		for (int i = 0; i < 3; i++)
 		{
-			bgs[i] = Child(backgrounds, "bg_Level" + (i + 1), 0, 0).AddComponent<UITexture>();
+			bgs[i] = Child(backgrounds, "bg_Level" + (i + 1)).AddComponent<UITexture>();
 			bgs[i].mainTexture = new Texture2D(2, 2) { name = "bg_level" + (i + 1) };
 			bgs[i].width = 1536;
 			bgs[i].height = 2048;
@@ -68,7 +69,7 @@ public static class GameScene
 		GooglesBooster googles = Booster<GooglesBooster>("Googles", gameAtlas);
 		googles.m_passive = true;
 
-		GameObject gmGo = Child(rootGo, "GameManager", 0, 0);
+		GameObject gmGo = Child(rootGo, "GameManager");
 		GameManager gm = gmGo.AddComponent<GameManager>();
 		gm.cameraToResize = cam;
 		gm.bg_Level1 = bgs[0];
@@ -124,7 +125,7 @@ public static class GameScene
 		pauseGo.AddComponent<UIButton>().onClick.Add(new EventDelegate(pause, "Pause"));
 
 		// FadeScreen: a black screen with its two colour tweens, to black then back.
-		GameObject fadeGo = Child(rootGo, "FadeScreen", 0, 0);
+		GameObject fadeGo = Child(rootGo, "FadeScreen");
 		UISprite black = fadeGo.AddComponent<UISprite>();
 		black.spriteName = "Black";
 		black.width = 1536;
@@ -143,7 +144,7 @@ public static class GameScene
 		fromBlack.enabled = false;
 		fadeGo.AddComponent<FadeScreen>();
 
-		Child(rootGo, "SceneManager", 0, 0).AddComponent<SceneManager>();
+		Child(rootGo, "SceneManager").AddComponent<SceneManager>();
 		SceneTools.Show(rootGo);
 	}
 
@@ -179,7 +180,7 @@ public static class GameScene
 		card.dynamiteSprite = Overlay(go, "Dynamite", "Dynamite_00", true);
 		card.dynamiteSprite.enabled = true;
 		card.dynamiteSprite.gameObject.SetActive(false);
-		card.treasureAnimation = Child(go, "Treasure", 0, 0).AddComponent<ParticleSystem>();
+		card.treasureAnimation = Child(go, "Treasure").AddComponent<ParticleSystem>();
 		card.treasureAnimation.playOnAwake = false;
 		card.treasureAnimation.loop = false;
 		card.treasureAnimation.duration = 1f;
@@ -192,7 +193,7 @@ public static class GameScene
 	/// </summary>
 	static UISprite Overlay(GameObject card, string name, string spriteName, bool animated)
 	{
-		GameObject go = Child(card, name, 0, 0);
+		GameObject go = Child(card, name);
 		UISprite sprite = go.AddComponent<UISprite>();
 		sprite.spriteName = spriteName;
 		sprite.width = 180;
@@ -239,12 +240,12 @@ public static class GameScene
 		pattern.cardSockets = sockets;
 
 		pattern.packet = Socket(go, "Packet", -250, -600);
-		pattern.numberCardsLabel = Label(pattern.packet.gameObject, "CardsInPacket", 0, -170, "53");
+		pattern.numberCardsLabel = Label(pattern.packet.gameObject, "CardsInPacket", "53");
 		pattern.referenceCard = Socket(go, "Reference", 150, -600);
 
 		pattern.referenceCardBonus = Socket(go, "BonusReference", 450, -600);
-		pattern.numberBonusReferenceLabel = Label(pattern.referenceCardBonus.gameObject, "BonusReferenceLeft", 0, -170, "5");
-		UISprite locker = Child(pattern.referenceCardBonus.gameObject, "Locker", 0, 0).AddComponent<UISprite>();
+		pattern.numberBonusReferenceLabel = Label(pattern.referenceCardBonus.gameObject, "BonusReferenceLeft", "5");
+		UISprite locker = Child(pattern.referenceCardBonus.gameObject, "Locker").AddComponent<UISprite>();
 		locker.spriteName = "Locker";
 		locker.depth = 30;
 		locker.enabled = false;
@@ -252,14 +253,14 @@ public static class GameScene
 		pattern.referenceCardBonus.gameObject.SetActive(false);
 
 		pattern.m_GetReadyPanel = Child(go, "GetReadyPanel", 0, 600);
-		Label(pattern.m_GetReadyPanel, "GetReady", 0, 0, "Get ready!");
+		Label(pattern.m_GetReadyPanel, "GetReady", "Get ready!");
 		pattern.m_GetReadyPanel.SetActive(false);
 
 		pattern.endPanel = Child(go, "EndPanel", 0, 600);
-		pattern.scoreLabel = Label(pattern.endPanel, "EndScore", 0, 0, string.Empty);
+		pattern.scoreLabel = Label(pattern.endPanel, "EndScore", string.Empty);
 		pattern.endPanel.SetActive(false);
 
-		GameObject slash = Child(go, "MacheteSlash", 0, 0);
+		GameObject slash = Child(go, "MacheteSlash");
 		pattern.macheteSlash = slash.AddComponent<UISprite>();
 		pattern.macheteSlash.spriteName = "Slash_00";
 		pattern.macheteSlash.depth = 40;
@@ -300,14 +301,6 @@ public static class GameScene
 		return Child(parent, name, x, y).AddComponent<CardSocket>();
 	}
 
-	static UILabel Label(GameObject parent, string name, float x, float y, string text)
-	{
-		UILabel label = Child(parent, name, x, y).AddComponent<UILabel>();
-		label.text = text;
-		label.depth = 30;
-		return label;
-	}
-
 	static UISprite DigitSprite(GameObject parent, string name, float x, float y, string spriteName)
 	{
 		GameObject go = Child(parent, name, x, y);
@@ -319,16 +312,5 @@ public static class GameScene
 		TweenScale ts = go.AddComponent<TweenScale>();
 		ts.enabled = false;
 		return sprite;
-	}
-
-	/// <summary>
-	/// A child placed at (x, y) under parent; under a template it is part of the template.
-	/// </summary>
-	static GameObject Child(GameObject parent, string name, float x, float y)
-	{
-		GameObject go = NGUITools.AddChild(parent);
-		go.name = name;
-		go.transform.localPosition = new Vector3(x, y, 0);
-		return go;
 	}
 }

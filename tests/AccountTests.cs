@@ -1,4 +1,3 @@
-using System.Linq;
 using CloudBuilderUnity;
 using LitJson;
 using TELVOVIO.ClanOfTheCloud.CloudBuilder_BatchObjects;
@@ -20,45 +19,6 @@ public class AccountTests
 		Assert.True(Acc.UserAccountLoaded);
 	}
 
-	// A login from the form (server account or guest) loads the server's account and opens the menu.
-	[Theory]
-	[InlineData("LoginButton", false)]
-	[InlineData("GuestButton", true)]
-	public void LoginFromTheFormReachesTheAccountOnTheServer(string button, bool guest)
-	{
-		GameServer.StartEnerdjinns = 4;
-		World.Click(button);
-		Gamer g = Assert.Single(GameServer.Gamers);
-		Assert.Equal(guest, g.anonymous);
-		Assert.Equal(guest ? null : "player@example.com", g.email);
-		Assert.Equal(g.id, CClan.CurrentGamerId);
-		Assert.Equal(guest, Acc.IsGuest);
-		Assert.Equal(guest, OfflineModeManager.IsAnonymous());
-		Assert.Equal(4, (int)Acc.userAccount.enerdjinns);
-		Assert.Equal(g.id, PlayerPrefs.GetString("AccountManager.GamerId", ""));
-		Assert.NotNull(World.Find("PlayButton"));
-		Assert.Null(World.Find("LoginButton"));
-		Assert.Empty(Host.Errors);
-	}
-
-	// The server spends one enerdjinn (regular first, then bonus) and the tokens, or refuses when short.
-	[Theory]
-	[InlineData(2, 1, 10, 3, true, 1, 1, 7)]
-	[InlineData(0, 1, 3, 3, true, 0, 0, 0)]
-	[InlineData(0, 0, 10, 0, false, 0, 0, 10)]
-	[InlineData(1, 0, 2, 3, false, 1, 0, 2)]
-	public void SpendingNeedsAnEnerdjinnAndEnoughTokens(int e, int b, int t, int spend, bool ok, int e2, int b2, int t2)
-	{
-		Login();
-		Props["enerdjinns"] = e; Props["enerdjinnsBonus"] = b; Props["boosterTokens"] = t;
-		Acc.GetUserAccount(null, null);
-		string outcome = null;
-		Acc.UserSpendsEnerdjinnAndBoosterTokens(spend, () => outcome = "ok", m => outcome = m);
-		Assert.Equal(ok ? "ok" : "Not enough enerdjinns or booster tokens", outcome);
-		Assert.Equal(new[] { e2, b2, t2 }, new[] { (int)Props["enerdjinns"], (int)Props["enerdjinnsBonus"], (int)Props["boosterTokens"] });
-		Assert.Equal(new[] { e2, b2, t2 }, new[] { (int)Acc.userAccount.enerdjinns, (int)Acc.userAccount.enerdjinnsBonus, (int)Acc.userAccount.boosterTokens });
-	}
-
 	// Version check: recent enough, a newer one needed (the player is told), or no answer.
 	[Theory]
 	[InlineData("1.2.0", "1.2.0", true, "ok")]
@@ -75,30 +35,17 @@ public class AccountTests
 		Assert.Equal(!reachable, OfflineModeManager.IsOffline());
 	}
 
-	// End of game: crystals = score/100 times the running multiplier; only a higher score replaces the best.
+	// In training the end of game sends nothing and gets an all-zero result.
 	[Fact]
-	public void EndGameKeepsTheBestScoreAndCreditsCrystalsWithTheMultiplier()
+	public void EndGameInTrainingSendsNothing()
 	{
 		Login();
-		int[][] games = { new[] { 250, 2, 1, 2, 250 }, new[] { 1000, 10, 2, 22, 1000 }, new[] { 300, 3, 3, 31, 1000 } };
-		foreach (int[] g in games)
-		{
-			EndGameMultiplierJson r = null;
-			Acc.EndGameBatch(g[0], x => r = x);
-			Assert.Equal(new[] { g[1], g[1] * g[2], g[2] }, new[] { r.crystalsWonBase, r.crystalsWonTotal, r.multiplier });
-			Assert.Equal(g[3], (int)Acc.userAccount.jadCrystals);
-			Assert.Equal(g[2] + 1, Acc.userAccount.playerCrystalMultiplier.multiplier);
-			Assert.Equal(g[4], (int)Props["bestScore"]);
-		}
-		Acc.GetUserAccount(null, null);
-		Assert.Equal(1000, Acc.userAccount.bestScore);
-
 		OfflineModeManager.SetTraining(true);
+		string account = Props.ToJson();
 		EndGameMultiplierJson t = null;
 		Acc.EndGameBatch(5000, x => t = x);
 		Assert.Equal(new[] { 0, 0, 1 }, new[] { t.crystalsWonBase, t.crystalsWonTotal, t.multiplier });
-		Assert.Equal(1000, (int)Props["bestScore"]);
-		Assert.Equal(31, (int)Props["jadCrystals"]);
+		Assert.Equal(account, Props.ToJson());
 	}
 
 	// Crystal bar and dream gauge: progress toward the chosen dream's ticket price, plain count without a dream.

@@ -11,51 +11,6 @@ public class FrameworkTests
 
 	static UIButton Button(string name) { return World.Find(name).GetComponent<UIButton>(); }
 
-	// The server's reachability drives the offline mode each frame; delegates run on each change, one-shot ones once.
-	[Fact]
-	public void OfflineModeFollowsTheServerAndRunsItsDelegates()
-	{
-		World.Click("LoginButton");
-		int each = 0, once = 0;
-		OfflineModeManager.AddOfflineDelegate(() => each++, false);
-		OfflineModeManager.AddOfflineDelegate(() => once++, true);
-		CloudBuilderUnity.GameServer.Reachable = false;
-		Host.Step();
-		Assert.True(OfflineModeManager.IsOffline());
-		Assert.False(Button("DiscoveryButton").isEnabled);
-		Assert.False(Button("LeaderboardButton").isEnabled);
-		Host.Step();
-		CloudBuilderUnity.GameServer.Reachable = true;
-		Host.Step();
-		Assert.False(OfflineModeManager.IsOffline());
-		Assert.True(Button("LeaderboardButton").isEnabled);
-		Assert.Equal((2, 1), (each, once));
-		Assert.Empty(Host.Errors);
-	}
-
-	// Training from the form runs the training delegates; guest login sets anonymous and ends training.
-	[Fact]
-	public void TrainingAndGuestModesAreSetByTheLoginForm()
-	{
-		int changes = 0;
-		EventDelegate.Callback count = () => changes++;
-		OfflineModeManager.AddTrainingDelegate(count, false);
-		World.Click("TrainingButton");
-		Assert.True(OfflineModeManager.IsTraining());
-		Assert.False(OfflineModeManager.IsAnonymous());
-		Assert.NotNull(World.Find("PlayButton"));
-		Assert.Equal(1, changes);
-		OfflineModeManager.RemoveTrainingDelegate(count);
-		OfflineModeManager.SetTraining(false);
-		Assert.Equal(1, changes);
-		World.Click("LogoutButton");
-		World.Click("ConfirmButton");
-		World.Click("GuestButton");
-		Assert.False(OfflineModeManager.IsTraining());
-		Assert.True(OfflineModeManager.IsAnonymous());
-		Assert.Empty(Host.Errors);
-	}
-
 	// Escape calls the top of the back-key stack; removed, re-pushed (unique) and destroyed handlers are handled.
 	[Fact]
 	public void BackKeyCallsTheLastPushedHandler()
@@ -102,14 +57,13 @@ public class FrameworkTests
 	[Theory]
 	[InlineData(Tweener.TweenerType.SCALE, true)]
 	[InlineData(Tweener.TweenerType.SCALE, false)]
-	[InlineData(Tweener.TweenerType.ALPHA, false)]
 	[InlineData(Tweener.TweenerType.POSITION, false)]
 	public void TweenerRunsItsCallbacksOnShowAndHide(Tweener.TweenerType type, bool instant)
 	{
 		GameObject go = NGUITools.AddChild(UIRoot.list[0].gameObject);
 		go.transform.localScale = new Vector3(2f, 2f, 1f);
 		go.transform.localPosition = new Vector3(5f, 0f, 0f);
-		UIWidget w = go.AddComponent<UISprite>();
+		go.AddComponent<UISprite>();
 		Tweener t = go.AddComponent<Tweener>();
 		t.type = type;
 		t.duration = 0.3f;
@@ -123,22 +77,12 @@ public class FrameworkTests
 		Assert.Equal(instant ? 1 : 0, shown);
 		Host.Run(0.5f);
 		Assert.Equal((1, 0, true), (shown, hidden, go.activeSelf));
-		Assert.Equal((new Vector3(2f, 2f, 1f), new Vector3(5f, 0f, 0f), 1f), (go.transform.localScale, go.transform.localPosition, w.alpha));
+		Assert.Equal((new Vector3(2f, 2f, 1f), new Vector3(5f, 0f, 0f)), (go.transform.localScale, go.transform.localPosition));
 		t.Hide(instant);
 		Assert.Equal(instant ? 1 : 0, hidden);
 		Host.Run(0.5f);
 		Assert.Equal((1, 1, false, true), (shown, hidden, go.activeSelf, t.InHiddenState));
 		Assert.Equal(type == Tweener.TweenerType.POSITION ? new Vector3(5f, -100f, 0f) : new Vector3(5f, 0f, 0f), go.transform.localPosition);
-		Assert.Equal(type == Tweener.TweenerType.ALPHA ? 0f : 1f, w.alpha);
 		Assert.Empty(Host.Errors);
-	}
-
-	// Texts come from the start scene's localization file; an unknown key reads as itself.
-	[Theory]
-	[InlineData("CotcErrorTitle", "Connection error")]
-	[InlineData("NoSuchKey", "NoSuchKey")]
-	public void LocalizationGetsTheTextOfAKey(string key, string text)
-	{
-		Assert.Equal(text, LocalizationManager.Get(key));
 	}
 }

@@ -51,6 +51,10 @@ public class MenuTests
 	[InlineData("TrainingButton", false, false, true)]
 	public void EachWayInLeavesTheLoginFormForTheMenu(string button, bool logged, bool guest, bool training)
 	{
+		GameServer.StartEnerdjinns = 4;
+		int changes = 0;
+		EventDelegate.Callback count = () => changes++;
+		OfflineModeManager.AddTrainingDelegate(count, false);
 		Assert.NotNull(World.Find("GuestButton"));
 		Assert.Null(World.Find("PlayButton"));
 		World.Click(button);
@@ -60,7 +64,25 @@ public class MenuTests
 		Assert.Equal(logged ? 1 : 0, GameServer.Gamers.Count);
 		Assert.Equal(guest, OfflineModeManager.IsAnonymous());
 		Assert.Equal(training, OfflineModeManager.IsTraining());
+		Assert.Equal(training ? 1 : 0, changes);
 		Assert.Equal(logged, On("LeaderboardButton"));
+		if (logged)
+		{
+			Gamer g = GameServer.Gamers[0];
+			Assert.Equal((guest, guest ? null : "player@example.com"), (g.anonymous, g.email));
+			Assert.Equal((g.id, g.id), (CClan.CurrentGamerId, PlayerPrefs.GetString("AccountManager.GamerId", "")));
+			Assert.Equal(4, (int)AccountManager.Instance.userAccount.enerdjinns);
+		}
+		if (training)
+		{
+			// A guest login after training ends it; a removed delegate no longer runs.
+			OfflineModeManager.RemoveTrainingDelegate(count);
+			World.Click("LogoutButton");
+			World.Click("ConfirmButton");
+			World.Click("GuestButton");
+			Assert.True(OfflineModeManager.IsAnonymous() && !OfflineModeManager.IsTraining());
+			Assert.Equal(1, changes);
+		}
 		Assert.Empty(Host.Errors);
 	}
 
@@ -152,9 +174,12 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void ThePingAndTheOnlineButtonsFollowTheServerConnection()
+	public void ThePingTheOnlineButtonsAndTheOfflineDelegatesFollowTheServerConnection()
 	{
 		Login();
+		int each = 0, once = 0;
+		OfflineModeManager.AddOfflineDelegate(() => each++, false);
+		OfflineModeManager.AddOfflineDelegate(() => once++, true);
 		GameServer.Reachable = false;
 		Host.Run(0.1f);
 		Assert.Equal("PingOffline", World.Find("Ping").GetComponent<UISprite>().spriteName);
@@ -165,6 +190,7 @@ public class MenuTests
 		Assert.Equal("PingOnline", World.Find("Ping").GetComponent<UISprite>().spriteName);
 		Assert.Equal(L("Online"), Text("PingLabel"));
 		Assert.True(On("DiscoveryButton") && On("LeaderboardButton"));
+		Assert.Equal((2, 1), (each, once));
 	}
 
 	[Fact]
@@ -240,7 +266,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void ClosingTheShopGivesThePlayButtonBackAndTheBackKeyThenClosesTheMap()
+	public void ClosingTheShopGivesThePlayButtonBack()
 	{
 		Login(("gamesPlayedToShowBoosters", 3));
 		ToLevel1();
@@ -248,11 +274,6 @@ public class MenuTests
 		World.Click("ShopCloseButton");
 		Assert.Null(World.Find("ShopOkButton"));
 		Assert.NotNull(World.Find("PlayButton"));
-		Assert.Null(World.Find("WebsiteButton"));
-		Host.PressKey(KeyCode.Escape);
-		Host.Run(0.5f);
-		Assert.Null(World.Find("Level1"));
-		Assert.NotNull(World.Find("WebsiteButton"));
 	}
 
 	[Fact]

@@ -26,14 +26,6 @@ namespace CloudBuilderUnity
             return GameServer.Reachable;
         }
 
-        /// <summary>Answers enOK with the server's time while the server can be reached.</summary>
-        public static void Ping(CloudBuilderDelegate aCallback)
-        {
-            if (Unreachable(aCallback))
-                return;
-            aCallback(eErrorCode.enOK, "{\"serverTime\":\"" + GameServer.Iso(GameServer.Now) + "\"}");
-        }
-
         public static void Setup(CloudBuilderDelegate aCallback)
         {
             aCallback(eErrorCode.enOK, "{}");

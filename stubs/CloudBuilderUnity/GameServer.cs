@@ -306,7 +306,6 @@ namespace CloudBuilderUnity
             answer["crystalsWonBase"] = crystalsBase;
             answer["crystalsWonTotal"] = crystalsTotal;
             answer["multiplier"] = multiplier;
-            answer["nextMultiplier"] = p["multiplier"];
             answer["endBonusMultiplierTime"] = p["endBonusMultiplierTime"];
             answer["jadCrystals"] = p["jadCrystals"];
             answer["bestScore"] = p["bestScore"];

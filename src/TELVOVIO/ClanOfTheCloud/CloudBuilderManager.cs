@@ -25,26 +25,6 @@ namespace TELVOVIO.ClanOfTheCloud
         }
 
         public LocalizationKeys localizationKeys = new LocalizationKeys();
-        /// <summary>Seconds between two pings of the game server.</summary>
-        public float pingInterval = 5f;
-
-        private float m_sincePing = 0f;
-
-        protected override void Awake()
-        {
-            m_dontDestroyOnLoad = true;
-            base.Awake();
-        }
-
-        /// <summary>Pings the server now and then, so the offline mode also ends without other calls.</summary>
-        void Update()
-        {
-            m_sincePing += Time.unscaledDeltaTime;
-            if (m_sincePing < pingInterval)
-                return;
-            m_sincePing = 0f;
-            CClan.Ping(Answer(null, null));
-        }
 
         /// <summary>
         /// Reads an ISO 8601 UTC time ("2017-03-01T10:00:00.000Z") as a UTC DateTime;

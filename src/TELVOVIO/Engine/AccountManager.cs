@@ -75,8 +75,6 @@ namespace TELVOVIO.Engine
 
         public bool UserAccountLoaded { get; private set; }
         public bool IsLoggedIn { get { return CClan.isUserLogged(); } }
-        /// <summary>Logged in with an anonymous (guest) account.</summary>
-        public bool IsGuest { get; private set; }
 
         /// <summary>True once the start-up setup (and the resumed login, if any) has ended.</summary>
         public bool IsReadyToLogin()
@@ -89,12 +87,6 @@ namespace TELVOVIO.Engine
         public SuccessDelegate RemoveCallbackOnSetupComplete { set { m_onSetupComplete -= value; } }
 
         CloudBuilderManager Cloud { get { return Singleton<CloudBuilderManager>.Instance; } }
-
-        protected override void Awake()
-        {
-            m_dontDestroyOnLoad = true;
-            base.Awake();
-        }
 
         /// <summary>
         /// Sets up the SDK, then logs in again with the keys the last login saved, if any.
@@ -144,7 +136,6 @@ namespace TELVOVIO.Engine
                 PlayerPrefs.DeleteKey(GamerSecretKey);
                 userAccount = new UserAccount();
                 UserAccountLoaded = false;
-                IsGuest = false;
                 currentContest = null;
                 if (DreamManager.Instance != null)
                     DreamManager.Instance.dream = null;
@@ -156,8 +147,8 @@ namespace TELVOVIO.Engine
         {
             PlayerPrefs.SetString(GamerIdKey, _gamerId);
             PlayerPrefs.SetString(GamerSecretKey, _gamerSecret);
-            IsGuest = string.IsNullOrEmpty(_email);
-            OfflineModeManager.SetAnonymous(IsGuest);
+            // An anonymous (guest) account has no email.
+            OfflineModeManager.SetAnonymous(string.IsNullOrEmpty(_email));
             GetUserAccount(() =>
             {
                 EventDelegate.Execute(OnLoginComplete);
@@ -221,17 +212,18 @@ namespace TELVOVIO.Engine
         /// </summary>
         public void UserSpendsEnerdjinnAndBoosterTokens(int _tokens, SuccessDelegate _onSuccess, ErrorDelegate _onError)
         {
-            Cloud.RunBatch("SpendEnerdjinnAndBoosterTokens", Args("tokens", _tokens), _json =>
-            {
-                ReadResources(_json["properties"]);
-                Call(_onSuccess);
-            }, _onError);
+            Spend("SpendEnerdjinnAndBoosterTokens", _tokens, _onSuccess, _onError);
         }
 
         /// <summary>Spends booster tokens only (a booster bought during a game); refused when short.</summary>
         public void UserSpendsBoosterTokens(int _tokens, SuccessDelegate _onSuccess, ErrorDelegate _onError)
         {
-            Cloud.RunBatch("SpendBoosterTokens", Args("tokens", _tokens), _json =>
+            Spend("SpendBoosterTokens", _tokens, _onSuccess, _onError);
+        }
+
+        void Spend(string _batch, int _tokens, SuccessDelegate _onSuccess, ErrorDelegate _onError)
+        {
+            Cloud.RunBatch(_batch, Args("tokens", _tokens), _json =>
             {
                 ReadResources(_json["properties"]);
                 Call(_onSuccess);
@@ -276,7 +268,7 @@ namespace TELVOVIO.Engine
 
         /// <summary>
         /// Sends the score: the server keeps the best score and credits the crystals won with the
-        /// multiplier. jadCrystals and the multiplier are updated here, bestScore only at the next
+        /// multiplier. jadCrystals and the bonus window are updated here, bestScore only at the next
         /// account read (the score screen compares against the old one). Training, no login or no
         /// answer give an all-zero result.
         /// </summary>
@@ -299,11 +291,7 @@ namespace TELVOVIO.Engine
                     deltaTimeWithServer = CloudBuilderManager.ServerDelta(_json),
                 };
                 userAccount.jadCrystals = CloudBuilderManager.JsonInt(_json, "jadCrystals");
-                userAccount.playerCrystalMultiplier = new PlayerCrystalMultiplier()
-                {
-                    multiplier = CloudBuilderManager.JsonInt(_json, "nextMultiplier", 1),
-                    endBonusMultiplierTime = result.endBonusMultiplierTime,
-                };
+                userAccount.playerCrystalMultiplier = new PlayerCrystalMultiplier() { endBonusMultiplierTime = result.endBonusMultiplierTime };
                 userAccount.deltaTimeWithServer = result.deltaTimeWithServer;
                 _onDone(result);
             }, _error => _onDone(new EndGameMultiplierJson()));
@@ -316,7 +304,6 @@ namespace TELVOVIO.Engine
             {
                 currentContest = new Contest()
                 {
-                    id = CloudBuilderManager.JsonInt(_json, "id"),
                     titleLocalization = CloudBuilderManager.JsonString(_json, "title"),
                     descriptionLocalization = CloudBuilderManager.JsonString(_json, "description"),
                     mediaURL = CloudBuilderManager.JsonString(_json, "mediaURL"),
@@ -347,7 +334,7 @@ namespace TELVOVIO.Engine
             userAccount.linkedFacebookAccount = CloudBuilderManager.JsonString(p, "linkedFacebookAccount") ?? "";
             string bonusEnd = CloudBuilderManager.JsonString(p, "endBonusMultiplierTime");
             userAccount.playerCrystalMultiplier = string.IsNullOrEmpty(bonusEnd) ? null
-                : new PlayerCrystalMultiplier() { multiplier = CloudBuilderManager.JsonInt(p, "multiplier", 1), endBonusMultiplierTime = bonusEnd };
+                : new PlayerCrystalMultiplier() { endBonusMultiplierTime = bonusEnd };
             userAccount.deltaTimeWithServer = CloudBuilderManager.ServerDelta(_json);
         }
 

@@ -56,12 +56,6 @@ namespace TELVOVIO.Engine
 
         private List<Dream> m_dreams = new List<Dream>();
 
-        protected override void Awake()
-        {
-            m_dontDestroyOnLoad = true;
-            base.Awake();
-        }
-
         public bool HasDream()
         {
             return dream != null && dream.id > 0;

@@ -13,9 +13,6 @@ namespace TELVOVIO.Engine
         protected override void Awake()
         {
             base.Awake();
-            // With no file set, the table shipped in Resources.
-            if (m_localizationFiles.Count == 0)
-                m_localizationFiles.Add(Resources.Load("Localization") as TextAsset);
             UpdateCSVFiles();
         }
 

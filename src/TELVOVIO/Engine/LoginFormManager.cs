@@ -44,7 +44,6 @@ namespace TELVOVIO.Engine
 		public void OnClickLogin()
 		{
 			OfflineModeManager.SetTraining(false);
-			OfflineModeManager.SetAnonymous(false);
 			ShowLoader();
 			Singleton<AccountManager>.Instance.Login(emailLabel.text, passwordLabel.text, OnLoginSuccess, OnLoginFail);
 		}
@@ -53,11 +52,7 @@ namespace TELVOVIO.Engine
 		{
 			OfflineModeManager.SetTraining(false);
 			ShowLoader();
-			Singleton<AccountManager>.Instance.LoginAsGuest(delegate
-			{
-				OfflineModeManager.SetAnonymous(true);
-				OnLoginSuccess();
-			}, OnLoginFail);
+			Singleton<AccountManager>.Instance.LoginAsGuest(OnLoginSuccess, OnLoginFail);
 		}
 
 		public void OnClickTraining()

@@ -21,7 +21,7 @@ namespace TELVOVIO.Engine
 
             AndroidKeysManager.RemoveMethod(Cancel);
             Destroy(gameObject);
-            Run(onClose);
+            EventDelegate.Execute(onClose);
         }
 
         public void Cancel()
@@ -29,16 +29,7 @@ namespace TELVOVIO.Engine
             if (m_closed)
                 return;
             Close();
-            Run(onCancel);
-        }
-
-        /// <summary>
-        /// Executes a callback list that may be null.
-        /// </summary>
-        public static void Run(List<EventDelegate> callbacks)
-        {
-            if (callbacks != null)
-                EventDelegate.Execute(callbacks);
+            EventDelegate.Execute(onCancel);
         }
     }
 }

@@ -36,7 +36,7 @@ namespace TELVOVIO.Engine
             SetText(go, "Title", title);
             SetText(go, "Description", description);
             SetText(go, "ConfirmButton", buttonLabel);
-            Wire(go, "ConfirmButton", () => { popup.Close(); PopUp.Run(onConfirm); });
+            Wire(go, "ConfirmButton", () => { popup.Close(); EventDelegate.Execute(onConfirm); });
             Wire(go, "CancelButton", popup.Cancel);
             Wire(go, "CloseButton", popup.Close);
 
@@ -97,7 +97,7 @@ namespace TELVOVIO.Engine
 
             float x = cancelLabel != null && confirmLabel != null ? 120f : 0f;
             if (confirmLabel != null)
-                AddButton(go, "ConfirmButton", confirmLabel, new Vector3(-x, -120f, 0f), () => { popup.Close(); PopUp.Run(onConfirm); });
+                AddButton(go, "ConfirmButton", confirmLabel, new Vector3(-x, -120f, 0f), () => { popup.Close(); EventDelegate.Execute(onConfirm); });
             if (cancelLabel != null)
                 AddButton(go, "CancelButton", cancelLabel, new Vector3(x, -120f, 0f), popup.Cancel);
 

@@ -86,10 +86,7 @@ namespace TELVOVIO.Engine
 
 		private static int GetPrice(string _type)
 		{
-			MenuParameters menuParameters = MenuParameters.Get();
-			if (menuParameters == null || menuParameters.boosterParams == null || menuParameters.boosterParams.prices == null)
-				return 0;
-			return menuParameters.boosterParams.GetPrice(_type);
+			return MenuParameters.Get().boosterParams.GetPrice(_type);
 		}
 	}
 }

@@ -5,8 +5,8 @@ namespace TELVOVIO.Engine
 {
     /// <summary>
     /// Shows and hides its object with an NGUI tween: SCALE goes between zero and the scale the
-    /// object was made with, ALPHA between 0 and 1 on its widget, POSITION between the position
-    /// it was made with and that position plus hiddenOffset. A hidden object is also deactivated
+    /// object was made with, POSITION between the position it was made with and that position
+    /// plus hiddenOffset. A hidden object is also deactivated
     /// when deactivateWhenHidden is set. The callbacks run when a show or hide ends, right away
     /// for an instant one.
     /// </summary>
@@ -15,7 +15,6 @@ namespace TELVOVIO.Engine
         public enum TweenerType
         {
             SCALE,
-            ALPHA,
             POSITION
         }
 
@@ -95,14 +94,11 @@ namespace TELVOVIO.Engine
         }
 
         /// <summary>
-        /// Stops any running tween and snaps to the current state; a shown POSITION tweener takes
-        /// its current position as its shown position (after its anchors moved it).
+        /// Stops any running tween and snaps to the current state.
         /// </summary>
         public void ResetTweens()
         {
             Init();
-            if (!m_hidden && type == TweenerType.POSITION)
-                m_shownPosition = transform.localPosition;
             Apply(!m_hidden);
         }
 
@@ -146,8 +142,6 @@ namespace TELVOVIO.Engine
             {
                 case TweenerType.SCALE:
                     return TweenScale.Begin(gameObject, time, shown ? m_shownScale : Vector3.zero);
-                case TweenerType.ALPHA:
-                    return TweenAlpha.Begin(gameObject, time, shown ? 1f : 0f);
                 default:
                     return TweenPosition.Begin(gameObject, time, shown ? m_shownPosition : m_shownPosition + hiddenOffset);
             }

@@ -24,18 +24,16 @@ namespace TELVOVIO.ClanOfTheCloud.CloudBuilder_Models
         public string linkedFacebookAccount = "";
     }
 
-    /// <summary>The multiplier the next game gets if it ends before endBonusMultiplierTime (ISO, UTC).</summary>
+    /// <summary>The bonus window: the next game gets a raised multiplier if it ends before endBonusMultiplierTime (ISO, UTC).</summary>
     [Serializable]
     public class PlayerCrystalMultiplier
     {
-        public int multiplier = 1;
         public string endBonusMultiplierTime;
     }
 
     [Serializable]
     public class Contest
     {
-        public int id;
         public string titleLocalization;
         public string descriptionLocalization;
         public string mediaURL;
