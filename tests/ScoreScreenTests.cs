@@ -84,6 +84,25 @@ public class ScoreScreenTests
 		Assert.Empty(Host.Errors);
 	}
 
+	/// <summary>The fourth game in the bonus window (x4, 95 crystals): the bar starts at the 380 held before it and only rises.</summary>
+	[Fact]
+	public void TheCrystalBarStartsFromTheCrystalsHeldBeforeTheGame()
+	{
+		Gamer g = Player(0, 3);
+		GameServer.SetProperty(g.id, "jadCrystals", 380);
+		GameServer.SetProperty(g.id, "multiplier", 4);
+		GameServer.SetProperty(g.id, "endBonusMultiplierTime", GameServer.Iso(DateTime.UtcNow.AddMinutes(3)));
+		PlayAndEnd("LoginButton", 9500);
+		Assert.Equal("380", Text("CrystalLabel"));
+		Host.Run(6f);
+		Assert.Equal("475", Text("CrystalLabel"));
+		World.Click("PopupDoubleCrystalsWatch", 1f);
+		Assert.Equal("570", Text("CrystalLabel"));
+		World.Click("OK", 1f);
+		Assert.Equal("1140", Text("CrystalLabel"));
+		Assert.Empty(Host.Errors);
+	}
+
 	/// <summary>Stacks 1-5 come one per crystal, 6-10 at 15/30/50/75/75 % of the crystals won plus 5.</summary>
 	[Theory]
 	[InlineData(0, "0", "")]

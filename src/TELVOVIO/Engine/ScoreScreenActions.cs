@@ -227,7 +227,7 @@ namespace TELVOVIO.Engine
                     // The account total already includes this game's crystals, so they are
                     // subtracted to get the count before the game. The bar can then replay from
                     // that start as the animation adds the crystals back.
-                    m_startCrystalCount = Singleton<AccountManager>.Instance.userAccount.jadCrystals - m_finalJadCristalCount;
+                    m_startCrystalCount = Singleton<AccountManager>.Instance.userAccount.jadCrystals - pEndGameMultiplierJson.crystalsWonTotal;
                     // Sets the gauge, tickets and label to the pre-game state before the crystal
                     // bar coroutine below reads the gauge scale.
                     SetJadcrystalProgress(0);
