@@ -103,6 +103,23 @@ public class ScoreScreenTests
 		Assert.Empty(Host.Errors);
 	}
 
+	/// <summary>The score screen's account refresh leaves the XP gained for the menu's bar to sweep through its level-up.</summary>
+	[Fact]
+	public void BackOnTheMenuTheXPBarRisesFromTheXPBeforeTheGame()
+	{
+		GameServer.SetProperty(Player().id, "gameXP", 4500);
+		PlayAndEnd("LoginButton", 9000);
+		Experience.Instance.AddXP(9000);
+		Host.Run(6f);
+		World.Click("ButtonClose", 1f);
+		Assert.Equal("Menu Principal", Host.CurrentScene);
+		Assert.Equal("1", Text("CurrentLevel"));
+		Host.Run(4f);
+		Assert.Equal("2", Text("CurrentLevel"));
+		Assert.Equal("50%", Text("Percent"));
+		Assert.Empty(Host.Errors);
+	}
+
 	/// <summary>Stacks 1-5 come one per crystal, 6-10 at 15/30/50/75/75 % of the crystals won plus 5.</summary>
 	[Theory]
 	[InlineData(0, "0", "")]

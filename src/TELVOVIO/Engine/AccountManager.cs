@@ -59,7 +59,7 @@ namespace TELVOVIO.Engine
         public Contest currentContest = null;
         /// <summary>Executed after each login, once the account is loaded.</summary>
         public List<EventDelegate> OnLoginComplete = new List<EventDelegate>();
-        /// <summary>Raised each time the account is read from the server.</summary>
+        /// <summary>Raised after each login, once the account is loaded.</summary>
         public event Action OnAccountLoaded;
 
         [HideInInspector] public bool bAlreadySeeChooseDream = false;
@@ -160,6 +160,8 @@ namespace TELVOVIO.Engine
             OfflineModeManager.SetAnonymous(IsGuest);
             GetUserAccount(() =>
             {
+                if (OnAccountLoaded != null)
+                    OnAccountLoaded();
                 EventDelegate.Execute(OnLoginComplete);
                 Call(_onSuccess);
             }, _onError);
@@ -176,8 +178,6 @@ namespace TELVOVIO.Engine
             {
                 ReadAccount(_json);
                 UserAccountLoaded = true;
-                if (OnAccountLoaded != null)
-                    OnAccountLoaded();
                 if (DreamManager.Instance != null)
                     DreamManager.Instance.LoadDream();
                 Call(_onSuccess);
