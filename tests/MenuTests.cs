@@ -137,6 +137,15 @@ public class MenuTests
 		Assert.Null(World.Find("ValidButton"));
 	}
 
+	[Fact]
+	public void InTrainingTheCrystalsButtonOpensNoPopup()
+	{
+		World.Click("TrainingButton");
+		World.Click("CrystalsButton");
+		Assert.Null(World.Find("ValidButton"));
+		Assert.Empty(Host.Errors);
+	}
+
 	[Theory]
 	[InlineData(3810.9, " [b][c][fad500]03:30[-][/c][/b]")]
 	[InlineData(-5, "")]

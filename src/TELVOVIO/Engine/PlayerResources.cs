@@ -11,6 +11,8 @@ namespace TELVOVIO.Engine
 
 		public void OpenCrystalInfos()
 		{
+			if (OfflineModeManager.IsTraining())
+				return; // Jads don't exist on training.
 			GameObject prefab = Resources.Load(crystalInfosPopupPath) as GameObject;
 			PopUpTools.CreateDialogBox(string.Empty, string.Empty, null, null, null, string.Empty, true, prefab);
 		}
