@@ -351,6 +351,17 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void ASecondLeaderboardClickClosesTheBox()
+	{
+		Login();
+		World.Click("LeaderboardButton");
+		World.Click("LeaderboardButton");
+		Assert.Null(Popup);
+		Assert.True(GameLeaderboard.IsHidden);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
 	public void SettingsSwitchTheMusicAndTheSoundsAndKeepThem()
 	{
 		System.Func<string, string, string> S = (k, v) => L(k) + ": " + L(v);

@@ -15,6 +15,7 @@ namespace TELVOVIO.Engine
         public static int count = 10;
 
         private static bool s_shown = false;
+        private static PopUp s_box;
 
         /// <summary>True unless the leaderboard box is open.</summary>
         public static bool IsHidden
@@ -24,10 +25,15 @@ namespace TELVOVIO.Engine
 
         /// <summary>
         /// Reads the best scores and opens a box listing them ("1. name  score" a line); a server
-        /// error is reported instead.
+        /// error is reported instead. When the box is open, closes it instead (the callers toggle it).
         /// </summary>
         public static void OpenLeaderboard()
         {
+            if (s_shown)
+            {
+                s_box.Cancel();
+                return;
+            }
             CloudBuilderManager cloud = Singleton<CloudBuilderManager>.Instance;
             cloud.RunBatch("BestScores", new Dictionary<string, object>() { { "count", count } }, _list =>
             {
@@ -39,7 +45,7 @@ namespace TELVOVIO.Engine
 
                 List<EventDelegate> onClose = new List<EventDelegate>() { new EventDelegate(() => s_shown = false) };
                 s_shown = true;
-                PopUpTools.CreateDialogBox(LocalizationManager.Get(TitleKey), desc, onClose, new List<EventDelegate>(onClose), null, "OK", true, null);
+                s_box = PopUpTools.CreateDialogBox(LocalizationManager.Get(TitleKey), desc, onClose, new List<EventDelegate>(onClose), null, "OK", true, null);
             }, _error => ErrorHandler.DisplayMaskedMessage(LocalizationManager.Get(cloud.localizationKeys.CotcErrorTitle), _error));
         }
     }
