@@ -120,6 +120,20 @@ public class ScoreScreenTests
 		Assert.Empty(Host.Errors);
 	}
 
+	/// <summary>Back on the menu after the 20th game, on an iPhone, the rate popup opens the game's App Store page.</summary>
+	[Fact]
+	public void OnAnIPhoneTheRatePopupOpensTheAppStore()
+	{
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		Player(50, 19);
+		PlayAndEnd("LoginButton", 0);
+		Host.Run(2f);
+		World.Click("ButtonClose", 2f);
+		World.Click("ConfirmButton");
+		Assert.Equal(new[] { "itms-apps://itunes.apple.com/app/id" + PopupRateApp.itunesStoreID }, Host.OpenedUrls);
+		Assert.Empty(Host.Errors);
+	}
+
 	/// <summary>Stacks 1-5 come one per crystal, 6-10 at 15/30/50/75/75 % of the crystals won plus 5.</summary>
 	[Theory]
 	[InlineData(0, "0", "")]

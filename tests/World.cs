@@ -10,6 +10,7 @@ static class World
 	public static void Reset()
 	{
 		Host.Reset();
+		Application.platform = RuntimePlatform.Android;
 		CloudBuilderUnity.GameServer.Reset();
 		SocialSignIn.SocialNetwork.Reset();
 		TELVOVIO.Engine.StoreStandIn.Reset();

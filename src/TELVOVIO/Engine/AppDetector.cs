@@ -18,15 +18,16 @@ namespace TELVOVIO.Engine
 			if (Device.InstalledApps.Launch(RalverexConst.bundleID))
 				return;
 
-			List<EventDelegate> onYes = new List<EventDelegate>() { new EventDelegate(() => Application.OpenURL(StorePageUrl())) };
+			List<EventDelegate> onYes = new List<EventDelegate>() { new EventDelegate(() => Application.OpenURL(StorePageUrl(RalverexConst.bundleID, RalverexConst.itunesStoreID))) };
 			PopUpTools.CreateYesNoBox(LocalizationManager.Get(PopupInstallDjinnHouseKey), onYes, null);
 		}
 
-		static string StorePageUrl()
+		/// <summary>An app's store page: the App Store's on an iPhone, else Google Play's.</summary>
+		internal static string StorePageUrl(string _bundleID, string _itunesStoreID)
 		{
 			if (Application.platform == RuntimePlatform.IPhonePlayer)
-				return "itms-apps://itunes.apple.com/app/id" + RalverexConst.itunesStoreID;
-			return "market://details?id=" + RalverexConst.bundleID;
+				return "itms-apps://itunes.apple.com/app/id" + _itunesStoreID;
+			return "market://details?id=" + _bundleID;
 		}
 	}
 }

@@ -10,6 +10,8 @@ namespace TELVOVIO.Engine
 	public static class PopupRateApp
 	{
 		public static string PopupRateAppKey = "PopupRateApp";
+		/// <summary>The game's App Store id, for its store page on an iPhone.</summary>
+		public static string itunesStoreID = "YOUR_ITUNES_STORE_ID";
 		const string RatedPref = "PopupRateAppDone";
 
 		public static void Show(bool _force)
@@ -20,7 +22,7 @@ namespace TELVOVIO.Engine
 			List<EventDelegate> onYes = new List<EventDelegate>() { new EventDelegate(() =>
 			{
 				PlayerPrefs.SetInt(RatedPref, 1);
-				Application.OpenURL("market://details?id=" + Application.identifier);
+				Application.OpenURL(AppDetector.StorePageUrl(Application.identifier, itunesStoreID));
 			}) };
 			PopUpTools.CreateYesNoBox(LocalizationManager.Get(PopupRateAppKey), onYes, null);
 		}
