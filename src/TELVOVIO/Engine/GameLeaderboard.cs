@@ -29,7 +29,7 @@ namespace TELVOVIO.Engine
         /// </summary>
         public static void OpenLeaderboard()
         {
-            if (s_shown)
+            if (s_box != null)
             {
                 s_box.Cancel();
                 return;
