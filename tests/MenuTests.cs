@@ -159,6 +159,15 @@ public class MenuTests
 		Assert.Null(World.Find("ValidButton"));
 	}
 
+	[Fact]
+	public void InTrainingTheCrystalsButtonOpensNoPopup()
+	{
+		World.Click("TrainingButton");
+		World.Click("CrystalsButton");
+		Assert.Null(World.Find("ValidButton"));
+		Assert.Empty(Host.Errors);
+	}
+
 	[Theory]
 	[InlineData(3810.9, " [b][c][fad500]03:30[-][/c][/b]")]
 	[InlineData(-5, "")]
@@ -358,6 +367,17 @@ public class MenuTests
 		Assert.Equal("1. ann  12 500", Text("Description"));
 		Assert.False(GameLeaderboard.IsHidden);
 		World.Click("ConfirmButton");
+		Assert.True(GameLeaderboard.IsHidden);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void ASecondLeaderboardClickClosesTheBox()
+	{
+		Login();
+		World.Click("LeaderboardButton");
+		World.Click("LeaderboardButton");
+		Assert.Null(Popup);
 		Assert.True(GameLeaderboard.IsHidden);
 		Assert.Empty(Host.Errors);
 	}

@@ -84,6 +84,56 @@ public class ScoreScreenTests
 		Assert.Empty(Host.Errors);
 	}
 
+	/// <summary>The fourth game in the bonus window (x4, 95 crystals): the bar starts at the 380 held before it and only rises.</summary>
+	[Fact]
+	public void TheCrystalBarStartsFromTheCrystalsHeldBeforeTheGame()
+	{
+		Gamer g = Player(0, 3);
+		GameServer.SetProperty(g.id, "jadCrystals", 380);
+		GameServer.SetProperty(g.id, "multiplier", 4);
+		GameServer.SetProperty(g.id, "endBonusMultiplierTime", GameServer.Iso(DateTime.UtcNow.AddMinutes(3)));
+		PlayAndEnd("LoginButton", 9500);
+		Assert.Equal("380", Text("CrystalLabel"));
+		Host.Run(6f);
+		Assert.Equal("475", Text("CrystalLabel"));
+		World.Click("PopupDoubleCrystalsWatch", 1f);
+		Assert.Equal("570", Text("CrystalLabel"));
+		World.Click("OK", 1f);
+		Assert.Equal("1140", Text("CrystalLabel"));
+		Assert.Empty(Host.Errors);
+	}
+
+	/// <summary>The score screen's account refresh leaves the XP gained for the menu's bar to sweep through its level-up.</summary>
+	[Fact]
+	public void BackOnTheMenuTheXPBarRisesFromTheXPBeforeTheGame()
+	{
+		GameServer.SetProperty(Player().id, "gameXP", 4500);
+		PlayAndEnd("LoginButton", 9000);
+		Experience.Instance.AddXP(9000);
+		Host.Run(6f);
+		World.Click("ButtonClose", 1f);
+		Assert.Equal("Menu Principal", Host.CurrentScene);
+		Assert.Equal("1", Text("CurrentLevel"));
+		Host.Run(4f);
+		Assert.Equal("2", Text("CurrentLevel"));
+		Assert.Equal("50%", Text("Percent"));
+		Assert.Empty(Host.Errors);
+	}
+
+	/// <summary>Back on the menu after the 20th game, on an iPhone, the rate popup opens the game's App Store page.</summary>
+	[Fact]
+	public void OnAnIPhoneTheRatePopupOpensTheAppStore()
+	{
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		Player(50, 19);
+		PlayAndEnd("LoginButton", 0);
+		Host.Run(2f);
+		World.Click("ButtonClose", 2f);
+		World.Click("ConfirmButton");
+		Assert.Equal(new[] { "itms-apps://itunes.apple.com/app/id" + PopupRateApp.itunesStoreID }, Host.OpenedUrls);
+		Assert.Empty(Host.Errors);
+	}
+
 	/// <summary>Stacks 1-5 come one per crystal, 6-10 at 15/30/50/75/75 % of the crystals won plus 5.</summary>
 	[Theory]
 	[InlineData(0, "0", "")]
