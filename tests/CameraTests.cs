@@ -71,7 +71,7 @@ public class CameraTests
 		Assert.True(cc.IsShaking);
 		Host.Step();
 		Vector3 p = cc.transform.position;
-		Assert.Equal(15f, new Vector2(p.x, p.y).magnitude, 3);
+		Assert.Equal(15f, new Vector3(p.x, p.y, 0f).magnitude, 3);
 		Assert.Equal(-10f, p.z);
 		Host.Run(0.4f);
 		Assert.False(cc.IsShaking);

@@ -2,7 +2,6 @@
 public class UILabel : UIWidget
 {
 	public string text = "";
-	public int fontSize = 16;
 	/// <summary>0 = no limit.</summary>
 	public int maxLineCount = 0;
 }

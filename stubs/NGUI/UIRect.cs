@@ -37,13 +37,7 @@ public abstract class UIRect : MonoBehaviour
 		}
 	}
 
-	public bool isAnchored
-	{
-		get { return leftAnchor.target != null || rightAnchor.target != null || bottomAnchor.target != null || topAnchor.target != null; }
-	}
-
 	public Transform cachedTransform { get { return transform; } }
-	public GameObject cachedGameObject { get { return gameObject; } }
 
 	/// <summary>No layout pass here: the anchors are data only.</summary>
 	public void UpdateAnchors() { }

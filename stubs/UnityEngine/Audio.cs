@@ -5,13 +5,10 @@ namespace UnityEngine
 	public sealed class AudioClip : Object
 	{
 		public float length { get; private set; } = 1f;
-		public int samples { get; private set; } = 44100;
-		public int channels { get; private set; } = 1;
-		public int frequency { get; private set; } = 44100;
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = (float)lengthSamples / frequency };
+			return new AudioClip { name = name, length = (float)lengthSamples / frequency };
 		}
 	}
 
@@ -31,35 +28,24 @@ namespace UnityEngine
 		public int priority = 128;
 
 		[System.NonSerialized] bool m_playing;
-		[System.NonSerialized] bool m_paused;
 		[System.NonSerialized] float m_time;
-		[System.NonSerialized] float m_oneShotLeft;
 
-		public bool isPlaying { get { return (m_playing && !m_paused) || m_oneShotLeft > 0f; } }
-		public float time { get { return m_time; } set { m_time = value; } }
+		public bool isPlaying { get { return m_playing; } }
 
 		public void Play()
 		{
 			if (clip == null || !isActiveAndEnabled) return;
 			m_playing = true;
-			m_paused = false;
 			m_time = 0f;
 		}
-		public void Stop() { m_playing = false; m_paused = false; m_time = 0f; m_oneShotLeft = 0f; }
-		public void Pause() { m_paused = true; }
-		public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
-		public void PlayOneShot(AudioClip oneShot, float volumeScale)
-		{
-			if (oneShot != null && isActiveAndEnabled) m_oneShotLeft = Mathf.Max(m_oneShotLeft, oneShot.length / Mathf.Max(Mathf.Abs(pitch), 0.01f));
-		}
+		public void Stop() { m_playing = false; m_time = 0f; }
 
 		internal override void EngineEnable() { if (playOnAwake) Play(); }
-		internal override void EngineDisable() { m_playing = false; m_oneShotLeft = 0f; }
+		internal override void EngineDisable() { m_playing = false; }
 		internal override void EngineFrame()
 		{
 			float dt = Time.unscaledDeltaTime;
-			if (m_oneShotLeft > 0f) m_oneShotLeft = Mathf.Max(0f, m_oneShotLeft - dt);
-			if (!m_playing || m_paused || clip == null) return;
+			if (!m_playing || clip == null) return;
 			m_time += dt * Mathf.Abs(pitch);
 			if (m_time >= clip.length)
 			{

@@ -60,9 +60,6 @@ namespace UnityEngine
 		{
 			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type == typeof(Transform))
 				throw new ArgumentException("AddComponent: " + type + " is not a component that can be added");
-			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && !req.IsAbstract && GetComponent(req) == null) AddComponent(req);
 			Component c = CreateComponent(type);
 			if (m_live) Engine.Refresh(this);
 			return c;

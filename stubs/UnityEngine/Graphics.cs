@@ -9,8 +9,6 @@ namespace UnityEngine
 	{
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public float depth;
-		[NonSerialized] float m_aspect = -1f;
 
 		/// <summary>The first enabled camera on an active object tagged MainCamera.</summary>
 		public static Camera main
@@ -27,11 +25,7 @@ namespace UnityEngine
 
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
-		public float aspect
-		{
-			get { return m_aspect > 0f ? m_aspect : (float)pixelWidth / pixelHeight; }
-			set { m_aspect = value; }
-		}
+		public float aspect { get { return (float)pixelWidth / pixelHeight; } }
 
 		public void Render() { }
 
@@ -62,40 +56,19 @@ namespace UnityEngine
 		public Vector3[] vertices = new Vector3[0];
 		public int[] triangles = new int[0];
 		public Vector2[] uv = new Vector2[0];
-		public Vector3[] normals = new Vector3[0];
-		public Bounds bounds;
 
-		public void RecalculateBounds()
-		{
-			if (vertices.Length == 0) { bounds = new Bounds(); return; }
-			Bounds b = new Bounds(vertices[0], Vector3.zero);
-			foreach (Vector3 v in vertices) b.Encapsulate(v);
-			bounds = b;
-		}
-
-		public void RecalculateNormals()
-		{
-			Vector3[] n = new Vector3[vertices.Length];
-			for (int i = 0; i + 2 < triangles.Length; i += 3)
-			{
-				Vector3 a = vertices[triangles[i]], b = vertices[triangles[i + 1]], c = vertices[triangles[i + 2]];
-				Vector3 f = Vector3.Cross(b - a, c - a);
-				n[triangles[i]] += f; n[triangles[i + 1]] += f; n[triangles[i + 2]] += f;
-			}
-			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-			normals = n;
-		}
+		/// <summary>Nothing here reads bounds or normals: no-ops.</summary>
+		public void RecalculateBounds() { }
+		public void RecalculateNormals() { }
 	}
 
 	public sealed class MeshFilter : Component
 	{
-		public Mesh sharedMesh;
-		public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
+		public Mesh mesh;
 	}
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material sharedMaterial;
 		public int sortingOrder;
 		[NonSerialized] Material m_instance;
@@ -113,11 +86,7 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 
-	public sealed class SpriteRenderer : Renderer
-	{
-		public Sprite sprite;
-		public Color color = Color.white;
-	}
+	public sealed class SpriteRenderer : Renderer { }
 
 	public class Shader : Object
 	{
@@ -131,47 +100,23 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>A name, no drawing: nothing reads the shader or its properties.</summary>
 	public class Material : Object
 	{
-		public Shader shader;
-		public Color color = Color.white;
-		public Texture mainTexture;
-		[NonSerialized] readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
-
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source)
-		{
-			shader = source.shader;
-			color = source.color;
-			mainTexture = source.mainTexture;
-			name = source.name;
-			foreach (KeyValuePair<string, float> kv in source.m_floats) m_floats[kv.Key] = kv.Value;
-		}
+		public Material(Shader shader) { }
+		public Material(Material source) { name = source.name; }
 		Material() { }
 
-		/// <summary>Shader properties kept by name (no drawing).</summary>
-		public void SetFloat(string property, float value) { m_floats[property] = value; }
-		public float GetFloat(string property) { float v; return m_floats.TryGetValue(property, out v) ? v : 0f; }
+		public void SetFloat(string property, float value) { }
 	}
 
-	/// <summary>Missing art: a name and a size, no picture.</summary>
-	public class Texture : Object
-	{
-		public int width { get; set; } = 1;
-		public int height { get; set; } = 1;
-	}
+	/// <summary>Missing art: a name, no picture.</summary>
+	public class Texture : Object { }
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height) { }
 		Texture2D() { }
-	}
-
-	public sealed class Sprite : Object
-	{
-		public Texture2D texture;
-		public Rect rect;
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" }; }
 	}
 
 	public class Collider : Component
@@ -179,11 +124,7 @@ namespace UnityEngine
 		public bool enabled = true;
 	}
 
-	public class BoxCollider : Collider
-	{
-		public Vector3 center;
-		public Vector3 size = Vector3.one;
-	}
+	public class BoxCollider : Collider { }
 
 	public class MeshCollider : Collider
 	{
@@ -200,21 +141,15 @@ namespace UnityEngine
 		public bool playOnAwake = true;
 		[NonSerialized] bool m_playing;
 		[NonSerialized] float m_time;
-		[NonSerialized] int m_particleCount;
 
 		public bool isPlaying { get { return m_playing; } }
-
-		public struct EmissionModule { public bool enabled { get; set; } }
-		public EmissionModule emission { get { return new EmissionModule { enabled = true }; } }
 
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { m_playing = true; if (withChildren) foreach (ParticleSystem p in Children()) p.Play(false); }
 		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren) { m_playing = false; if (withChildren) foreach (ParticleSystem p in Children()) p.Stop(false); }
-		public void Pause() { m_playing = false; }
-		public void Clear() { Clear(true); }
-		public void Clear(bool withChildren) { m_particleCount = 0; if (withChildren) foreach (ParticleSystem p in Children()) p.Clear(false); }
-		public void Emit(int count) { m_particleCount += count; }
+		/// <summary>No particles are simulated: nothing to emit.</summary>
+		public void Emit(int count) { }
 
 		ParticleSystem[] Children() { return Array.FindAll(GetComponentsInChildren<ParticleSystem>(true), p => p != this); }
 

@@ -61,7 +61,7 @@ namespace UnityEngine
 
 	internal static class Engine
 	{
-		class InvokeEntry { public MonoBehaviour owner; public string method; public float due; public float repeat; }
+		class InvokeEntry { public MonoBehaviour owner; public string method; public float due; }
 		class PendingLoad { public string name; public AsyncOperation op; }
 		class PendingDestroy { public Object obj; public float due; }
 
@@ -236,7 +236,7 @@ namespace UnityEngine
 			object result = null;
 			try { result = m.Invoke(target, null); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
-			if (result is IEnumerator && target is MonoBehaviour) StartCoroutine((MonoBehaviour)target, (IEnumerator)result, null);
+			if (result is IEnumerator && target is MonoBehaviour) StartCoroutine((MonoBehaviour)target, (IEnumerator)result);
 			return result;
 		}
 
@@ -276,17 +276,9 @@ namespace UnityEngine
 
 		// ---- invoke ----
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			s_invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time, repeat = repeat });
-		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			s_invokes.RemoveAll(e => e.owner == owner && (method == null || e.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_invokes.Exists(e => e.owner == owner && (method == null || e.method == method));
+			s_invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time });
 		}
 
 		static void RunInvokes()
@@ -295,8 +287,7 @@ namespace UnityEngine
 			{
 				if (e.due > Time.time || !s_invokes.Contains(e)) continue;
 				if (e.owner.m_destroyed) { s_invokes.Remove(e); continue; }
-				if (e.repeat > 0f) e.due += e.repeat;
-				else s_invokes.Remove(e);
+				s_invokes.Remove(e);
 				if (FindMethod(e.owner.GetType(), e.method, 0) == null)
 					Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
 				else CallMessage(e.owner, e.method);
@@ -305,7 +296,7 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (owner.m_destroyed || !owner.gameObject.activeInHierarchy)
@@ -313,7 +304,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { m_owner = owner, m_routine = routine, m_methodName = methodName };
+			Coroutine co = new Coroutine { m_owner = owner };
 			co.m_stack.Push(routine);
 			owner.m_coroutines.Add(co);
 			s_coroutines.Add(co);
@@ -352,11 +343,9 @@ namespace UnityEngine
 			}
 		}
 
-		static bool Ready(Coroutine co, bool endOfFrame)
+		static bool Ready(Coroutine co)
 		{
 			object w = co.m_wait;
-			if (w is WaitForEndOfFrame) return endOfFrame;
-			if (endOfFrame) return false;
 			if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
 			if (w is Coroutine) return ((Coroutine)w).m_done;
 			if (Time.frameCount <= co.m_yieldFrame) return false;
@@ -364,10 +353,10 @@ namespace UnityEngine
 			return true;
 		}
 
-		static void RunCoroutines(bool endOfFrame)
+		static void RunCoroutines()
 		{
 			foreach (Coroutine co in s_coroutines.ToArray())
-				if (!co.m_done && !co.m_owner.m_destroyed && Ready(co, endOfFrame)) Advance(co);
+				if (!co.m_done && !co.m_owner.m_destroyed && Ready(co)) Advance(co);
 		}
 
 		// ---- the frame ----
@@ -400,9 +389,8 @@ namespace UnityEngine
 				foreach (Component c in go.m_components.ToArray())
 					if (c.m_enabledCalled && !c.m_destroyed && !(c is MonoBehaviour)) c.EngineFrame();
 			RunInvokes();
-			RunCoroutines(false);
+			RunCoroutines();
 			CallAll(Running(), "LateUpdate");
-			RunCoroutines(true);
 			FlushDestroys();
 			RunLoads();
 		}
@@ -419,7 +407,6 @@ namespace UnityEngine
 
 		internal static void RequestLoad(string name, AsyncOperation op)
 		{
-			if (op != null) op.m_progress = 0.9f;
 			s_loads.Add(new PendingLoad { name = name, op = op });
 		}
 
@@ -433,7 +420,7 @@ namespace UnityEngine
 				s_loads.Remove(p);
 				if (!s_scenes.ContainsKey(p.name)) { Debug.LogError("Level '" + p.name + "' couldn't be loaded: no scene registered under that name"); continue; }
 				DoLoad(p.name);
-				if (p.op != null) { p.op.m_isDone = true; p.op.m_progress = 1f; }
+				if (p.op != null) p.op.m_isDone = true;
 			}
 		}
 
