@@ -448,7 +448,7 @@ public class MenuTests
 		Assert.Equal(L("SushiUnlockedLevel"), Text("UnlockLevelLabel"));
 		XPBar bar = GameObject.Find("XPBar").GetComponent<XPBar>();
 		Assert.False(bar.flashTween.gameObject.activeSelf);
-		Assert.True(bar.nextTween.enabled || bar.nextTween.tweenFactor == 1f);
+		Assert.True(bar.nextTween.enabled || bar.nextTween.transform.localScale == bar.nextTween.to);
 		Assert.False(Experience.Instance.xpAnim);
 		Assert.Empty(Host.Errors);
 	}

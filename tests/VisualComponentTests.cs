@@ -149,7 +149,7 @@ public class VisualComponentTests
 		tween.to = 1f;
 		tween.duration = 0.5f;
 		int finished = 0;
-		tween.AddOnFinished(() => finished++);
+		tween.AddOnFinished(new EventDelegate(() => finished++));
 		Host.Run(1f);
 		if (reversedFirst) { tween.PlayReverse(); Host.Run(1f); }
 		Assert.False(tween.enabled);

@@ -10,37 +10,16 @@ public class EventDelegate
 {
 	public delegate void Callback();
 
-	/// <summary>
-	/// One argument of the method: a fixed value, or an object (and optionally one of its fields
-	/// or properties) read when the call runs.
-	/// </summary>
+	/// <summary>One argument of the method: a fixed value.</summary>
 	[Serializable]
 	public class Parameter
 	{
-		public UnityEngine.Object obj;
-		public string field;
 		[NonSerialized] object mValue;
-		[NonSerialized] public Type expectedType = typeof(void);
 
 		public Parameter() { }
-		public Parameter(UnityEngine.Object obj, string field) { this.obj = obj; this.field = field; }
 		public Parameter(object val) { mValue = val; }
 
-		public object value
-		{
-			get
-			{
-				if (mValue != null) return mValue;
-				string member = this.field;
-				if (obj == null || string.IsNullOrEmpty(member)) return obj;
-				const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-				FieldInfo f = obj.GetType().GetField(member, flags);
-				if (f != null) return f.GetValue(obj);
-				PropertyInfo p = obj.GetType().GetProperty(member, flags);
-				return p != null ? p.GetValue(obj, null) : null;
-			}
-			set { mValue = value; }
-		}
+		public object value { get { return mValue; } }
 	}
 
 	public MonoBehaviour target;
@@ -90,7 +69,7 @@ public class EventDelegate
 				MethodInfo m = mCallback == null ? FindMethod(-1) : null;
 				int count = m != null ? m.GetParameters().Length : 0;
 				mParameters = new Parameter[count];
-				for (int i = 0; i < count; i++) mParameters[i] = new Parameter { expectedType = m.GetParameters()[i].ParameterType };
+				for (int i = 0; i < count; i++) mParameters[i] = new Parameter();
 			}
 			return mParameters;
 		}
@@ -153,14 +132,6 @@ public class EventDelegate
 		return true;
 	}
 
-	public void Clear()
-	{
-		target = null;
-		methodName = null;
-		mCallback = null;
-		mParameters = null;
-	}
-
 	public override bool Equals(object obj)
 	{
 		if (obj is Callback) obj = new EventDelegate((Callback)obj);
@@ -205,14 +176,6 @@ public class EventDelegate
 			}
 			++i;
 		}
-	}
-
-	public static bool IsValid(List<EventDelegate> list)
-	{
-		if (list != null)
-			foreach (EventDelegate del in list)
-				if (del != null && del.isValid) return true;
-		return false;
 	}
 
 	public static EventDelegate Set(List<EventDelegate> list, Callback callback)

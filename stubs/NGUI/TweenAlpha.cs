@@ -25,16 +25,8 @@ public class TweenAlpha : UITweener
 
 	protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.Lerp(from, to, factor); }
 
-	public static TweenAlpha Begin(GameObject go, float duration, float alpha, float delay = 0f)
+	public static TweenAlpha Begin(GameObject go, float duration, float alpha)
 	{
-		TweenAlpha comp = UITweener.Begin<TweenAlpha>(go, duration, delay);
-		comp.from = comp.value;
-		comp.to = alpha;
-		if (duration <= 0f)
-		{
-			comp.Sample(1f, true);
-			comp.enabled = false;
-		}
-		return comp;
+		return Begin<TweenAlpha>(go, duration, c => { c.from = c.value; c.to = alpha; });
 	}
 }

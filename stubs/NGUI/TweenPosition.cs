@@ -24,15 +24,6 @@ public class TweenPosition : UITweener
 	/// <summary>Arms go's TweenPosition to move from where it is to pos.</summary>
 	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos, bool worldSpace)
 	{
-		TweenPosition comp = UITweener.Begin<TweenPosition>(go, duration);
-		comp.worldSpace = worldSpace;
-		comp.from = comp.value;
-		comp.to = pos;
-		if (duration <= 0f)
-		{
-			comp.Sample(1f, true);
-			comp.enabled = false;
-		}
-		return comp;
+		return Begin<TweenPosition>(go, duration, c => { c.worldSpace = worldSpace; c.from = c.value; c.to = pos; });
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for NGUI: UITweener, the base of the tweens (factor 0..1 over duration after delay, then onFinished).
+using System;
 using System.Collections.Generic;
-using AnimationOrTween;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -13,10 +13,6 @@ public abstract class UITweener : MonoBehaviour
 
 	public Method method = Method.Linear;
 	public Style style = Style.Once;
-	/// <summary>Applied to the eased factor when set.</summary>
-	public AnimationCurve animationCurve;
-	/// <summary>Advance by unscaled time (NGUI's default), so a paused game (timeScale 0) still animates.</summary>
-	public bool ignoreTimeScale = true;
 	public float delay = 0f;
 	public float duration = 1f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
@@ -43,17 +39,10 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	public float tweenFactor
-	{
-		get { return mFactor; }
-		set { mFactor = Mathf.Clamp01(value); }
-	}
-
-	public Direction direction { get { return amountPerDelta < 0f ? Direction.Reverse : Direction.Forward; } }
-
+	/// <summary>Advances by unscaled time (NGUI's default), so a paused game (timeScale 0) still animates.</summary>
 	protected virtual void Update()
 	{
-		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+		float delta = Time.unscaledDeltaTime;
 		if (!mStarted)
 		{
 			mStarted = true;
@@ -114,7 +103,6 @@ public abstract class UITweener : MonoBehaviour
 
 	public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
 	public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished, del); }
-	public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
 	public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
 
 	public void RemoveOnFinished(EventDelegate del)
@@ -123,7 +111,7 @@ public abstract class UITweener : MonoBehaviour
 		if (mTemp != null) mTemp.Remove(del);
 	}
 
-	/// <summary>Eases the factor by method (and animationCurve) and applies it.</summary>
+	/// <summary>Eases the factor by method and applies it.</summary>
 	public void Sample(float factor, bool isFinished)
 	{
 		float val = Mathf.Clamp01(factor);
@@ -135,7 +123,7 @@ public abstract class UITweener : MonoBehaviour
 			case Method.BounceIn: val = BounceLogic(val); break;
 			case Method.BounceOut: val = 1f - BounceLogic(1f - val); break;
 		}
-		OnUpdate(animationCurve != null ? animationCurve.Evaluate(val) : val, isFinished);
+		OnUpdate(val, isFinished);
 	}
 
 	static float BounceLogic(float val)
@@ -189,8 +177,11 @@ public abstract class UITweener : MonoBehaviour
 
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
-	/// <summary>The tween T on go (added when missing), re-armed: Once, from the start, no onFinished, enabled.</summary>
-	public static T Begin<T>(GameObject go, float duration, float delay = 0f) where T : UITweener
+	/// <summary>
+	/// The tween T on go (added when missing), re-armed: Once, from the start, no delay, no onFinished,
+	/// enabled; then fromTo sets its ends, and a zero duration lands on the end at once.
+	/// </summary>
+	protected static T Begin<T>(GameObject go, float duration, Action<T> fromTo) where T : UITweener
 	{
 		T comp = go.GetComponent<T>();
 		if (comp == null) comp = go.AddComponent<T>();
@@ -198,13 +189,19 @@ public abstract class UITweener : MonoBehaviour
 		comp.mFactor = 0f;
 		comp.duration = duration;
 		comp.mDuration = duration;
-		comp.delay = delay;
+		comp.delay = 0f;
 		comp.mAmountPerDelta = duration > 0f ? Mathf.Abs(1f / duration) : 1000f;
 		comp.style = Style.Once;
 		if (comp.onFinished == null) comp.onFinished = new List<EventDelegate>();
 		comp.onFinished.Clear();
 		if (comp.mTemp != null) comp.mTemp.Clear();
 		comp.enabled = true;
+		fromTo(comp);
+		if (duration <= 0f)
+		{
+			comp.Sample(1f, true);
+			comp.enabled = false;
+		}
 		return comp;
 	}
 }
