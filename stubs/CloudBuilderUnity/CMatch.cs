@@ -3,6 +3,5 @@ namespace CloudBuilderUnity
 {
     public class CMatch
     {
-        public string matchId;
     }
 }

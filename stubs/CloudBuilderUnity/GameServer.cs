@@ -23,8 +23,7 @@ namespace CloudBuilderUnity
     }
 
     /// <summary>
-    /// A dream players save crystals for: price is the crystals one ticket costs. The current
-    /// contest has the same shape.
+    /// A dream players save crystals for: price is the crystals one ticket costs.
     /// </summary>
     public class ServerDream
     {
@@ -45,17 +44,14 @@ namespace CloudBuilderUnity
         public static string MinVersion = "1.0.0";
         /// <summary>Server clock minus the device clock.</summary>
         public static TimeSpan ClockOffset = TimeSpan.Zero;
-        public static int ScorePerCrystal = 100;
-        public static int MaxMultiplier = 5;
+        const int ScorePerCrystal = 100;
+        const int MaxMultiplier = 5;
         /// <summary>A game ended within this time of the last one gets the raised multiplier.</summary>
-        public static TimeSpan BonusWindow = TimeSpan.FromMinutes(5);
+        static readonly TimeSpan BonusWindow = TimeSpan.FromMinutes(5);
         public static int StartEnerdjinns = 5;
-        public static int StartBoosterTokens = 10;
-        public static ServerDream CurrentContest;
+        const int StartBoosterTokens = 10;
         public static readonly List<Gamer> Gamers = new List<Gamer>();
         public static readonly List<ServerDream> Dreams = new List<ServerDream>();
-        /// <summary>Logs received, as "gamerId|type|message" ("-" when nobody is logged in).</summary>
-        public static readonly List<string> Logs = new List<string>();
 
         static int s_nextId = 0;
 
@@ -67,15 +63,9 @@ namespace CloudBuilderUnity
             Reachable = true;
             MinVersion = "1.0.0";
             ClockOffset = TimeSpan.Zero;
-            ScorePerCrystal = 100;
-            MaxMultiplier = 5;
-            BonusWindow = TimeSpan.FromMinutes(5);
             StartEnerdjinns = 5;
-            StartBoosterTokens = 10;
-            CurrentContest = null;
             Gamers.Clear();
             Dreams.Clear();
-            Logs.Clear();
             s_nextId = 0;
             CClan.ClearSession();
         }
@@ -192,10 +182,7 @@ namespace CloudBuilderUnity
                     return eErrorCode.enOK;
                 }
                 case "GetCurrentContest":
-                    if (CurrentContest == null)
-                        return Fail(eErrorCode.enNotFound, "No contest running", out result);
-                    result = DreamJson(CurrentContest).ToJson();
-                    return eErrorCode.enOK;
+                    return Fail(eErrorCode.enNotFound, "No contest running", out result);
                 case "BestScores":
                 {
                     int count = Int(args, "count", 10);
@@ -211,7 +198,6 @@ namespace CloudBuilderUnity
                     return eErrorCode.enOK;
                 }
                 case "Log":
-                    Logs.Add((gamer != null ? gamer.id : "-") + "|" + Str(args, "type") + "|" + Str(args, "message"));
                     result = "{}";
                     return eErrorCode.enOK;
             }
@@ -296,7 +282,7 @@ namespace CloudBuilderUnity
             DateTime bonusEnd;
             bool bonusRunning = DateTime.TryParse(Str(p, "endBonusMultiplierTime"), CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out bonusEnd) && now < bonusEnd;
             int multiplier = bonusRunning ? Math.Max(1, Int(p, "multiplier", 1)) : 1;
-            int crystalsBase = score / Math.Max(1, ScorePerCrystal);
+            int crystalsBase = score / ScorePerCrystal;
             int crystalsTotal = crystalsBase * multiplier;
             p["jadCrystals"] = Int(p, "jadCrystals", 0) + crystalsTotal;
             p["multiplier"] = Math.Min(multiplier + 1, MaxMultiplier);

@@ -24,12 +24,11 @@ namespace Device
 			return true;
 		}
 
-		/// <summary>Clears the installed and launched apps and the played movies.</summary>
+		/// <summary>Clears the installed and launched apps.</summary>
 		public static void Reset()
 		{
 			Installed.Clear();
 			Launched.Clear();
-			UnityEngine.Handheld.PlayedMovies.Clear();
 		}
 	}
 }

@@ -1,6 +1,5 @@
 // Stand-in for the social sign-in SDK (the Facebook sign-in and sharing the game links accounts with): plain, the player's answer is a switch.
 using System;
-using System.Collections.Generic;
 
 namespace SocialSignIn
 {
@@ -14,15 +13,12 @@ namespace SocialSignIn
         /// <summary>The account id the sign-in gives.</summary>
         public static string UserId = "social-user-1";
         public static bool IsLoggedIn { get; private set; }
-        /// <summary>What was published, as "score|crystals".</summary>
-        public static readonly List<string> Published = new List<string>();
 
         public static void Reset()
         {
             Accepts = true;
             UserId = "social-user-1";
             IsLoggedIn = false;
-            Published.Clear();
         }
 
         /// <summary>Answers (userId, null) when signed in, (null, error) when the player cancels.</summary>
@@ -43,8 +39,6 @@ namespace SocialSignIn
                 onDone(false, "Not signed in");
                 return;
             }
-            if (Accepts)
-                Published.Add(score + "|" + crystals);
             onDone(Accepts, null);
         }
     }

@@ -7,7 +7,5 @@ namespace TELVOVIO.Engine
 
 	public class Purchase
 	{
-		public string productId;
-		public string orderId;
 	}
 }
