@@ -194,6 +194,22 @@ public class CameraTests
 		Assert.Equal(outside, ScreenWorldUtilities.IsOutOfScreen(new Vector3(x, y, 0f)));
 	}
 
+	// The engine sends OnPostRender after each frame to the scripts on an enabled camera's object.
+	[Fact]
+	public void PostRenderingOnACameraRaisesOnCameraRenderedEachFrame()
+	{
+		GameObject go = new GameObject("Camera");
+		go.AddComponent<Camera>();
+		go.SetActive(false);
+		CameraPostRenderingUtilities post = go.AddComponent<CameraPostRenderingUtilities>();
+		post.m_cameraToPostRender = new List<Camera>();
+		go.SetActive(true);
+		int rendered = 0;
+		post.OnCameraRendered += () => rendered++;
+		Host.Run(0.1f);
+		Assert.Equal(3, rendered);
+	}
+
 	[Theory]
 	[InlineData(true, false)]
 	[InlineData(false, true)]

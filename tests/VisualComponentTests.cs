@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using CasualUtilities;
 using TELVOVIO.Engine;
+using TELVOVIO.Engine.FX;
 using UnityEngine;
 using Xunit;
 
@@ -135,6 +136,18 @@ public class VisualComponentTests
 		Assert.Equal(Color.red, sprite.color);
 		NGUIButtonUtilities.ChangeAllSprites(null, "x");
 		NGUIButtonUtilities.ChangeAllColors(null, Color.red);
+	}
+
+	// A click presses for a frame: the button springs bigger than the scale it started with.
+	[Fact]
+	public void FxButtonGrowsWhenClicked()
+	{
+		GameObject go = new GameObject("button");
+		go.AddComponent<FxButton>();
+		Host.Run(3f);
+		Assert.Equal(Vector3.one, go.transform.localScale);
+		Host.Click(go);
+		Assert.True(go.transform.localScale.x > 1f && go.transform.localScale.y > 1f, go.transform.localScale.ToString());
 	}
 
 	[Theory]

@@ -50,7 +50,14 @@ namespace UnityEngine
 		/// <summary>Input.GetKeyDown(key) / GetKey(key) are true during the next frame.</summary>
 		public static void PressKey(KeyCode key) { Input.s_pending.Add(key); }
 
-		public static void Click(GameObject go) { go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); }
+		/// <summary>A press and release: OnPress(true), one frame (a press lasts at least a frame), then OnPress(false) and OnClick.</summary>
+		public static void Click(GameObject go)
+		{
+			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			Step();
+			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		}
 
 		/// <summary>A template object: outside the scene and the frame loop, no Awake; Instantiate copies it into the scene.</summary>
 		public static GameObject CreatePrefab(string name) { return new GameObject(name, false); }
@@ -391,8 +398,17 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines();
 			CallAll(Running(), "LateUpdate");
+			PostRender();
 			FlushDestroys();
 			RunLoads();
+		}
+
+		/// <summary>OnPostRender to the enabled scripts on the object of each enabled camera on an active object.</summary>
+		static void PostRender()
+		{
+			foreach (GameObject go in s_objects.ToArray())
+				foreach (Component c in go.m_components.ToArray())
+					if (c is Camera && c.m_enabledCalled && !c.m_destroyed) CallAll(go.m_components.OfType<MonoBehaviour>().ToList(), "OnPostRender");
 		}
 
 		static void FlushDestroys()
