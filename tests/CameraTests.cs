@@ -71,7 +71,7 @@ public class CameraTests
 		Assert.True(cc.IsShaking);
 		Host.Step();
 		Vector3 p = cc.transform.position;
-		Assert.Equal(15f, new Vector2(p.x, p.y).magnitude, 3);
+		Assert.Equal(15f, new Vector3(p.x, p.y, 0f).magnitude, 3);
 		Assert.Equal(-10f, p.z);
 		Host.Run(0.4f);
 		Assert.False(cc.IsShaking);
@@ -192,6 +192,22 @@ public class CameraTests
 	{
 		MainCamera();
 		Assert.Equal(outside, ScreenWorldUtilities.IsOutOfScreen(new Vector3(x, y, 0f)));
+	}
+
+	// The engine sends OnPostRender after each frame to the scripts on an enabled camera's object.
+	[Fact]
+	public void PostRenderingOnACameraRaisesOnCameraRenderedEachFrame()
+	{
+		GameObject go = new GameObject("Camera");
+		go.AddComponent<Camera>();
+		go.SetActive(false);
+		CameraPostRenderingUtilities post = go.AddComponent<CameraPostRenderingUtilities>();
+		post.m_cameraToPostRender = new List<Camera>();
+		go.SetActive(true);
+		int rendered = 0;
+		post.OnCameraRendered += () => rendered++;
+		Host.Run(0.1f);
+		Assert.Equal(3, rendered);
 	}
 
 	[Theory]

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using CasualUtilities;
 using TELVOVIO.Engine;
+using TELVOVIO.Engine.FX;
 using UnityEngine;
 using Xunit;
 
@@ -137,6 +138,18 @@ public class VisualComponentTests
 		NGUIButtonUtilities.ChangeAllColors(null, Color.red);
 	}
 
+	// A click presses for a frame: the button springs bigger than the scale it started with.
+	[Fact]
+	public void FxButtonGrowsWhenClicked()
+	{
+		GameObject go = new GameObject("button");
+		go.AddComponent<FxButton>();
+		Host.Run(3f);
+		Assert.Equal(Vector3.one, go.transform.localScale);
+		Host.Click(go);
+		Assert.True(go.transform.localScale.x > 1f && go.transform.localScale.y > 1f, go.transform.localScale.ToString());
+	}
+
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
@@ -149,7 +162,7 @@ public class VisualComponentTests
 		tween.to = 1f;
 		tween.duration = 0.5f;
 		int finished = 0;
-		tween.AddOnFinished(() => finished++);
+		tween.AddOnFinished(new EventDelegate(() => finished++));
 		Host.Run(1f);
 		if (reversedFirst) { tween.PlayReverse(); Host.Run(1f); }
 		Assert.False(tween.enabled);

@@ -50,7 +50,14 @@ namespace UnityEngine
 		/// <summary>Input.GetKeyDown(key) / GetKey(key) are true during the next frame.</summary>
 		public static void PressKey(KeyCode key) { Input.s_pending.Add(key); }
 
-		public static void Click(GameObject go) { go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); }
+		/// <summary>A press and release: OnPress(true), one frame (a press lasts at least a frame), then OnPress(false) and OnClick.</summary>
+		public static void Click(GameObject go)
+		{
+			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			Step();
+			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		}
 
 		/// <summary>A template object: outside the scene and the frame loop, no Awake; Instantiate copies it into the scene.</summary>
 		public static GameObject CreatePrefab(string name) { return new GameObject(name, false); }
@@ -61,7 +68,7 @@ namespace UnityEngine
 
 	internal static class Engine
 	{
-		class InvokeEntry { public MonoBehaviour owner; public string method; public float due; public float repeat; }
+		class InvokeEntry { public MonoBehaviour owner; public string method; public float due; }
 		class PendingLoad { public string name; public AsyncOperation op; }
 		class PendingDestroy { public Object obj; public float due; }
 
@@ -236,7 +243,7 @@ namespace UnityEngine
 			object result = null;
 			try { result = m.Invoke(target, null); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
-			if (result is IEnumerator && target is MonoBehaviour) StartCoroutine((MonoBehaviour)target, (IEnumerator)result, null);
+			if (result is IEnumerator && target is MonoBehaviour) StartCoroutine((MonoBehaviour)target, (IEnumerator)result);
 			return result;
 		}
 
@@ -276,17 +283,9 @@ namespace UnityEngine
 
 		// ---- invoke ----
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			s_invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time, repeat = repeat });
-		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			s_invokes.RemoveAll(e => e.owner == owner && (method == null || e.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_invokes.Exists(e => e.owner == owner && (method == null || e.method == method));
+			s_invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time });
 		}
 
 		static void RunInvokes()
@@ -295,8 +294,7 @@ namespace UnityEngine
 			{
 				if (e.due > Time.time || !s_invokes.Contains(e)) continue;
 				if (e.owner.m_destroyed) { s_invokes.Remove(e); continue; }
-				if (e.repeat > 0f) e.due += e.repeat;
-				else s_invokes.Remove(e);
+				s_invokes.Remove(e);
 				if (FindMethod(e.owner.GetType(), e.method, 0) == null)
 					Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
 				else CallMessage(e.owner, e.method);
@@ -305,7 +303,7 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (owner.m_destroyed || !owner.gameObject.activeInHierarchy)
@@ -313,7 +311,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { m_owner = owner, m_routine = routine, m_methodName = methodName };
+			Coroutine co = new Coroutine { m_owner = owner };
 			co.m_stack.Push(routine);
 			owner.m_coroutines.Add(co);
 			s_coroutines.Add(co);
@@ -352,11 +350,9 @@ namespace UnityEngine
 			}
 		}
 
-		static bool Ready(Coroutine co, bool endOfFrame)
+		static bool Ready(Coroutine co)
 		{
 			object w = co.m_wait;
-			if (w is WaitForEndOfFrame) return endOfFrame;
-			if (endOfFrame) return false;
 			if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
 			if (w is Coroutine) return ((Coroutine)w).m_done;
 			if (Time.frameCount <= co.m_yieldFrame) return false;
@@ -364,10 +360,10 @@ namespace UnityEngine
 			return true;
 		}
 
-		static void RunCoroutines(bool endOfFrame)
+		static void RunCoroutines()
 		{
 			foreach (Coroutine co in s_coroutines.ToArray())
-				if (!co.m_done && !co.m_owner.m_destroyed && Ready(co, endOfFrame)) Advance(co);
+				if (!co.m_done && !co.m_owner.m_destroyed && Ready(co)) Advance(co);
 		}
 
 		// ---- the frame ----
@@ -400,11 +396,19 @@ namespace UnityEngine
 				foreach (Component c in go.m_components.ToArray())
 					if (c.m_enabledCalled && !c.m_destroyed && !(c is MonoBehaviour)) c.EngineFrame();
 			RunInvokes();
-			RunCoroutines(false);
+			RunCoroutines();
 			CallAll(Running(), "LateUpdate");
-			RunCoroutines(true);
+			PostRender();
 			FlushDestroys();
 			RunLoads();
+		}
+
+		/// <summary>OnPostRender to the enabled scripts on the object of each enabled camera on an active object.</summary>
+		static void PostRender()
+		{
+			foreach (GameObject go in s_objects.ToArray())
+				foreach (Component c in go.m_components.ToArray())
+					if (c is Camera && c.m_enabledCalled && !c.m_destroyed) CallAll(go.m_components.OfType<MonoBehaviour>().ToList(), "OnPostRender");
 		}
 
 		static void FlushDestroys()
@@ -419,7 +423,6 @@ namespace UnityEngine
 
 		internal static void RequestLoad(string name, AsyncOperation op)
 		{
-			if (op != null) op.m_progress = 0.9f;
 			s_loads.Add(new PendingLoad { name = name, op = op });
 		}
 
@@ -433,7 +436,7 @@ namespace UnityEngine
 				s_loads.Remove(p);
 				if (!s_scenes.ContainsKey(p.name)) { Debug.LogError("Level '" + p.name + "' couldn't be loaded: no scene registered under that name"); continue; }
 				DoLoad(p.name);
-				if (p.op != null) { p.op.m_isDone = true; p.op.m_progress = 1f; }
+				if (p.op != null) p.op.m_isDone = true;
 			}
 		}
 
