@@ -57,8 +57,10 @@ public class ScoreScreenTests
 		Gamer g = Player(50, 4);
 		GameServer.SetProperty(g.id, "multiplier", 2);
 		GameServer.SetProperty(g.id, "endBonusMultiplierTime", GameServer.Iso(DateTime.UtcNow.AddMinutes(3)));
+		GameServer.CurrentContest = new ServerDream { title = "Contest", description = "Win it", mediaURL = "contest.png" };
 		PlayAndEnd("LoginButton", 1234);
 		Host.Run(3f);
+		Assert.Equal("Contest", Host.Objects.First(o => o.name == "SocialDream").GetComponent<ModelView>().m_title.text);
 		Assert.Equal("1 234", Text("FinalScoreLabel"));
 		Assert.Equal("1 234", Text("HighScoreLabel"));
 		Assert.NotNull(World.Find("NewBestScore"));

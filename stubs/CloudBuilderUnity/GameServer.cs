@@ -23,7 +23,8 @@ namespace CloudBuilderUnity
     }
 
     /// <summary>
-    /// A dream players save crystals for: price is the crystals one ticket costs.
+    /// A dream players save crystals for: price is the crystals one ticket costs. The current
+    /// contest has the same shape.
     /// </summary>
     public class ServerDream
     {
@@ -50,6 +51,7 @@ namespace CloudBuilderUnity
         static readonly TimeSpan BonusWindow = TimeSpan.FromMinutes(5);
         public static int StartEnerdjinns = 5;
         const int StartBoosterTokens = 10;
+        public static ServerDream CurrentContest;
         public static readonly List<Gamer> Gamers = new List<Gamer>();
         public static readonly List<ServerDream> Dreams = new List<ServerDream>();
 
@@ -64,6 +66,7 @@ namespace CloudBuilderUnity
             MinVersion = "1.0.0";
             ClockOffset = TimeSpan.Zero;
             StartEnerdjinns = 5;
+            CurrentContest = null;
             Gamers.Clear();
             Dreams.Clear();
             s_nextId = 0;
@@ -182,7 +185,10 @@ namespace CloudBuilderUnity
                     return eErrorCode.enOK;
                 }
                 case "GetCurrentContest":
-                    return Fail(eErrorCode.enNotFound, "No contest running", out result);
+                    if (CurrentContest == null)
+                        return Fail(eErrorCode.enNotFound, "No contest running", out result);
+                    result = DreamJson(CurrentContest).ToJson();
+                    return eErrorCode.enOK;
                 case "BestScores":
                 {
                     int count = Int(args, "count", 10);
