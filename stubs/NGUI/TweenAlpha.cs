@@ -24,9 +24,4 @@ public class TweenAlpha : UITweener
 	}
 
 	protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.Lerp(from, to, factor); }
-
-	public static TweenAlpha Begin(GameObject go, float duration, float alpha)
-	{
-		return Begin<TweenAlpha>(go, duration, c => { c.from = c.value; c.to = alpha; });
-	}
 }
