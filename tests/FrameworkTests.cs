@@ -9,8 +9,6 @@ public class FrameworkTests
 
 	public class Back : MonoBehaviour { public List<string> Log; public void Hit() { Log.Add(name); } }
 
-	static UIButton Button(string name) { return World.Find(name).GetComponent<UIButton>(); }
-
 	// Escape calls the top of the back-key stack; removed, re-pushed (unique) and destroyed handlers are handled.
 	[Fact]
 	public void BackKeyCallsTheLastPushedHandler()

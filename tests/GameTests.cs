@@ -24,6 +24,18 @@ public class GameTests : IDisposable
 		s = p.cardSockets.Select(k => Host.Objects.Select(g => g.GetComponent<Card>()).First(c => c != null && c.GetCardSocketAllowed() == k)).ToArray();
 	}
 
+	/// <summary>Level 1 with the booster picked in the shop, or bought in game through its popup.</summary>
+	void GameWith(string booster, bool bought, int seed)
+	{
+		AccountManager.Instance.gameStartedWithBoostersEnabled = true;
+		Game(1, seed, booster: bought ? null : booster);
+		if (bought)
+		{
+			Host.Click(World.Find("Booster_" + booster).transform.Find("ShopButton").gameObject);
+			World.Click("Yes", 1f);
+		}
+	}
+
 	static void Click(Card c, float t = 0.6f) { Host.Click(c.gameObject); Host.Run(t); }
 	void Play(params int[] sockets) { foreach (int i in sockets) Click(i < 0 ? Top() : s[i]); }
 	Card Top() { return p.GetCardPile().First(c => c.IsInDeck() && c.GetDepth() == 1); }
@@ -33,7 +45,6 @@ public class GameTests : IDisposable
 	static string Sprite(string name) { return World.Find(name).GetComponent<UISprite>().spriteName; }
 	static bool On(string name) { return World.Find(name) != null; }
 	static void Back() { Host.PressKey(KeyCode.Escape); Host.Step(); }
-	static void Buy(string type) { Host.Click(World.Find("Booster_" + type).transform.Find("ShopButton").gameObject); World.Click("Yes", 1f); }
 
 	[Theory]
 	[InlineData(1, "Card__0058_back_boat", "48", 3)]
@@ -193,9 +204,7 @@ public class GameTests : IDisposable
 	[InlineData(true)]
 	public void GooglesPickedOrBoughtShowTheBonusReferenceCardThatTakesItsNeighbours(bool bought)
 	{
-		AccountManager.Instance.gameStartedWithBoostersEnabled = true;
-		Game(1, 7, booster: bought ? null : "Googles");
-		if (bought) Buy("Googles");
+		GameWith("Googles", bought, 7);
 		Host.Step();
 		Assert.True(On("BonusReferenceLeft"));
 		Assert.Equal(7, p.GetActualBonusReferenceCard().GetValue());
@@ -352,9 +361,7 @@ public class GameTests : IDisposable
 	[InlineData(true)]
 	public void TheBroomCutsOneFreeCardFreesWhatItCoveredAndNoLongerHoldsBackTheEnd(bool bought)
 	{
-		AccountManager.Instance.gameStartedWithBoostersEnabled = true;
-		Game(1, 8, booster: bought ? null : "Broom");
-		if (bought) Buy("Broom");
+		GameWith("Broom", bought, 8);
 		Assert.Equal(bought ? 8 : 10, (int)AccountManager.Instance.userAccount.boosterTokens);
 		Play(2);
 		World.Click("Booster_Broom");
