@@ -20,7 +20,8 @@ public static class MenuScene
 		GameObject uiRoot = UIRootWithCamera("UI Root", true);
 		GameObject menuGo = Child(uiRoot, "Menu");
 		MenuActions menu = menuGo.AddComponent<MenuActions>();
-		// Lists Unity serializes as empty ones; Start appends them to the profile's.
+		// Lists Unity serializes; Start appends them to the profile's. BuildMap adds the map's
+		// CloseMap to the logout ones, so a logout closes the map.
 		menu.OnClickLogout = new List<EventDelegate>();
 		menu.OnSuccessLogout = new List<EventDelegate>();
 		menu.OnFailLogout = new List<EventDelegate>();
@@ -200,6 +201,7 @@ public static class MenuScene
 			map.MapButtons.Add(button);
 		}
 		Clickable(map.mapObject.gameObject, "CloseMapButton", "Close", map, "CloseMap");
+		menu.OnClickLogout.Add(new EventDelegate(map, "CloseMap"));
 	}
 
 	/// <summary>

@@ -1119,6 +1119,7 @@ public class Pattern : MonoBehaviour
 				{
 					undoWatcher[undoCounter].TweenFromReferenceToPacket();
 					undoWatcher[undoCounter].SetInDeck(true);
+					endOfDeck = false;
 					undoWatcher[undoCounter].LeaveReferencePile();
 				}
 				undoWatcher[undoCounter].SetDepth(depthMemory[undoCounter]);

@@ -269,6 +269,19 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
+	public void UndoneDrawsRefillThePacketSoTheEndWaitsUntilItIsDrawnAgain()
+	{
+		Game(1, 2, booster: "Undo");
+		DrawAll();
+		for (int i = 0; i < 3; i++) World.Click("Booster_Undo");
+		Host.Run(3f);
+		Assert.Equal("3", p.numberCardsLabel.text);
+		Assert.False(On("PopupBoosterFailureApply") || p.endPanel.activeSelf);
+		DrawAll();
+		Assert.True(On("PopupBoosterFailureApply"));
+	}
+
+	[Fact]
 	public void WhenStuckTheFailurePopupGivesAJokerReference()
 	{
 		Game(1, 8);

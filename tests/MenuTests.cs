@@ -221,6 +221,21 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void ALogoutClosesTheMapTheMenuCameBackWith()
+	{
+		Login();
+		GlobalGameSettingsManager.Instance.m_startMenuWithShop = true;
+		Host.LoadScene("Menu Principal");
+		Host.Run(1f);
+		Assert.NotNull(World.Find("Level1"));
+		World.Click("LogoutButton");
+		World.Click("ConfirmButton");
+		Assert.NotNull(World.Find("LoginButton"));
+		Assert.Null(World.Find("Level1"));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
 	public void LevelButtonsUnlockFromTheirRequiredXPLevelAndLockedOnesDoNothing()
 	{
 		Login(("gameXP", 9000));
