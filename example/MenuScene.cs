@@ -37,7 +37,7 @@ public static class MenuScene
 		Label(menu.discoveryPanel.gameObject, "DiscoveryText", "Discover the other Ralverex games");
 		Clickable(menu.discoveryPanel.gameObject, "DiscoveryCloseButton", "Close", menu, "ToggleDiscovery");
 
-		menu.loaderPanel = Child(menuGo, "LoaderPanel", false);
+		menu.loaderPanel = Panel(menuGo, "LoaderPanel").gameObject;
 		Label(menu.loaderPanel, "LoaderText", "Loading...");
 		menu.clickBlocker = Pic(menuGo, "ClickBlocker", "ClickBlocker").gameObject;
 

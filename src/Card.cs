@@ -959,10 +959,14 @@ public class Card : MonoBehaviour {
 								SoundManager.Instance.Play ("PlayCard", false);
 						} else if (referenceValue == 16) {
 							if (IsJailed ()) {
+								if (patternOfThisCard.AreAllUndoUsed () == false) {
+									patternOfThisCard.LockUndoButton ();
+								}
 								patternOfThisCard.SetPatternReferenceValue (value);
 								patternOfThisCard.GetActualReferenceCard ().SetFrontSprite (gameObject.GetComponent<UISprite> ().spriteName);
 								PlayerPrefs.SetInt ("ResetHelpCounter", 1);
 								LaunchLianaAnimation ();
+								patternOfThisCard.SurveillerFinDePartie ();
 						} else {
 									if (patternOfThisCard.AreAllUndoUsed () == false) {
 										patternOfThisCard.UnlockUndoButton();
@@ -1021,7 +1025,7 @@ public class Card : MonoBehaviour {
 										PlayerPrefs.SetInt ("ResetHelpCounter", 1);
 										LaunchLianaAnimation ();
 										patternOfThisCard.SurveillerFinDePartie ();
-								} else if (value == bonusReferenceValue - 1 || value == bonusReferenceValue + 1 || (value == 2 && bonusReferenceValue == 14) || (value == 14 && bonusReferenceValue == 2 && patternOfThisCard.bonusReferenceSocketActive)) {
+								} else if ((value == bonusReferenceValue - 1 || value == bonusReferenceValue + 1 || (value == 2 && bonusReferenceValue == 14) || (value == 14 && bonusReferenceValue == 2)) && patternOfThisCard.bonusReferenceSocketActive) {
 										if (patternOfThisCard.AreAllUndoUsed () == false) {
 											patternOfThisCard.LockUndoButton ();
 										}
@@ -1175,6 +1179,7 @@ public class Card : MonoBehaviour {
 											if (currentCardPile [i].IsPadlock ()) {
 												patternOfThisCard.FreePadlockedCards ();
 											}
+											currentCardPile [i].SetBombable (false);
 											Score.Instance.IncreaseScore ();
 											currentCardPile [i].LeaveGame ();
 											TweenAlpha tweenAlpha2 = currentCardPile [i].gameObject.GetComponent<TweenAlpha> ();

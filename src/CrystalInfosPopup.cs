@@ -71,7 +71,7 @@ public class CrystalInfosPopup : BaseMonoBehaviour
 			return; // Jads don't exist on training.
 		}
 		int jadCrystals = (int)AccountManager.Instance.userAccount.jadCrystals;
-        if (DreamManager.Instance.dream == null)
+        if (DreamManager.Instance != null && DreamManager.Instance.dream == null)
         {
             DreamManager.Instance.dream = DreamManager.Instance.GetDreamByID((int)AccountManager.Instance.userAccount.chosenDream);
         }

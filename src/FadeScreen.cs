@@ -62,6 +62,7 @@ public class FadeScreen : Singleton<FadeScreen>
         tweens[0].AddOnFinished(launchPattern);
         tweens[0].ResetToBeginning();
         tweens[0].enabled = true;
-        tweens[1].enabled = true;
+        // The fade back waits for LaunchPattern.
+        tweens[1].enabled = false;
     }
 }

@@ -44,6 +44,8 @@ public class Map : Singleton<Map>
 					b.mapEnabled = true;
 				}
 				isOpen = true;
+				AndroidKeysManager.RemoveMethod(menuActions.profil.ShowConfirmLogout);
+				AndroidKeysManager.PushMethod(CloseMap, true);
 			}
 		}
 	}

@@ -205,7 +205,8 @@ public class Pattern : MonoBehaviour
 
 	public void BoosterGogglesManager()
 	{
-		if (PlayerPrefs.GetInt("GooglesBooster") == 1)
+		// A bonus socket closed by ReduceReferenceBonusCounter stays closed.
+		if (PlayerPrefs.GetInt("GooglesBooster") == 1 && bonusReferenceSocketActive)
 		{
 			referenceCardBonus.gameObject.SetActive(true);
 			doubleReferenceSocket = true;
@@ -1081,7 +1082,8 @@ public class Pattern : MonoBehaviour
 		UnlockUndoButton();
 
 		// When the buffer fills, the oldest entry is dropped by shifting left, so at most
-		// undoLimit - 1 moves can be undone.
+		// undoLimit - 1 moves can be undone; with a limit of one none is kept, and undo stays
+		// locked.
 		if (undoCounter == undoLimit)
 		{
 			for (int i = 0; i < undoLimit - 1; i++)
@@ -1092,6 +1094,8 @@ public class Pattern : MonoBehaviour
 				referenceMemory[i] = referenceMemory[i + 1];
 			}
 			undoCounter--;
+			if (undoCounter == 0)
+				LockUndoButton();
 		}
 	}
 

@@ -112,6 +112,9 @@ public class CameraTests
 		Assert.Equal(2f, cc.transform.position.x);
 		Host.Run(1.5f);
 		Assert.Equal(new Vector3(2f, 3f, -10f), cc.transform.position);
+		GameObject prefab = Host.CreatePrefab("KeyPoint");
+		prefab.AddComponent<CutsceneKeyPoint>().m_animationToNextKeyPoint = AnimationCurve.EaseInOut(0f, 0f, 2f, 1f);
+		Assert.Equal(2, Object.Instantiate(prefab).GetComponent<CutsceneKeyPoint>().m_animationToNextKeyPoint.keys.Length);
 	}
 
 	static ParallaxLayer Layer(Transform parent, string name, float factor, float x)

@@ -215,6 +215,19 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
+	public void AClosedBonusPileTakesNoJailedCard()
+	{
+		GameWith("Googles", false, 34);
+		GameManager.Instance.bonusRefLimit = 1;
+		Click(s[3]);
+		Assert.Equal(11, p.GetActualBonusReferenceCard().GetValue());
+		Assert.False(p.bonusReferenceSocketActive);
+		Click(s[0], 1f);
+		Assert.True(s[0].IsJailed());
+		Assert.Equal(0, GameManager.Instance.bonusRefLimit);
+	}
+
+	[Fact]
 	public void TheScoreAndComboShowAsDigits()
 	{
 		Game(1, 1);
@@ -252,6 +265,19 @@ public class GameTests : IDisposable
 		Assert.True(Undo.Locked && Undo.RemainingUses == 0 && !On("UseCounter"));
 		Play(0);
 		World.Click("Booster_Undo");
+		Assert.False(s[0].GetInGame());
+	}
+
+	[Fact]
+	public void AnUndoLimitOfOneKeepsNoMoveToUndo()
+	{
+		Game(1, 32, booster: "Undo");
+		GameManager.Instance.undoLimit = 1;
+		p.SetUndoLimit();
+		p.InitializeUndoArray();
+		Play(0);
+		World.Click("Booster_Undo");
+		Assert.True(Undo.Locked && Undo.RemainingUses == 3);
 		Assert.False(s[0].GetInGame());
 	}
 

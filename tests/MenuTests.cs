@@ -160,6 +160,29 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void WithoutADreamManagerTheCrystalInfosShowThePlainCount()
+	{
+		Login(("jadCrystals", 70));
+		CasualUtilities.Singleton<DreamManager>.Destroy();
+		Host.Step();
+		World.Click("CrystalsButton");
+		Assert.Equal("70", Text("CrystalLabel"));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void HideLoaderHidesTheLoaderPanel()
+	{
+		World.Click("GuestButton");
+		Menu.loaderPanel.GetComponent<Tweener>().Show(true);
+		Assert.NotNull(World.Find("LoaderText"));
+		Menu.HideLoader();
+		Host.Run(0.5f);
+		Assert.Null(World.Find("LoaderText"));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
 	public void InTrainingTheCrystalsButtonOpensNoPopup()
 	{
 		World.Click("TrainingButton");

@@ -54,8 +54,10 @@ public class SoundTests
 		Assert.True(jump.isPlaying);
 		Assert.Equal(0.5f, jump.volume);
 
+		sm.Play("Jump");
+		Assert.True(sources[1].isPlaying);
 		sm.Stop("Jump");
-		Assert.False(jump.isPlaying);
+		Assert.False(jump.isPlaying || sources[1].isPlaying);
 	}
 
 	[Fact]
@@ -74,7 +76,7 @@ public class SoundTests
 	}
 
 	[Fact]
-	public void AnUnknownNameReplaysTheChannelsLastClipAndGetAudioSourceThrows()
+	public void AnUnknownNamePlaysNothingAndGetAudioSourceThrows()
 	{
 		SoundManager sm = Manager();
 		AudioSource[] sources = sm.GetComponents<AudioSource>();
@@ -83,8 +85,7 @@ public class SoundTests
 		sm.Play("Nope");
 		Assert.False(sources[1].isPlaying);
 		sm.Play("Nope");
-		Assert.True(sources[2].isPlaying);
-		Assert.Equal("jump", sources[2].clip.name);
+		Assert.False(sources[2].isPlaying);
 		Assert.Throws<KeyNotFoundException>(() => sm.GetAudioSource("Nope"));
 	}
 

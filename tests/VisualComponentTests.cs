@@ -88,7 +88,7 @@ public class VisualComponentTests
 	}
 
 	[Fact]
-	public void FrameRateDropsTo30UnderA45AverageOverTheLastSamples()
+	public void FrameRateDropsTo30UnderA45AverageOverTheLastSamplesAndComesBackAtAFull30()
 	{
 		FrameRateManager frm = new GameObject("fps").AddComponent<FrameRateManager>();
 		frm._iTrackFPSCount = 2;
@@ -106,6 +106,11 @@ public class VisualComponentTests
 		Assert.Equal(30, frm._minFPS);
 		Host.Step(1f / 100f);
 		Assert.Equal(55f, frm.averageFPS, 3);
+		Assert.Equal(60, Application.targetFrameRate);
+		Host.Step(1f / 10f);
+		Host.Step(1f / 10f);
+		Host.Step(1f / 30f);
+		Host.Step(1f / 30f);
 		Assert.Equal(60, Application.targetFrameRate);
 	}
 

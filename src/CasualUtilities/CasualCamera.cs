@@ -311,6 +311,7 @@ namespace CasualUtilities
 			{
 				ZoomOut(m_fInitialZoom - camera.orthographicSize);
 			}
+			m_fZoomTo = m_fInitialZoom;
 		}
 
 		public void UpdateZoom()
@@ -323,6 +324,7 @@ namespace CasualUtilities
 				camera.orthographicSize = Mathf.Lerp(m_fZoomFrom, m_fZoomTo, m_zoomCurve.Evaluate(Time.time - m_fZoomingStartTime));
 				if (Time.time - m_fZoomingStartTime >= m_zoomCurve.keys[m_zoomCurve.keys.Length-1].time)
 				{
+					camera.orthographicSize = m_fZoomTo;
 					m_bIsZooming = false;
 				}
 			}

@@ -17,7 +17,8 @@ namespace CasualUtilities
 
 		void Awake()
 		{
-			m_animationToNextKeyPoint = new AnimationCurve();
+			if (m_animationToNextKeyPoint == null)
+				m_animationToNextKeyPoint = new AnimationCurve();
 		}
 	}
 }

@@ -227,23 +227,27 @@ namespace CasualUtilities
 				IncrementSourcesPtr();
 			} while (m_audioSources[m_audioSourcesPtr].isPlaying && currentOffset != m_audioSourcesPtr);
 
-			// An unknown name is ignored, and the chosen channel replays whatever clip it last
-			// held.
+			// An unknown name plays nothing.
 			try
 			{
 				m_collectionFromSource[m_audioSources[m_audioSourcesPtr]] = m_soundsCollections[p_soundTypeName];
 				m_audioSources[m_audioSourcesPtr].clip = m_soundsCollections[p_soundTypeName].RandomClip(p_excludeCurrentClipFromChoices);
-			} catch (KeyNotFoundException ) { }
+			} catch (KeyNotFoundException ) { return; }
             UpdateSourceSettings(m_audioSources[m_audioSourcesPtr]);
 			m_audioSources[m_audioSourcesPtr].Play();
 		}
 
+		/// <summary>
+		/// Stops every channel whose last collection is this one.
+		/// </summary>
 		public void Stop(string p_soundTypeName)
 		{
-            AudioSource source = GetAudioSource(p_soundTypeName);
-		    if (source != null)
+            foreach (var source in m_audioSources)
 		    {
-                source.Stop();
+                if (m_collectionFromSource[source] == m_soundsCollections[p_soundTypeName])
+                {
+                    source.Stop();
+                }
 		    }
 		}
 		

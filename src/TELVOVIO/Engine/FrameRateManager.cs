@@ -41,9 +41,10 @@ namespace TELVOVIO.Engine
             // The list always holds at least the sample just added, so Count is never zero here.
             averageFPS = averageFPS / _lastFPSList.Count;
         
-            // Below 45 average it drops to 30, otherwise 60. The switch uses only the current
-            // average, so targetFrameRate is ignored after Start.
-            if (averageFPS < 45)
+            // Below three quarters of the current target (45 at 60) it drops to 30, otherwise 60;
+            // at 30 a steady 30 passes the bar, so the rate goes back up after a spike.
+            // targetFrameRate is ignored after Start.
+            if (averageFPS < Application.targetFrameRate * 0.75f)
             {
                 _minFPS = 30;
                 Application.targetFrameRate = 30;

@@ -99,6 +99,8 @@ namespace TELVOVIO.Engine
 				profil.menu = this;
 			if (loginFormManager != null)
 				loginFormManager.menu = this;
+			if (loaderPanel != null)
+				loaderTween = loaderPanel.GetComponent<Tweener>();
 			{
 				var _tmp =  Singleton<OfflineModeManager>.Instance;
 				if ((_tmp) != null)
@@ -326,10 +328,10 @@ namespace TELVOVIO.Engine
                         string title = string.Empty;
                         string desc = string.Empty;
 
-                        // Both buttons of the popup end in _ShowMenu, and _ShowMenu is also called
-                        // right after this block anyway.
-                        List<EventDelegate> callbacksConfirm = new List<EventDelegate>() { new EventDelegate(GoChooseDreamOnWebsite), new EventDelegate(_ShowMenu) };
-                        List<EventDelegate> callbacksCancel = new List<EventDelegate>() { new EventDelegate(_ShowMenu) };
+                        // The menu is set up once, by the _ShowMenu call right after this block,
+                        // so the popup's buttons don't run it again.
+                        List<EventDelegate> callbacksConfirm = new List<EventDelegate>() { new EventDelegate(GoChooseDreamOnWebsite) };
+                        List<EventDelegate> callbacksCancel = new List<EventDelegate>();
                         PopUpTools.CreateDialogBox(title, desc, callbacksConfirm, callbacksCancel, null, string.Empty, true, prefabPopupChooseDream);
                     }
                 }
