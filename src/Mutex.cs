@@ -65,8 +65,7 @@ public class Mutex
     public static bool operator true(Mutex p_mutex)
     {
         // operator true, operator false and the bool conversion all mean Locked.
-        bool _true = true;
-        return p_mutex.Locked == _true;
+        return p_mutex.Locked;
     }
     
     public static bool operator false(Mutex p_mutex)
