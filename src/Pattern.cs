@@ -294,7 +294,7 @@ public class Pattern : MonoBehaviour
 		GameObject newCard = NGUITools.AddChild(UIRoot.list[0].gameObject, cardPrefab); 
 		Card card = newCard.GetComponent<Card>();
 		card.cardIndex = cardIndex;
-		card.gameObject.GetComponent<UISprite>().spriteName = (spriteNameParameter);
+		card.gameObject.GetComponent<UISprite>().spriteName = spriteNameParameter;
 		card.SetSpriteFace(spriteNameParameter);
 		card.SetSpriteBack(spriteBack);
 		TweenPosition tP = card.gameObject.GetComponent<TweenPosition>();
@@ -309,178 +309,178 @@ public class Pattern : MonoBehaviour
 		// jokers.
 		cardPile = new Card[54];
 		
-		int vC = 2;
-		int pH = 0;
+		int cardValue = 2;
+		int cardIndex = 0;
 
 
-		cardPile[pH] = CreateCard(pH, "Card__0011_diamond_02");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0010_diamond_03");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0009_diamond_04");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0008_diamond_05");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0007_diamond_06");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0006_diamond_07");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0005_diamond_08");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0004_diamond_09");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0003_diamond_10");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0002_diamond_J");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0001_diamond_Q");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0000_diamond_K");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0012_diamond_As");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0024_club_02");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0023_club_03");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0022_club_04");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0021_club_05");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0020_club_06");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0019_club_07");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0018_club_08");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0017_club_09");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0016_club_10");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0015_club_J");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0014_club_Q");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0013_club_K");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0025_club_As");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0037_spade_02");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0036_spade_03");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0035_spade_04");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0034_spade_05");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0033_spade_06");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0032_spade_07");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0031_spade_08");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0030_spade_09");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0029_spade_10");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0028_spade_J");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0027_spade_Q");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0026_spade_K");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0038_spade_As");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0050_heart_02");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0049_heart_03");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0048_heart_04");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0047_heart_05");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0046_heart_06");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0045_heart_07");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0044_heart_08");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0043_heart_09");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0042_heart_10");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0041_heart_J");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0040_heart_Q");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0039_heart_K");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0051_heart_As");
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0060_joker");
-		cardPile[pH].SetJoker();
-		cardPile[pH].SetValue(16);
-		cardPile[pH].MemberOfPattern(this);
-		pH += 1;
-		cardPile[pH] = CreateCard(pH, "Card__0060_joker");
-		cardPile[pH].SetJoker();
-		cardPile[pH].SetValue(16);
-		cardPile[pH].MemberOfPattern(this);
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0011_diamond_02");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0010_diamond_03");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0009_diamond_04");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0008_diamond_05");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0007_diamond_06");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0006_diamond_07");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0005_diamond_08");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0004_diamond_09");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0003_diamond_10");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0002_diamond_J");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0001_diamond_Q");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0000_diamond_K");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0012_diamond_As");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0024_club_02");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0023_club_03");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0022_club_04");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0021_club_05");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0020_club_06");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0019_club_07");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0018_club_08");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0017_club_09");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0016_club_10");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0015_club_J");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0014_club_Q");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0013_club_K");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0025_club_As");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0037_spade_02");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0036_spade_03");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0035_spade_04");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0034_spade_05");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0033_spade_06");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0032_spade_07");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0031_spade_08");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0030_spade_09");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0029_spade_10");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0028_spade_J");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0027_spade_Q");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0026_spade_K");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0038_spade_As");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0050_heart_02");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0049_heart_03");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0048_heart_04");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0047_heart_05");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0046_heart_06");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0045_heart_07");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0044_heart_08");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0043_heart_09");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0042_heart_10");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0041_heart_J");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0040_heart_Q");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0039_heart_K");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0051_heart_As");
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0060_joker");
+		cardPile[cardIndex].SetJoker();
+		cardPile[cardIndex].SetValue(16);
+		cardPile[cardIndex].MemberOfPattern(this);
+		cardIndex += 1;
+		cardPile[cardIndex] = CreateCard(cardIndex, "Card__0060_joker");
+		cardPile[cardIndex].SetJoker();
+		cardPile[cardIndex].SetValue(16);
+		cardPile[cardIndex].MemberOfPattern(this);
 
 		// Values cycle 2 to 14 within each suit, so index 12 (the Ace) gets 14 and index 13 starts
 		// over at 2.
 		for (int i = 0; i < 52; i++)
 		{
-			cardPile[i].SetValue(vC);
+			cardPile[i].SetValue(cardValue);
 			cardPile[i].MemberOfPattern(this);
-			vC++;
-			if (vC == 15)
+			cardValue++;
+			if (cardValue == 15)
 			{
-				vC = 2;
+				cardValue = 2;
 			}
 		}
 	}
 
 	public void SpecialCardsGeneration()
 	{
-		int pH = 0;
+		int cardIndex = 0;
 		specialCards = null;
 		if(PlayerPrefs.GetInt("Level") == 1)
 		{
 			specialCards = new Card[1];
 
-			specialCards[pH] = CreateCard(pH, "Card__0053_special_treasure");
-			specialCards[pH].SetGold();
-			pH++;
+			specialCards[cardIndex] = CreateCard(cardIndex, "Card__0053_special_treasure");
+			specialCards[cardIndex].SetGold();
+			cardIndex++;
 		}
 
 		if (PlayerPrefs.GetInt("Level") == 2)
 		{
 			specialCards = new Card[2];
 
-			specialCards[pH] = CreateCard(pH, "Card__0053_special_treasure");
-			specialCards[pH].SetGold();
-			pH++;
+			specialCards[cardIndex] = CreateCard(cardIndex, "Card__0053_special_treasure");
+			specialCards[cardIndex].SetGold();
+			cardIndex++;
 
-			specialCards[pH] = CreateCard(pH, "Card__0056_special_tnt");
-			specialCards[pH].SetBomb();
-			pH++;
+			specialCards[cardIndex] = CreateCard(cardIndex, "Card__0056_special_tnt");
+			specialCards[cardIndex].SetBomb();
+			cardIndex++;
 		}
 
 		if (PlayerPrefs.GetInt("Level") == 3)
 		{
 			specialCards = new Card[3];
 
-			specialCards[pH] = CreateCard(pH, "Card__0053_special_treasure");
-			specialCards[pH].SetGold();
-			pH++;
+			specialCards[cardIndex] = CreateCard(cardIndex, "Card__0053_special_treasure");
+			specialCards[cardIndex].SetGold();
+			cardIndex++;
 
-			specialCards[pH] = CreateCard(pH, "Card__0056_special_tnt");
-			specialCards[pH].SetBomb();
-			pH++;
+			specialCards[cardIndex] = CreateCard(cardIndex, "Card__0056_special_tnt");
+			specialCards[cardIndex].SetBomb();
+			cardIndex++;
 
-			specialCards[pH] = CreateCard(pH, "Card__0055_special_parrot");
-			specialCards[pH].SetParrot();
+			specialCards[cardIndex] = CreateCard(cardIndex, "Card__0055_special_parrot");
+			specialCards[cardIndex].SetParrot();
 		}
 
 		if (specialCards != null)
@@ -546,7 +546,7 @@ public class Pattern : MonoBehaviour
 	public void CardsAffectation()
 	{
 		int sockCount = 0;
-		bool okAlredy = true;
+		bool referenceNotChosen = true;
 
 		// The loop runs until every socket has been visited once plus one extra pass that picks
 		// the reference card; sockCount reaching cardSockets.Length + 1 only happens once a deck
@@ -614,7 +614,7 @@ public class Pattern : MonoBehaviour
 				}
 				else if (sockCount == cardSockets.Length) //If it is the last card, search a card nobody has (except jokers)
 				{
-					if(okAlredy)
+					if(referenceNotChosen)
 					{
 						if (cardPile[c].IsInDeck())
 						{
@@ -624,7 +624,7 @@ public class Pattern : MonoBehaviour
 							patternReferenceValue = cardPile[c].GetValue();
 							cardPile[c].LeaveDeck();
 							actualReferenceCard = cardPile[c];
-							okAlredy = false;
+							referenceNotChosen = false;
 							sockCount++;
 						}
 					}
@@ -842,8 +842,8 @@ public class Pattern : MonoBehaviour
 			}
 			else if (b.m_type == "Undo" && TELVOVIO.Engine.Singleton<TELVOVIO.Engine.BoosterManager>.Instance.IsSelected("Undo"))
 			{
-				UndoBooster tempBooster = (UndoBooster)b;
-				if (tempBooster.RemainingUses > 0 && PlayerPrefs.GetInt("UndoIsPossible") == 1)
+				UndoBooster undoBooster = (UndoBooster)b;
+				if (undoBooster.RemainingUses > 0 && PlayerPrefs.GetInt("UndoIsPossible") == 1)
 				{
 					breakAllowed = false;
 				}
