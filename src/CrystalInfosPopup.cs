@@ -47,19 +47,19 @@ public class CrystalInfosPopup : BaseMonoBehaviour
 
     private void SetJaugePercent(int jadCrystals)
     {
-            Vector3 scaleVE = DreamManager.Instance.dream.GetPourcentNextTicket(jadCrystals);
+            Vector3 percent = DreamManager.Instance.dream.GetPourcentNextTicket(jadCrystals);
 
-            if (scaleVE == Vector3.zero)
+            if (percent == Vector3.zero)
             {
-                scaleVE.y = 1;
-                scaleVE.z = 1;
+                percent.y = 1;
+                percent.z = 1;
             }
 
-            if (Mathf.Abs(scaleVE.x - m_jaugeCrystals.transform.localScale.x) > float.Epsilon)
+            if (Mathf.Abs(percent.x - m_jaugeCrystals.transform.localScale.x) > float.Epsilon)
             {
                 Transform trans = m_jaugeCrystals.transform;
                 Vector3 tempScale = trans.localScale;
-                tempScale.x = scaleVE.x;
+                tempScale.x = percent.x;
                 trans.localScale = tempScale;
             }
     }

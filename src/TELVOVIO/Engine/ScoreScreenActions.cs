@@ -186,7 +186,7 @@ namespace TELVOVIO.Engine
             // Animation length scales with the base crystals won and saturates at 100. With the
             // defaults of 0.5 s to 4 s, 0 crystals gives 0.5 s, 50 gives 2.25 s, and 100 or more
             // gives 4 s.
-            m_realDuration = Mathf.Lerp(m_minDuration, m_maxDuration, Mathf.Clamp01((int)pEndGameMultiplierJson.crystalsWonBase / 100f));
+            m_realDuration = Mathf.Lerp(m_minDuration, m_maxDuration, Mathf.Clamp01(pEndGameMultiplierJson.crystalsWonBase / 100f));
 
             m_newBestScoreGameObject.SetActive(false);
             m_rightBalanceFrontSpriteBounds = m_rightBalanceFrontSprite.CalculateBounds();
@@ -731,7 +731,6 @@ namespace TELVOVIO.Engine
             // Local UTC is shifted by the server offset so the countdown matches server time.
             DateTime utcNow = DateTime.UtcNow.Add(endGameMultiplierJson.deltaTimeWithServer);
             TimeSpan l_timeBeforEnd = l_endBonusMultiplierTime - utcNow;
-            TimeSpan result = l_endBonusMultiplierTime - utcNow;
 
             if (l_timeBeforEnd > new TimeSpan(0))
             {
@@ -739,8 +738,8 @@ namespace TELVOVIO.Engine
                 // the minutes and seconds parts are shown, so whole hours are dropped.
                 labelToUse.text = replayString + " [b]" +
                     "[c][fad500]" +
-                    result.Minutes.ToString().FillWithZeros(2) + ":" +
-                    result.Seconds.ToString().FillWithZeros(2) +
+                    l_timeBeforEnd.Minutes.ToString().FillWithZeros(2) + ":" +
+                    l_timeBeforEnd.Seconds.ToString().FillWithZeros(2) +
                     "[-][/c][/b]";
             }
             else
@@ -887,7 +886,7 @@ namespace TELVOVIO.Engine
 
             // Progress is measured from the pre-game total plus the crystals counted so far, not
             // from this game alone.
-            int bottomCrystals = m_startCrystalCount + jadCrystalsWonInThisGame;
+            int totalCrystals = m_startCrystalCount + jadCrystalsWonInThisGame;
 
             //Loading de DreamManager.dream
             if (DreamManager.Instance.dream == null)
@@ -895,16 +894,16 @@ namespace TELVOVIO.Engine
                 DreamManager.Instance.dream = DreamManager.Instance.GetDreamByID((int)Singleton<AccountManager>.Instance.userAccount.chosenDream);
             }
 
-            JadCrystalProgressByDream currentDream = AccountManager.JadCrystalsBarProgress(bottomCrystals);
+            JadCrystalProgressByDream crystalProgress = AccountManager.JadCrystalsBarProgress(totalCrystals);
 
-            m_crystalLabel.text = currentDream.crystalProgressText;
+            m_crystalLabel.text = crystalProgress.crystalProgressText;
 
             // A price of 0 hides the ticket counter and leaves the gauge where it is.
-            if (currentDream.price > 0)
+            if (crystalProgress.price > 0)
             {
                 m_containerDreamTickets.SetActive(true);
-                m_dreamTicketsLabel.text = currentDream.dreamTokens.ToString();
-                SetJaugePercent(bottomCrystals);
+                m_dreamTicketsLabel.text = crystalProgress.dreamTokens.ToString();
+                SetJaugePercent(totalCrystals);
             }
             else
             {
@@ -913,7 +912,7 @@ namespace TELVOVIO.Engine
 
             // The stored token count decides between the TokenWon and DreamProgress layouts in
             // DisplayEndScreen and the website link in OnClickOnPopup.
-            m_dreamTokensCount = currentDream.dreamTokens;
+            m_dreamTokensCount = crystalProgress.dreamTokens;
 
             m_jadCrystalCountLabel.text = jadCrystalsWonInThisGame.MakeThousandSeparations();
         }
