@@ -20,5 +20,5 @@ namespace TELVOVIO
     public delegate void ErrorDelegate(string _errorMessage = null);
     public delegate void ErrorBoolDelegate(bool _boolValue);
     public delegate void SuccessObjectDelegate(object _value);
-    public delegate void SuccessEndGameMultiplierDelegate(ClanOfTheCloud.CloudBuilder_BatchObjects.EndGameMultiplierJson _crystalsWonBase);
+    public delegate void SuccessEndGameMultiplierDelegate(ClanOfTheCloud.CloudBuilder_BatchObjects.EndGameMultiplierJson _endGameMultiplierJson);
 }

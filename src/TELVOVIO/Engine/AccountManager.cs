@@ -323,16 +323,16 @@ namespace TELVOVIO.Engine
 
         void ReadAccount(JsonData _json)
         {
-            JsonData p = _json["properties"];
-            userAccount.gameXP = CloudBuilderManager.JsonInt(p, "gameXP");
-            userAccount.jadCrystals = CloudBuilderManager.JsonInt(p, "jadCrystals");
-            userAccount.chosenDream = CloudBuilderManager.JsonInt(p, "chosenDream");
-            userAccount.gamesPlayedToShowBoosters = CloudBuilderManager.JsonInt(p, "gamesPlayedToShowBoosters");
-            ReadResources(p);
-            userAccount.avatar = CloudBuilderManager.JsonString(p, "avatar") ?? "";
-            userAccount.bestScore = CloudBuilderManager.JsonInt(p, "bestScore", -1);
-            userAccount.linkedFacebookAccount = CloudBuilderManager.JsonString(p, "linkedFacebookAccount") ?? "";
-            string bonusEnd = CloudBuilderManager.JsonString(p, "endBonusMultiplierTime");
+            JsonData properties = _json["properties"];
+            userAccount.gameXP = CloudBuilderManager.JsonInt(properties, "gameXP");
+            userAccount.jadCrystals = CloudBuilderManager.JsonInt(properties, "jadCrystals");
+            userAccount.chosenDream = CloudBuilderManager.JsonInt(properties, "chosenDream");
+            userAccount.gamesPlayedToShowBoosters = CloudBuilderManager.JsonInt(properties, "gamesPlayedToShowBoosters");
+            ReadResources(properties);
+            userAccount.avatar = CloudBuilderManager.JsonString(properties, "avatar") ?? "";
+            userAccount.bestScore = CloudBuilderManager.JsonInt(properties, "bestScore", -1);
+            userAccount.linkedFacebookAccount = CloudBuilderManager.JsonString(properties, "linkedFacebookAccount") ?? "";
+            string bonusEnd = CloudBuilderManager.JsonString(properties, "endBonusMultiplierTime");
             userAccount.playerCrystalMultiplier = string.IsNullOrEmpty(bonusEnd) ? null
                 : new PlayerCrystalMultiplier() { endBonusMultiplierTime = bonusEnd };
             userAccount.deltaTimeWithServer = CloudBuilderManager.ServerDelta(_json);

@@ -101,13 +101,11 @@ namespace TELVOVIO.Engine
 				loginFormManager.menu = this;
 			if (loaderPanel != null)
 				loaderTween = loaderPanel.GetComponent<Tweener>();
+			var offlineModeManager = Singleton<OfflineModeManager>.Instance;
+			if (offlineModeManager != null)
 			{
-				var _tmp =  Singleton<OfflineModeManager>.Instance;
-				if ((_tmp) != null)
-				{
-					_tmp.ping_sprite = iconPing;
-					_tmp.ping_label = labelPing;
-				}
+				offlineModeManager.ping_sprite = iconPing;
+				offlineModeManager.ping_label = labelPing;
 			}
 
 			UpdateLabels();
@@ -189,7 +187,6 @@ namespace TELVOVIO.Engine
                 DateTime dtCurrServ = DateTime.UtcNow.Add( Singleton<AccountManager>.Instance.userAccount.deltaTimeWithServer );
 				
 				TimeSpan diff = dtEndBonus - dtCurrServ;
-				TimeSpan ts = dtEndBonus - dtCurrServ;
 
 				string text;
 				// Only a positive remaining span shows a countdown; at zero or below the labels
@@ -198,7 +195,7 @@ namespace TELVOVIO.Engine
 				{
 					// Only Minutes and Seconds are shown, so a span of 1 h 02 min 05 s reads
 					// "02:05".
-					text = ts.Minutes.ToString().FillWithZeros(2) + ":" + ts.Seconds.ToString().FillWithZeros(2);
+					text = diff.Minutes.ToString().FillWithZeros(2) + ":" + diff.Seconds.ToString().FillWithZeros(2);
 					okLabel.text = playLabelStr + " [b][c][fad500]" + text + "[-][/c][/b]";
 					playLabel.text = playLabelStr + " [b][c][fad500]" + text + "[-][/c][/b]";
 				}
@@ -627,15 +624,15 @@ namespace TELVOVIO.Engine
         {
             yield return new WaitForSeconds(delay);
 
-            GameObject prefab = Instantiate(TokensGoOut) as GameObject;
-            NGUITools.AddChildNoPrefab(TokensGoOut.transform.parent.gameObject, prefab);
-            prefab.transform.position = BoosterTokensIcon.transform.position;
-            prefab.SetActive(true);
-            TweenPosition tween = TweenPosition.Begin(prefab, 0.8f, GoOutTargetTransform.position, true);
+            GameObject token = Instantiate(TokensGoOut) as GameObject;
+            NGUITools.AddChildNoPrefab(TokensGoOut.transform.parent.gameObject, token);
+            token.transform.position = BoosterTokensIcon.transform.position;
+            token.SetActive(true);
+            TweenPosition tween = TweenPosition.Begin(token, 0.8f, GoOutTargetTransform.position, true);
             tween.method = UITweener.Method.EaseOut;
             tween.SetOnFinished(() =>
             {
-                Destroy(prefab);
+                Destroy(token);
                 if (isLast)
                 {
                     ParticuleGoOut.Stop();
@@ -686,7 +683,7 @@ namespace TELVOVIO.Engine
 
 		public void UpdateAvatarButton()
 		{
-			avatarButton.SetAvatar((string)Singleton<AccountManager>.Instance.userAccount.avatar);
+			avatarButton.SetAvatar(Singleton<AccountManager>.Instance.userAccount.avatar);
 		}
 
 		public void ToggleDiscovery()

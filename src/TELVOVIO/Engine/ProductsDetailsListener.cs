@@ -4,7 +4,7 @@ namespace TELVOVIO.Engine
 {
     public interface ProductsDetailsListener
     {
-        void OnProductsDetailsReceive(List<string> JDProductsDetailsListener);
+        void OnProductsDetailsReceive(List<string> productsDetails);
         /// <summary>
         /// Failure reports a BillingResponseCode; Error reports a message string.
         /// </summary>
