@@ -9,8 +9,8 @@ public class FadeScreen : Singleton<FadeScreen>
 {
 	private EventDelegate launchPattern;
 	private EventDelegate goToMap;
-    private GameObject levelTo;
-    private GameObject containerOf;
+    private GameObject levelToShow;
+    private GameObject containerToHide;
 
 	void Start () 
 	{
@@ -24,8 +24,8 @@ public class FadeScreen : Singleton<FadeScreen>
 	/// </summary>
 	public void LaunchPattern () 
 	{
-        containerOf.SetActive(false);
-        levelTo.SetActive(true);
+        containerToHide.SetActive(false);
+        levelToShow.SetActive(true);
         TweenColor[] tweens = gameObject.GetComponents<TweenColor>();
 		tweens[0].enabled = false;
 		// Dropped so later replays of the second tween do not relaunch the pattern.
@@ -56,8 +56,8 @@ public class FadeScreen : Singleton<FadeScreen>
     /// </summary>
     public void CallBlackScreen_ToPattern(GameObject level, GameObject container)
     {
-        levelTo = level;
-        containerOf = container;
+        levelToShow = level;
+        containerToHide = container;
         TweenColor[] tweens = gameObject.GetComponents<TweenColor>();
         tweens[0].AddOnFinished(launchPattern);
         tweens[0].ResetToBeginning();

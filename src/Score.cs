@@ -29,17 +29,17 @@ public class Score : Singleton<Score>
 	{
         // Splits the score into five digits, e.g. 12345 gives 5,4,3,2,1; higher digits are
         // dropped, so 123456 shows 23456.
-        int simpleScore = score % 10;
-        int doubleScore = (score % 100) / 10;
-        int tripleScore = (score % 1000) / 100;
-        int fourScore = (score % 10000) / 1000;
-        int fiveScore = (score % 100000) / 10000;
+        int unitsDigit = score % 10;
+        int tensDigit = (score % 100) / 10;
+        int hundredsDigit = (score % 1000) / 100;
+        int thousandsDigit = (score % 10000) / 1000;
+        int tenThousandsDigit = (score % 100000) / 10000;
 
-        scoreSprites[4].spriteName = GetNameOfCorrectSprite(fiveScore);
-        scoreSprites[3].spriteName = GetNameOfCorrectSprite(fourScore);
-        scoreSprites[2].spriteName = GetNameOfCorrectSprite(tripleScore);
-        scoreSprites[1].spriteName = GetNameOfCorrectSprite(doubleScore);
-        scoreSprites[0].spriteName = GetNameOfCorrectSprite(simpleScore);
+        scoreSprites[4].spriteName = GetNameOfCorrectSprite(tenThousandsDigit);
+        scoreSprites[3].spriteName = GetNameOfCorrectSprite(thousandsDigit);
+        scoreSprites[2].spriteName = GetNameOfCorrectSprite(hundredsDigit);
+        scoreSprites[1].spriteName = GetNameOfCorrectSprite(tensDigit);
+        scoreSprites[0].spriteName = GetNameOfCorrectSprite(unitsDigit);
         // Only the three lowest digits pulse, so scoreSprites needs five entries but only the
         // first three need a TweenScale.
         if(animated)
@@ -151,12 +151,12 @@ public class Score : Singleton<Score>
 
 
         // Only two digits are shown, so a combo of 123 reads as 23.
-        int simpleCombo = combo % 10;
-        int doubleCombo = (combo % 100) / 10;
+        int comboUnitsDigit = combo % 10;
+        int comboTensDigit = (combo % 100) / 10;
         // Slot 2 always holds the "x" sign, so comboSprites needs three entries.
         comboSprites[2].spriteName = "Font_combo__0010_x";
-        comboSprites[1].spriteName = GetNameOfCorrectComboSprite(doubleCombo);
-        comboSprites[0].spriteName = GetNameOfCorrectComboSprite(simpleCombo);
+        comboSprites[1].spriteName = GetNameOfCorrectComboSprite(comboTensDigit);
+        comboSprites[0].spriteName = GetNameOfCorrectComboSprite(comboUnitsDigit);
         if (animated)
         {
             GoToScaleTwo(comboSprites[0]);

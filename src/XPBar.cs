@@ -81,7 +81,7 @@ public class XPBar : MonoBehaviour
                         int originalLevel = Mathf.FloorToInt(1 + baseXPCount / Singleton<Experience>.Instance.xpPerLevel);
                         currentLevel.text = originalLevel.ToString();
                         nextLevel.text = (originalLevel + 1).ToString();
-                        float basePercent = (float)(baseXPCount % Singleton<Experience>.Instance.xpPerLevel) / Singleton<Experience>.Instance.xpPerLevel;
+                        float basePercent = (baseXPCount % Singleton<Experience>.Instance.xpPerLevel) / Singleton<Experience>.Instance.xpPerLevel;
                         percentLevel.text = Mathf.FloorToInt(basePercent * 100).ToString() + "%";
                         GetComponent<UIProgressBar>().value = basePercent;
                         if (unlockLevelText != null && unlockLevelLabel != null && currentRequiredLevel == 0)
@@ -127,9 +127,9 @@ public class XPBar : MonoBehaviour
                     animTimeCount += Time.deltaTime * scaleCurve.Evaluate(GetComponent<UIProgressBar>().value) / animDuration;
 
                     // Lerp clamps its t to 0 to 1, so the shown XP never passes xpCount.
-                    float toset = Mathf.Lerp(Singleton<Experience>.Instance.baseXPCount, Singleton<Experience>.Instance.xpCount, animTimeCount);
+                    float shownXP = Mathf.Lerp(Singleton<Experience>.Instance.baseXPCount, Singleton<Experience>.Instance.xpCount, animTimeCount);
 
-                    int numLevel = Mathf.FloorToInt(1 + toset / Singleton<Experience>.Instance.xpPerLevel);
+                    int numLevel = Mathf.FloorToInt(1 + shownXP / Singleton<Experience>.Instance.xpPerLevel);
                     // Only one level-up is detected per frame; crossing two levels in a single
                     // frame plays one sound and one flash.
                     if (numLevel > lastLevelTurned)
@@ -152,7 +152,7 @@ public class XPBar : MonoBehaviour
                     }
                     currentLevel.text = numLevel.ToString();
                     nextLevel.text = (numLevel + 1).ToString();
-                    float percent = (float)(toset % Singleton<Experience>.Instance.xpPerLevel) / Singleton<Experience>.Instance.xpPerLevel;
+                    float percent = (shownXP % Singleton<Experience>.Instance.xpPerLevel) / Singleton<Experience>.Instance.xpPerLevel;
                     percentLevel.text = Mathf.FloorToInt(percent * 100).ToString() + "%";
                     GetComponent<UIProgressBar>().value = percent;
                     if (animTimeCount >= 1f)

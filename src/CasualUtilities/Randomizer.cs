@@ -29,9 +29,9 @@ namespace CasualUtilities
 			}
 
 			var keyValuePairList = new List<KeyValuePair<int, T>>();
-			foreach (var key in p_initialCollection)
+			foreach (var item in p_initialCollection)
 			{
-				keyValuePairList.Add(new KeyValuePair<int, T>(sm_random.Next(), key));
+				keyValuePairList.Add(new KeyValuePair<int, T>(sm_random.Next(), item));
 			}
 
             keyValuePairList.Sort((p1, p2) => p1.Key.CompareTo(p2.Key));

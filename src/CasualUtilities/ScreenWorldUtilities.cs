@@ -16,13 +16,12 @@ namespace CasualUtilities
             if (!m_bInitialized)
             {
                 var bottomLeft = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0));
-                // Despite its name this point is the bottom-right corner; only its x is used, for
-                // the width.
-                var topRight = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, 0, 0));
+                // Only this point's x is used, for the width.
+                var bottomRight = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, 0, 0));
                 // Only this point's y is used, for the height.
                 var topLeft = Camera.main.ScreenToWorldPoint(new Vector3(0, Camera.main.pixelHeight, 0));
 
-                var width = topRight.x - bottomLeft.x;
+                var width = bottomRight.x - bottomLeft.x;
                 var height = topLeft.y - bottomLeft.y;
 
                 m_screenRect = new Rect(bottomLeft.x, bottomLeft.y, width, height);
