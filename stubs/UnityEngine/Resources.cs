@@ -64,8 +64,7 @@ namespace UnityEngine
 			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file + ".json"), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
 			{
 				JsonElement root = doc.RootElement;
-				JsonElement tmp;
-				if (root.TryGetProperty("type", out tmp) && !root.TryGetProperty("components", out tmp) && !root.TryGetProperty("children", out tmp))
+				if (root.TryGetProperty("type", out _) && !root.TryGetProperty("components", out _) && !root.TryGetProperty("children", out _))
 					return LoadScriptableObject(root, name);
 				return LoadPrefab(root);
 			}
