@@ -7,8 +7,8 @@ using Xunit;
 /// <summary>The "Creation_Patterns" game scene played as a guest: deal, plays, special cards, boosters, end, pause, navigation.</summary>
 public class GameTests : IDisposable
 {
-	Pattern p;
-	Card[] s;
+	Pattern pattern;
+	Card[] dealt;
 
 	public GameTests() { World.Start(); World.Click("GuestButton", 1f); }
 	public void Dispose() { Assert.Empty(Host.Errors); }
@@ -20,8 +20,8 @@ public class GameTests : IDisposable
 		PlayerPrefs.SetInt("Level", level);
 		Host.LoadScene("Creation_Patterns");
 		Host.Run(run);
-		p = GameManager.Instance.GetActivePattern();
-		s = p.cardSockets.Select(k => Host.Objects.Select(g => g.GetComponent<Card>()).First(c => c != null && c.GetCardSocketAllowed() == k)).ToArray();
+		pattern = GameManager.Instance.GetActivePattern();
+		dealt = pattern.cardSockets.Select(k => Host.Objects.Select(g => g.GetComponent<Card>()).First(c => c != null && c.GetCardSocketAllowed() == k)).ToArray();
 	}
 
 	/// <summary>Level 1 with the booster picked in the shop, or bought in game through its popup.</summary>
@@ -37,10 +37,10 @@ public class GameTests : IDisposable
 	}
 
 	static void Click(Card c, float t = 0.6f) { Host.Click(c.gameObject); Host.Run(t); }
-	void Play(params int[] sockets) { foreach (int i in sockets) Click(i < 0 ? Top() : s[i]); }
-	Card Top() { return p.GetCardPile().First(c => c.IsInDeck() && c.GetDepth() == 1); }
-	void DrawAll() { while (p.GetCardPile().Any(c => c.IsInDeck())) Click(Top(), 0.1f); Host.Run(0.5f); }
-	int Ref { get { return p.GetActualReferenceCard().GetValue(); } }
+	void Play(params int[] sockets) { foreach (int i in sockets) Click(i < 0 ? Top() : dealt[i]); }
+	Card Top() { return pattern.GetCardPile().First(c => c.IsInDeck() && c.GetDepth() == 1); }
+	void DrawAll() { while (pattern.GetCardPile().Any(c => c.IsInDeck())) Click(Top(), 0.1f); Host.Run(0.5f); }
+	int Ref { get { return pattern.GetActualReferenceCard().GetValue(); } }
 	static int Pts { get { return Score.Instance.score; } }
 	static string Sprite(string name) { return World.Find(name).GetComponent<UISprite>().spriteName; }
 	static bool On(string name) { return World.Find(name) != null; }
@@ -56,39 +56,39 @@ public class GameTests : IDisposable
 		GameManager gm = GameManager.Instance;
 		Assert.Equal(new[] { level == 1, level == 2, level == 3 }, new[] { gm.bg_Level1, gm.bg_Level2, gm.bg_Level3 }.Select(b => b.gameObject.activeSelf));
 		Assert.Equal(back, Top().GetComponent<UISprite>().spriteName);
-		Assert.All(s, c => Assert.Equal(c.GetCardSocketAllowed().transform.localPosition, c.transform.localPosition));
-		Assert.Equal(packet, p.numberCardsLabel.text);
-		Card r = p.GetActualReferenceCard();
-		Assert.False(r.IsInDeck() || r.GetInGame() || p.GetReadyToPlay());
-		Host.Click(s[match].gameObject);
-		Assert.True(s[match].GetInGame());
+		Assert.All(dealt, c => Assert.Equal(c.GetCardSocketAllowed().transform.localPosition, c.transform.localPosition));
+		Assert.Equal(packet, pattern.numberCardsLabel.text);
+		Card r = pattern.GetActualReferenceCard();
+		Assert.False(r.IsInDeck() || r.GetInGame() || pattern.GetReadyToPlay());
+		Host.Click(dealt[match].gameObject);
+		Assert.True(dealt[match].GetInGame());
 		Host.Run(1f);
-		Assert.True(p.GetReadyToPlay());
-		Assert.Equal(p.referenceCard.transform.localPosition, r.transform.localPosition);
-		Click(s[match]);
-		Assert.Equal(s[match], p.GetActualReferenceCard());
+		Assert.True(pattern.GetReadyToPlay());
+		Assert.Equal(pattern.referenceCard.transform.localPosition, r.transform.localPosition);
+		Click(dealt[match]);
+		Assert.Equal(dealt[match], pattern.GetActualReferenceCard());
 	}
 
 	[Fact]
 	public void PlayingNeighboursScoresFreesAndTurnsTheCoveredCardThenADrawBreaksTheCombo()
 	{
 		Game(1, 8);
-		Assert.Equal("Card__0058_back_boat", s[5].GetComponent<UISprite>().spriteName);
+		Assert.Equal("Card__0058_back_boat", dealt[5].GetComponent<UISprite>().spriteName);
 		Play(2, 3);
-		Assert.Equal(s[3], p.GetActualReferenceCard());
-		Assert.True(s[2].IsInReferencePile() && !s[2].GetInGame());
-		Assert.Equal(p.referenceCard.transform.localPosition, s[3].transform.localPosition);
+		Assert.Equal(dealt[3], pattern.GetActualReferenceCard());
+		Assert.True(dealt[2].IsInReferencePile() && !dealt[2].GetInGame());
+		Assert.Equal(pattern.referenceCard.transform.localPosition, dealt[3].transform.localPosition);
 		Assert.Equal((50, 2), (Pts, Score.Instance.combo));
-		Assert.False(s[5].IsLocked() || s[5].GetTwisted());
-		Assert.Equal("Card__0018_club_08", s[5].GetComponent<UISprite>().spriteName);
-		Assert.True(s[4].IsLocked());
-		Click(s[1]);
-		Assert.True(s[1].GetInGame());
+		Assert.False(dealt[5].IsLocked() || dealt[5].GetTwisted());
+		Assert.Equal("Card__0018_club_08", dealt[5].GetComponent<UISprite>().spriteName);
+		Assert.True(dealt[4].IsLocked());
+		Click(dealt[1]);
+		Assert.True(dealt[1].GetInGame());
 		Card top = Top();
 		Click(top);
-		Assert.Equal(top, p.GetActualReferenceCard());
+		Assert.Equal(top, pattern.GetActualReferenceCard());
 		Assert.Equal((50, 0), (Pts, Score.Instance.combo));
-		Assert.Equal("47", p.numberCardsLabel.text);
+		Assert.Equal("47", pattern.numberCardsLabel.text);
 	}
 
 	[Theory]
@@ -98,7 +98,7 @@ public class GameTests : IDisposable
 	public void AHitScores25RaisedByTheLevelFactor(int level, int seed, int socket, int score)
 	{
 		Game(level, seed);
-		Click(s[socket]);
+		Click(dealt[socket]);
 		Assert.Equal((score, 1), (Pts, Score.Instance.combo));
 	}
 
@@ -107,7 +107,7 @@ public class GameTests : IDisposable
 	{
 		Game(1, 32);
 		Play(0, 2);
-		Assert.False(s[0].GetInGame() || s[2].GetInGame());
+		Assert.False(dealt[0].GetInGame() || dealt[2].GetInGame());
 		Assert.Equal((2, 50), (Ref, Pts));
 	}
 
@@ -119,14 +119,14 @@ public class GameTests : IDisposable
 	public void AWrongLockedPadlockedOrJailedCardWigglesAndStays(int level, int seed, int socket)
 	{
 		Game(level, seed);
-		Card r = p.GetActualReferenceCard();
-		Vector3 at = s[socket].transform.localPosition;
-		Click(s[socket], 0.1f);
-		Assert.False(s[socket].GetComponent<BoxCollider>().enabled);
+		Card r = pattern.GetActualReferenceCard();
+		Vector3 at = dealt[socket].transform.localPosition;
+		Click(dealt[socket], 0.1f);
+		Assert.False(dealt[socket].GetComponent<BoxCollider>().enabled);
 		Host.Run(1f);
-		Assert.True(s[socket].GetComponent<BoxCollider>().enabled && s[socket].GetInGame());
-		Assert.Equal(at, s[socket].transform.localPosition);
-		Assert.Equal((r, 0), (p.GetActualReferenceCard(), Pts));
+		Assert.True(dealt[socket].GetComponent<BoxCollider>().enabled && dealt[socket].GetInGame());
+		Assert.Equal(at, dealt[socket].transform.localPosition);
+		Assert.Equal((r, 0), (pattern.GetActualReferenceCard(), Pts));
 	}
 
 	[Fact]
@@ -134,22 +134,22 @@ public class GameTests : IDisposable
 	{
 		Game(1, 8);
 		Play(2, 3, 0);
-		Assert.Equal((1100, 3, s[3]), (Pts, Score.Instance.combo, p.GetActualReferenceCard()));
-		Assert.False(s[0].GetInGame());
-		Assert.True(s[4].IsLocked());
+		Assert.Equal((1100, 3, dealt[3]), (Pts, Score.Instance.combo, pattern.GetActualReferenceCard()));
+		Assert.False(dealt[0].GetInGame());
+		Assert.True(dealt[4].IsLocked());
 		Host.Run(2f);
-		Assert.True(s[0] == null);
+		Assert.True(dealt[0] == null);
 	}
 
 	[Fact]
 	public void ABombTakesTheFreeCardsNearbyAndOpensThePadlock()
 	{
 		Game(3, 1);
-		Click(s[0], 1.5f);
+		Click(dealt[0], 1.5f);
 		Assert.Equal(37 + 37 + 75 + 112, Pts);
-		Assert.All(new[] { 0, 1, 2, 3 }, i => Assert.True(s[i] == null));
-		Assert.All(new[] { 4, 5, 6 }, i => Assert.False(s[i].IsLocked() || !s[i].GetInGame()));
-		Assert.True(s[7].IsLocked() && !s[7].IsPadlocked());
+		Assert.All(new[] { 0, 1, 2, 3 }, i => Assert.True(dealt[i] == null));
+		Assert.All(new[] { 4, 5, 6 }, i => Assert.False(dealt[i].IsLocked() || !dealt[i].GetInGame()));
+		Assert.True(dealt[7].IsLocked() && !dealt[7].IsPadlocked());
 		Assert.Equal(7, Ref);
 	}
 
@@ -157,14 +157,14 @@ public class GameTests : IDisposable
 	public void AParrotFliesAlongItsRowTakingTheFreeCardsAsItPasses()
 	{
 		Game(3, 26);
-		Click(s[3], 0.1f);
-		Assert.True(s[3] == null && s[0].GetInGame() && s[2].GetInGame());
+		Click(dealt[3], 0.1f);
+		Assert.True(dealt[3] == null && dealt[0].GetInGame() && dealt[2].GetInGame());
 		Host.Run(2f);
 		Assert.Equal(37 + 37 + 75 + 112, Pts);
-		Assert.All(new[] { 0, 1, 2 }, i => Assert.False(s[i].GetInGame()));
-		Assert.All(new[] { 4, 5, 6 }, i => Assert.False(s[i].IsLocked()));
-		Assert.False(s[7].IsPadlocked());
-		Assert.True(p.flyingParrot == null);
+		Assert.All(new[] { 0, 1, 2 }, i => Assert.False(dealt[i].GetInGame()));
+		Assert.All(new[] { 4, 5, 6 }, i => Assert.False(dealt[i].IsLocked()));
+		Assert.False(dealt[7].IsPadlocked());
+		Assert.True(pattern.flyingParrot == null);
 	}
 
 	[Fact]
@@ -181,9 +181,9 @@ public class GameTests : IDisposable
 	public void PlayingThePadlockFreesThePadlockedCard()
 	{
 		Game(2, 2);
-		Assert.True(s[3].padlockSprite.enabled && s[6].padlockedSprite.enabled);
-		Click(s[3], 1f);
-		Assert.False(s[6].IsPadlocked() || s[6].padlockedSprite.enabled);
+		Assert.True(dealt[3].padlockSprite.enabled && dealt[6].padlockedSprite.enabled);
+		Click(dealt[3], 1f);
+		Assert.False(dealt[6].IsPadlocked() || dealt[6].padlockedSprite.enabled);
 		Assert.Equal(11, Ref);
 	}
 
@@ -191,12 +191,12 @@ public class GameTests : IDisposable
 	public void AMatchingJailedCardBreaksItsJailAndGivesItsValueToTheReference()
 	{
 		Game(1, 9);
-		Click(s[0]);
-		Assert.True(s[0].GetInGame() && !s[0].IsJailed() && !s[0].jailSprite.enabled);
-		Assert.Equal(s[0].GetComponent<UISprite>().spriteName, p.GetActualReferenceCard().GetComponent<UISprite>().spriteName);
+		Click(dealt[0]);
+		Assert.True(dealt[0].GetInGame() && !dealt[0].IsJailed() && !dealt[0].jailSprite.enabled);
+		Assert.Equal(dealt[0].GetComponent<UISprite>().spriteName, pattern.GetActualReferenceCard().GetComponent<UISprite>().spriteName);
 		Assert.Equal(0, Pts);
-		Click(s[3], 1f);
-		Assert.True(s[3].GetInGame());
+		Click(dealt[3], 1f);
+		Assert.True(dealt[3].GetInGame());
 	}
 
 	[Theory]
@@ -207,11 +207,11 @@ public class GameTests : IDisposable
 		GameWith("Googles", bought, 7);
 		Host.Step();
 		Assert.True(On("BonusReferenceLeft"));
-		Assert.Equal(7, p.GetActualBonusReferenceCard().GetValue());
-		Click(s[3]);
-		Assert.Equal((s[3], 4, 25), (p.GetActualBonusReferenceCard(), Ref, Pts));
-		Assert.Equal(p.referenceCardBonus.transform.localPosition, s[3].transform.localPosition);
-		Assert.Equal("4", p.numberBonusReferenceLabel.text);
+		Assert.Equal(7, pattern.GetActualBonusReferenceCard().GetValue());
+		Click(dealt[3]);
+		Assert.Equal((dealt[3], 4, 25), (pattern.GetActualBonusReferenceCard(), Ref, Pts));
+		Assert.Equal(pattern.referenceCardBonus.transform.localPosition, dealt[3].transform.localPosition);
+		Assert.Equal("4", pattern.numberBonusReferenceLabel.text);
 	}
 
 	[Fact]
@@ -219,11 +219,11 @@ public class GameTests : IDisposable
 	{
 		GameWith("Googles", false, 34);
 		GameManager.Instance.bonusRefLimit = 1;
-		Click(s[3]);
-		Assert.Equal(11, p.GetActualBonusReferenceCard().GetValue());
-		Assert.False(p.bonusReferenceSocketActive);
-		Click(s[0], 1f);
-		Assert.True(s[0].IsJailed());
+		Click(dealt[3]);
+		Assert.Equal(11, pattern.GetActualBonusReferenceCard().GetValue());
+		Assert.False(pattern.bonusReferenceSocketActive);
+		Click(dealt[0], 1f);
+		Assert.True(dealt[0].IsJailed());
 		Assert.Equal(0, GameManager.Instance.bonusRefLimit);
 	}
 
@@ -231,7 +231,7 @@ public class GameTests : IDisposable
 	public void TheScoreAndComboShowAsDigits()
 	{
 		Game(1, 1);
-		Click(s[0]);
+		Click(dealt[0]);
 		string[] digits = { "Font_score__0004_5", "Font_score__0007_2", "Font_score__0009_0", "Font_score__0008_1", "Font_score__0009_0" };
 		Assert.Equal(digits, Enumerable.Range(0, 5).Select(i => Sprite("ScoreDigit" + i)));
 		Assert.Equal(new[] { "Font_combo__0008_1", "Font_combo__0009_0", "Font_combo__0010_x" }, Enumerable.Range(0, 3).Select(i => Sprite("ComboDigit" + i)));
@@ -248,8 +248,8 @@ public class GameTests : IDisposable
 		Game(1, 32, booster: "Undo");
 		Play(0);
 		World.Click("Booster_Undo");
-		Assert.True(s[0].GetInGame() && !s[0].IsInReferencePile());
-		Assert.Equal(s[0].GetCardSocketAllowed().transform.localPosition, s[0].transform.localPosition);
+		Assert.True(dealt[0].GetInGame() && !dealt[0].IsInReferencePile());
+		Assert.Equal(dealt[0].GetCardSocketAllowed().transform.localPosition, dealt[0].transform.localPosition);
 		Assert.Equal("2", World.Find("Booster_Undo").GetComponentInChildren<UILabel>().text);
 		Play(0);
 		Assert.Equal(50, Pts);
@@ -265,7 +265,7 @@ public class GameTests : IDisposable
 		Assert.True(Undo.Locked && Undo.RemainingUses == 0 && !On("UseCounter"));
 		Play(0);
 		World.Click("Booster_Undo");
-		Assert.False(s[0].GetInGame());
+		Assert.False(dealt[0].GetInGame());
 	}
 
 	[Fact]
@@ -273,12 +273,12 @@ public class GameTests : IDisposable
 	{
 		Game(1, 32, booster: "Undo");
 		GameManager.Instance.undoLimit = 1;
-		p.SetUndoLimit();
-		p.InitializeUndoArray();
+		pattern.SetUndoLimit();
+		pattern.InitializeUndoArray();
 		Play(0);
 		World.Click("Booster_Undo");
 		Assert.True(Undo.Locked && Undo.RemainingUses == 3);
-		Assert.False(s[0].GetInGame());
+		Assert.False(dealt[0].GetInGame());
 	}
 
 	[Fact]
@@ -289,9 +289,9 @@ public class GameTests : IDisposable
 		Click(top);
 		World.Click("Booster_Undo");
 		Assert.True(top.IsInDeck());
-		Assert.Equal("48", p.numberCardsLabel.text);
+		Assert.Equal("48", pattern.numberCardsLabel.text);
 		Play(0);
-		Assert.False(s[0].GetInGame());
+		Assert.False(dealt[0].GetInGame());
 	}
 
 	[Fact]
@@ -301,8 +301,8 @@ public class GameTests : IDisposable
 		DrawAll();
 		for (int i = 0; i < 3; i++) World.Click("Booster_Undo");
 		Host.Run(3f);
-		Assert.Equal("3", p.numberCardsLabel.text);
-		Assert.False(On("PopupBoosterFailureApply") || p.endPanel.activeSelf);
+		Assert.Equal("3", pattern.numberCardsLabel.text);
+		Assert.False(On("PopupBoosterFailureApply") || pattern.endPanel.activeSelf);
 		DrawAll();
 		Assert.True(On("PopupBoosterFailureApply"));
 	}
@@ -314,10 +314,10 @@ public class GameTests : IDisposable
 		DrawAll();
 		World.Click("PopupBoosterFailureApply");
 		Assert.Equal(16, Ref);
-		Assert.Equal("Card__0060_joker", p.GetActualReferenceCard().GetComponent<UISprite>().spriteName);
-		Click(s[2]);
+		Assert.Equal("Card__0060_joker", pattern.GetActualReferenceCard().GetComponent<UISprite>().spriteName);
+		Click(dealt[2]);
 		Assert.Equal((10, 25), (Ref, Pts));
-		Assert.False(p.endPanel.activeSelf);
+		Assert.False(pattern.endPanel.activeSelf);
 	}
 
 	[Fact]
@@ -336,8 +336,8 @@ public class GameTests : IDisposable
 	{
 		Game(1, 8);
 		Play(2, 3, 0, -1, -1, 5, -1, -1, 1);
-		Click(s[4], 0.1f);
-		Assert.True(p.endPanel.activeSelf);
+		Click(dealt[4], 0.1f);
+		Assert.True(pattern.endPanel.activeSelf);
 		Assert.Equal("Score: 1175", World.Find("EndScore").GetComponent<UILabel>().text);
 		Host.Run(2f);
 		Assert.Equal(1175 + 44 * 200, Pts);
@@ -355,7 +355,7 @@ public class GameTests : IDisposable
 		Game(1, 8);
 		DrawAll();
 		World.Click("PopupBoosterFailureCancel");
-		Assert.True(p.endPanel.activeSelf && !p.stillCanPlay);
+		Assert.True(pattern.endPanel.activeSelf && !pattern.stillCanPlay);
 		Assert.Equal("Score: 0", World.Find("EndScore").GetComponent<UILabel>().text);
 	}
 
@@ -364,7 +364,7 @@ public class GameTests : IDisposable
 	{
 		Game(1, 8, booster: "Undo");
 		DrawAll();
-		Assert.False(On("PopupBoosterFailureApply") || p.endPanel.activeSelf);
+		Assert.False(On("PopupBoosterFailureApply") || pattern.endPanel.activeSelf);
 	}
 
 	[Fact]
@@ -375,7 +375,7 @@ public class GameTests : IDisposable
 		Play(0);
 		Host.Run(3f);
 		Assert.True(Undo.Locked && Undo.RemainingUses > 0);
-		Assert.True(On("PopupBoosterFailureApply") || p.endPanel.activeSelf);
+		Assert.True(On("PopupBoosterFailureApply") || pattern.endPanel.activeSelf);
 	}
 
 	[Fact]
@@ -390,9 +390,9 @@ public class GameTests : IDisposable
 	public void HelpWigglesNoPadlockedCard()
 	{
 		Game(2, 1);
-		p.CallingHelp();
-		Assert.True(s[2].GetComponent<TweenPosition>().enabled);
-		Assert.False(s[6].GetComponent<TweenPosition>().enabled);
+		pattern.CallingHelp();
+		Assert.True(dealt[2].GetComponent<TweenPosition>().enabled);
+		Assert.False(dealt[6].GetComponent<TweenPosition>().enabled);
 	}
 
 	[Theory]
@@ -405,8 +405,8 @@ public class GameTests : IDisposable
 		Play(2);
 		World.Click("Booster_Broom");
 		Assert.Equal(2, PlayerPrefs.GetInt("Booster"));
-		Click(s[3]);
-		Assert.True(s[3] == null && !s[5].IsLocked());
+		Click(dealt[3]);
+		Assert.True(dealt[3] == null && !dealt[5].IsLocked());
 		Assert.Equal(0, PlayerPrefs.GetInt("Booster"));
 		Assert.Equal("Machette", CasualUtilities.SoundManager.Instance.GetAudioSource("Machette").clip.name);
 		Host.Step();

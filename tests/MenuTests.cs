@@ -25,7 +25,7 @@ public class MenuTests
 	static string L(string k, params object[] a) { return string.Format(LocalizationManager.Get(k), a); }
 	static string Popup { get { return Text("Title"); } }
 	static MenuActions Menu { get { return GameObject.Find("Menu").GetComponent<MenuActions>(); } }
-	static bool On(string name) { return GameObject.Find(name).GetComponent<UIButton>().isEnabled; }
+	static bool Enabled(string name) { return GameObject.Find(name).GetComponent<UIButton>().isEnabled; }
 
 	static void ToLevel1(params string[] boosters)
 	{
@@ -65,7 +65,7 @@ public class MenuTests
 		Assert.Equal(guest, OfflineModeManager.IsAnonymous());
 		Assert.Equal(training, OfflineModeManager.IsTraining());
 		Assert.Equal(training ? 1 : 0, changes);
-		Assert.Equal(logged, On("LeaderboardButton"));
+		Assert.Equal(logged, Enabled("LeaderboardButton"));
 		if (logged)
 		{
 			Gamer g = GameServer.Gamers[0];
@@ -216,12 +216,12 @@ public class MenuTests
 		Host.Run(0.1f);
 		Assert.Equal("PingOffline", World.Find("Ping").GetComponent<UISprite>().spriteName);
 		Assert.Equal(L("Offline"), Text("PingLabel"));
-		Assert.False(On("DiscoveryButton") || On("LeaderboardButton"));
+		Assert.False(Enabled("DiscoveryButton") || Enabled("LeaderboardButton"));
 		GameServer.Reachable = true;
 		Host.Run(0.1f);
 		Assert.Equal("PingOnline", World.Find("Ping").GetComponent<UISprite>().spriteName);
 		Assert.Equal(L("Online"), Text("PingLabel"));
-		Assert.True(On("DiscoveryButton") && On("LeaderboardButton"));
+		Assert.True(Enabled("DiscoveryButton") && Enabled("LeaderboardButton"));
 		Assert.Equal((2, 1), (each, once));
 	}
 
