@@ -178,7 +178,7 @@ public class GameManager : CasualUtilities.Singleton<GameManager>
 		{
 		    if (boosterRef == null)
 		        continue;
-		    var boosterObj = Instantiate(boosterRef) as GameObject;
+		    var boosterObj = Instantiate(boosterRef);
 		    if (boosterObj)
 		    {
 		        BoostersManager.AddBooster(boosterObj.GetComponent<Booster>());

@@ -267,7 +267,7 @@ namespace CasualUtilities
 				// The offset keeps the full amplitude and circles the pre-shake point
 				// m_fShakePerSeconds times per second; m_fShakeLimit only shifts the phase. With
 				// limit 0.2, timer 0.1 and rate 10, the angle is 0.2 - 360 = -359.8 degrees.
-				float angle = (Mathf.PI / 180.0f) * (m_fShakeLimit - m_fShakeTimer * m_fShakePerSeconds * 360.0f);
+				float angle = Mathf.Deg2Rad * (m_fShakeLimit - m_fShakeTimer * m_fShakePerSeconds * 360.0f);
 				float x = Mathf.Sin(angle) * m_fShakeAmplitude, y = Mathf.Cos(angle) * m_fShakeAmplitude;
 				// Assumes Z is already set, dont wanna spend too much time adding shake along Z axis
 				transform.position = new Vector3(transform.position.x + x, transform.position.y + y, transform.position.z);

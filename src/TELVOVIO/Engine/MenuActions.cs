@@ -264,7 +264,7 @@ namespace TELVOVIO.Engine
 			if (Singleton<AnalyticsManager>.Instance != null)
 				Singleton<AnalyticsManager>.Instance.GameStart(shopActions.m_nbClicks,shopActions.m_timeCount);
             
-            GameObject transitionObject = Instantiate(m_transitionPrefab) as GameObject;
+            GameObject transitionObject = Instantiate(m_transitionPrefab);
             transitionObject.GetComponent<SceneTransition>().Operation = m_async;
         }
 
@@ -624,7 +624,7 @@ namespace TELVOVIO.Engine
         {
             yield return new WaitForSeconds(delay);
 
-            GameObject token = Instantiate(TokensGoOut) as GameObject;
+            GameObject token = Instantiate(TokensGoOut);
             NGUITools.AddChildNoPrefab(TokensGoOut.transform.parent.gameObject, token);
             token.transform.position = BoosterTokensIcon.transform.position;
             token.SetActive(true);

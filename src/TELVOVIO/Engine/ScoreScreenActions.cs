@@ -470,7 +470,7 @@ namespace TELVOVIO.Engine
                 if (m_jadCrystalList.Count == 0 || Time.time - m_lastJadCristalPopTime > m_jadCrystalPopTime)
                 {
                     //Spawn new crystal
-                    GameObject l_cristalGO = Instantiate(m_cristalPrefab) as GameObject;
+                    GameObject l_cristalGO = Instantiate(m_cristalPrefab);
                     // Parenting to the prefab's parent first copies its local scale and position
                     // in that space. The crystal is then reparented under the stack sprite's
                     // parent.
@@ -676,7 +676,7 @@ namespace TELVOVIO.Engine
             // over the preloaded menu load.
             m_endPopupTweener.callbackOnHidden.Add(new EventDelegate(() =>
             {
-                GameObject l_go = GameObject.Instantiate(m_transitionPrefab) as GameObject;
+                GameObject l_go = GameObject.Instantiate(m_transitionPrefab);
                 l_go.GetComponent<SceneTransition>().Operation = m_async;
             }));
 
@@ -692,7 +692,7 @@ namespace TELVOVIO.Engine
 
             m_endPopupTweener.callbackOnHidden.Add(new EventDelegate(() =>
             {
-                GameObject l_go = GameObject.Instantiate(m_transitionPrefab) as GameObject;
+                GameObject l_go = GameObject.Instantiate(m_transitionPrefab);
                 l_go.GetComponent<SceneTransition>().Operation = m_async;
             }));
 
